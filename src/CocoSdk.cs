@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
-using Common;
 
 /// <summary>
 /// Forwards analytics calls to Java methods on the current Android activity.
@@ -44,7 +43,7 @@ public class CocoSdk
     //如果eventID和渠道后台中事件ID有重复，注意自己定义的事件id有没有和后台定义的id重复；
     //isHightLevel表明是否是高优先级事件，为true，将会被优先读取
     //param没有值请传空字符串，如果绑定String类型参数请传大于等于0的数字
-    public void OnEvent(string eventID,bool isHightLevel ,Dictionary<string,string> param = null)
+    public void OnEvent(string eventID,bool isHightLevel = false,Dictionary<string,string> param = null)
     {
         string paramStr = string.Empty;
         if (param != null)
@@ -56,7 +55,7 @@ public class CocoSdk
     }
 
     //汇报某个开始事件，请与OnEventEnd配对使用（用于统计通关时间类型的数据）
-    public void OnEventBegin(string eventID, bool isHightLevel, Dictionary<string,string> param = null)
+    public void OnEventBegin(string eventID, bool isHightLevel = false, Dictionary<string,string> param = null)
     {
         string paramStr = string.Empty;
         if(param != null)

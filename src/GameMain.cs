@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.UI;
-using cn.sharesdk.unity3d;
 
 /// <summary>
 /// Scene-wide controller for one play session: picks the board and level list for a mode key, then

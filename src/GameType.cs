@@ -55,7 +55,11 @@ public enum GameMode
 
     Net,
 
-    Test
+    Test,
+
+    None,
+
+    NORMAL
 }
 
 /// <summary>
@@ -72,6 +76,20 @@ public enum MatchOperationCode : byte
     RoomItem=203,
     Item1=205,
     Item2=206,
+    Open = 100,
+    SearchPlayer = 102,
+    ONLINE_OPERATION_ENTROOM = 101,
+    ONLINE_OPERATION_JOIN = 1,
+    CODE_MATCH_TIEM_ONLINE_START = 254,
+    ONLINE_OPERATION_SYNGROUP = 200,
+    CODE_MATCH_TIEM_ONLINE_FINISH = 2,
+    CODE_MATCH_TIME_ONLINE_OFF = 3,
+    ONLINE_PROP_ABNORMAL_NUM = 4,
+    ONLINE_PROP_OWN_NUM = 5,
+    ONLINE_PROP_MALIPULATION = 6,
+    ONLINE_PROP_ERROR_MODIFY_NUM = 7,
+    ONLINE_PROP_OWN = 205,
+    ONLINE_SINGLE_PROP_MALIPULATION = 206,
 }
 /// <summary>
 /// Values 250-252 sit above every MatchOperationCode value.

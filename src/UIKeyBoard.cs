@@ -3,13 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
-/// Receives clicks from the two item keys shown under the tip key in online matches.
-/// </summary>
-public interface IUIKeyBoardEventListner
-{
-    void OnItemParentClick(UIKey key);
-}
-/// <summary>
 /// Number keyboard panel. The keys list holds only the number keys, plus the item key in online
 /// mode; the offline tip key is tracked only through TipsKey.
 /// </summary>

@@ -66,7 +66,7 @@ public class UIOnlineServiceWindow : HWindowBase
                 Debug.Log("连接房间服务器成功"+ roomID);
                 UIDialog.Instance.Shut();
 
-                Dictionary<Byte, Object> eventParams = new Dictionary<Byte, Object>();
+                Dictionary<Byte, object> eventParams = new Dictionary<Byte, object>();
                 MessageData messageData = new MessageData();
                 messageData.AddString(roomID);
                 messageData.AddInt(PlayerData.userinfo.uid);

@@ -2,7 +2,6 @@ using UnityEngine;
 using ObriDor;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using BT;
 
 /// <summary>
 /// Fills the reward rows from server data each time its panel is displayed.

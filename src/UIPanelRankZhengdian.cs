@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using BerryNet.Tools;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

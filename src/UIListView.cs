@@ -1,0 +1,203 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// 滚动列表：在 contentRect 下实例化 itemPrefab，自上而下排列，并把拖动报告给 OnScrollChangeListener
+/// （y 为纵向归一化位置：拉过顶部时大于 1，推过底部时小于 0）。
+/// 放在 ScrollRect 所在的对象上，拖动事件才会送到这里。
+/// </summary>
+public class UIListView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+{
+    public ScrollRect scrollRect;
+    public RectTransform contentRect;
+    /// <summary>
+    /// 预制体，或场景里的模板对象（Init 时隐藏）。
+    /// </summary>
+    public GameObject itemPrefab;
+
+    readonly List<GameObject> items = new List<GameObject>();
+    bool autoAlign = true;
+    bool inited;
+    OnScrollChangeListener scrollListener;
+
+    void Start()
+    {
+        // UIPanelDuizhanRank 没有调用 Init
+        Init();
+    }
+
+    public void Init()
+    {
+        if (inited)
+        {
+            return;
+        }
+        inited = true;
+        if (scrollRect == null)
+        {
+            scrollRect = GetComponent<ScrollRect>();
+        }
+        if (contentRect == null)
+        {
+            contentRect = scrollRect.content;
+        }
+        if (itemPrefab != null && itemPrefab.transform.parent != null)
+        {
+            itemPrefab.SetActive(false);
+        }
+        scrollRect.onValueChanged.AddListener(v =>
+        {
+            if (Listener != null)
+            {
+                Listener.OnScrollChange(v.x, v.y);
+            }
+        });
+    }
+
+    /// <summary>
+    /// 开启时增删条目后自动重新排列（默认开启）。
+    /// </summary>
+    public void SetAutoAlign(bool auto)
+    {
+        autoAlign = auto;
+    }
+
+    public void SetOnScrollChangeListener(OnScrollChangeListener listener)
+    {
+        scrollListener = listener;
+    }
+
+    public GameObject AddItem()
+    {
+        return AddItem(-1, false);
+    }
+
+    /// <summary>
+    /// index 为 -1 时加在末尾，否则放到该兄弟序号；align 为 true 时立即排列（自动排列关闭时也排列）。
+    /// </summary>
+    public GameObject AddItem(int index, bool align)
+    {
+        Init();
+        GameObject item = Instantiate(itemPrefab, contentRect);
+        item.SetActive(true);
+        if (index >= 0)
+        {
+            item.transform.SetSiblingIndex(index);
+        }
+        items.Add(item);
+        if (align || autoAlign)
+        {
+            AlignVertical();
+        }
+        return item;
+    }
+
+    public void RemoveItem(GameObject item)
+    {
+        items.Remove(item);
+        // Destroy 在帧末生效，先隐藏，免得这一帧内还参与排列
+        item.SetActive(false);
+        Destroy(item);
+        if (autoAlign)
+        {
+            AlignVertical();
+        }
+    }
+
+    public void ClearItems()
+    {
+        Init();
+        foreach (GameObject item in items)
+        {
+            if (item != null)
+            {
+                item.SetActive(false);
+                Destroy(item);
+            }
+        }
+        items.Clear();
+        if (autoAlign)
+        {
+            AlignVertical();
+        }
+    }
+
+    public void AlignVertical()
+    {
+        AlignVertical(0);
+    }
+
+    /// <summary>
+    /// 按兄弟顺序自上而下排列 contentRect 下激活的子对象（条目和页脚），
+    /// content 高度 = 子对象高度之和 + extraHeight。
+    /// </summary>
+    public void AlignVertical(float extraHeight)
+    {
+        float y = 0;
+        foreach (Transform child in contentRect)
+        {
+            if (!child.gameObject.activeSelf)
+            {
+                continue;
+            }
+            RectTransform rect = (RectTransform)child;
+            float height = rect.sizeDelta.y;
+            rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, -(y + height * (1 - rect.pivot.y)));
+            y += height;
+        }
+        contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, y + extraHeight);
+    }
+
+    public void MoveTop()
+    {
+        scrollRect.velocity = Vector2.zero;
+        scrollRect.verticalNormalizedPosition = 1;
+    }
+
+    public void MoveEnd()
+    {
+        scrollRect.velocity = Vector2.zero;
+        scrollRect.verticalNormalizedPosition = 0;
+    }
+
+    public void OnBeginDrag(PointerEventData eventData)
+    {
+        if (Listener != null)
+        {
+            Listener.OnScrollDragBegin(scrollRect.normalizedPosition.x, scrollRect.normalizedPosition.y);
+        }
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+        if (Listener != null)
+        {
+            Listener.OnScrollDrag(scrollRect.normalizedPosition.x, scrollRect.normalizedPosition.y);
+        }
+    }
+
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        if (Listener != null)
+        {
+            Listener.OnScrollDragEnd(scrollRect.normalizedPosition.x, scrollRect.normalizedPosition.y);
+        }
+    }
+
+    /// <summary>
+    /// 未设置监听时用父级中实现了 OnScrollChangeListener 的组件（UIPanelDuizhanRank 实现了接口但没有设置）。
+    /// </summary>
+    OnScrollChangeListener Listener
+    {
+        get
+        {
+            if (scrollListener == null)
+            {
+                scrollListener = GetComponentInParent<OnScrollChangeListener>();
+            }
+            return scrollListener;
+        }
+    }
+}

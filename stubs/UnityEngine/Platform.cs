@@ -1,0 +1,122 @@
+// Stand-in for the Unity engine (headless): Time, Screen, Application, SystemInfo, Debug, Input, KeyCode, JsonUtility.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+    public static class Time
+    {
+        public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime => deltaTime;
+        public static float time => (float)Engine.gameTime;
+        public static float realtimeSinceStartup => (float)Engine.clock.Elapsed.TotalSeconds;
+        public static int frameCount => Engine.frame;
+    }
+
+    public static class Screen
+    {
+        public static int width => 1080;
+        public static int height => 1920;
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+    }
+
+    public static class Application
+    {
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool isPlaying => true;
+
+        // GAME_DATA_DIR (read on every access), default ~/.sudoku-game; created if missing.
+        public static string persistentDataPath
+        {
+            get
+            {
+                string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                if (string.IsNullOrEmpty(home)) home = Environment.GetEnvironmentVariable("HOME") ?? ".";
+                string p = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                if (string.IsNullOrEmpty(p)) p = Path.Combine(home, ".sudoku-game");
+                else if (p == "~" || p.StartsWith("~/")) p = home + p.Substring(1);
+                p = Path.GetFullPath(p);
+                Directory.CreateDirectory(p);
+                return p;
+            }
+        }
+
+        public static void Quit() => Engine.Quit();
+    }
+
+    public static class SystemInfo
+    {
+        static readonly Dictionary<string, string> ids = new Dictionary<string, string>();
+        internal static void ClearCache() { lock (ids) ids.Clear(); }
+
+        // One id per data folder, kept in <persistentDataPath>/device_id.
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                string dir = Application.persistentDataPath;
+                lock (ids)
+                {
+                    if (ids.TryGetValue(dir, out var id)) return id;
+                    string file = Path.Combine(dir, "device_id");
+                    id = File.Exists(file) ? File.ReadAllText(file).Trim() : null;
+                    if (string.IsNullOrEmpty(id) || id.Length != 32)
+                    {
+                        id = Guid.NewGuid().ToString("N");
+                        File.WriteAllText(file, id);
+                    }
+                    return ids[dir] = id;
+                }
+            }
+        }
+    }
+
+    public static class Debug
+    {
+        static string Text(object m) => m == null ? "Null" : m.ToString();
+        public static void Log(object message) => Engine.Print(Text(message));
+        public static void Log(object message, Object context) => Log(message);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void LogWarning(object message) => Engine.Print("WARNING: " + Text(message));
+        public static void LogWarning(object message, Object context) => LogWarning(message);
+        public static void LogError(object message) => Engine.Print("ERROR: " + Text(message));
+        public static void LogError(object message, Object context) => LogError(message);
+        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
+        public static void LogException(Exception exception) => Engine.LogException(exception);
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319,
+        Mouse0 = 323, Mouse1, Mouse2, Joystick1Button0 = 350, Joystick1Button1, Joystick1Button2, Joystick1Button3
+    }
+
+    public static class Input
+    {
+        public static bool GetKeyDown(KeyCode key) => Engine.keysDown.Contains(key);
+        public static bool anyKeyDown => Engine.keysDown.Count > 0;
+    }
+
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions plain = new JsonSerializerOptions
+        { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(plain) { WriteIndented = true };
+
+        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, plain);
+        public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, plain);
+        public static string ToJson(object obj) => ToJson(obj, false);
+        public static string ToJson(object obj, bool prettyPrint)
+            => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : plain);
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game in-process as run.sh does: a fresh server stand-in and data folder, then the
+/// start's own scene builders, driven with the same touch commands a user types.
+/// </summary>
+public static class TestGame
+{
+    public static GameServer Server;
+    static readonly string dataDir = Path.Combine(Path.GetTempPath(), "sudoku-tests-" + Guid.NewGuid().ToString("N"));
+
+    static TestGame()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+        Directory.CreateDirectory(dataDir);
+    }
+
+    /// <summary>
+    /// Loads the main scene and waits for login. openTestPeriod is the test's own call to the
+    /// in-process server that ends the expiry check's "test is over" answer.
+    /// </summary>
+    public static void Start(bool openTestPeriod = false, string scene = "main")
+    {
+        Engine.Reset();
+        if (Server != null)
+        {
+            Server.Stop();
+        }
+        Server = new GameServer();
+        Server.Start();
+        if (openTestPeriod)
+        {
+            Server.OpenTestPeriod();
+        }
+        File.Delete(Path.Combine(dataDir, "udata.md"));
+        PlayerData.gameConfig = new GameConfig();
+        PlayerData.userinfo = new UserInfo();
+        PlayerData.intlevel = new Intlevel();
+        Scenes.Register();
+        Engine.LoadScene(scene);
+        Wait(1);
+    }
+
+    public static string Do(string command)
+    {
+        return Engine.Execute(command);
+    }
+
+    public static string Show(string path)
+    {
+        return Engine.Execute("show " + path);
+    }
+
+    /// <summary>
+    /// Lets that much game time pass, then waits for the server's replies.
+    /// </summary>
+    public static void Wait(float seconds)
+    {
+        Engine.RunFor(seconds);
+        Engine.Settle();
+    }
+
+    public static T Find<T>(string path) where T : Component
+    {
+        return GameObject.Find(path).GetComponent<T>();
+    }
+}
