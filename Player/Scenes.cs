@@ -81,6 +81,7 @@ public static partial class Scenes
         Add<SDKManager>(null, "SDKManager");
         gameMain.canvas_splash = Child(null, "Canvas_SplashMask").AddComponent<Canvas>();
         ui.nightMask = Child(Child(null, "Canvas_Night"), "Image_NightMask", false);
+        ui.nightMask.AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
         controller.gm = gameMain;
 
         BuildDialog();
@@ -119,13 +120,16 @@ public static partial class Scenes
         UIMainWindow window = Add<UIMainWindow>(null, "Canvas_Main_New");
         window.windowStatus = WindowStatus.Display;
         GameObject w = window.gameObject;
+        w.AddComponent<Canvas>();
 
         UIPanelMainUI main = Add<UIPanelMainUI>(w, "Panel_Main");
         GameObject m = main.gameObject;
         main.changeNamePanel = Child(m, "Panel_ChangeName", false);
         main.inputChangeName = Child(main.changeNamePanel, "InputField_Name").AddComponent<InputField>();
         main.btnChangeNameSubmit = Child(main.changeNamePanel, "Button_Submit").AddComponent<Button>();
-        Fill(main).mailFlag.SetActive(false);
+        main.mailFlag = Child(m, "mailFlag", false);
+        main.mailFlag.AddComponent<Image>().color = Color.red;
+        Fill(main);
         Btn(m, "Button_About", () => ui.ShuDuAbout("Canvas_Main_New"));
         Btn(m, "Button_Rules", () => ui.ShuduGZ("Canvas_Main_New"));
         Btn(m, "Button_Skills", () => ui.ShuduJQ("Canvas_Main_New"));

@@ -50,6 +50,8 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
     /// </summary>
     protected override void OnCreate() {
         base.OnCreate();
+        listview.Init();
+        listview.SetOnScrollChangeListener(this);
         for (int i = 0; i < iamges.Length; i++) {
             iamges[i].enabled = false;
         }

@@ -50,6 +50,20 @@ namespace UnityEngine
             return g;
         }
 
+        // As Unity's serializer leaves them on a new component: serialized lists, arrays and
+        // [Serializable] classes are empty instances, never null.
+        internal static void InitSerialized(Component c)
+        {
+            for (var t = c.GetType(); t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
+                foreach (var f in t.GetFields(Fields))
+                {
+                    var ft = f.FieldType;
+                    if (!Serialized(f) || f.GetValue(c) != null || !Copyable(ft) || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft)) continue;
+                    if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (!ft.IsValueType) f.SetValue(c, Activator.CreateInstance(ft, true));
+                }
+        }
+
         // Unity's serialization rule: public or [SerializeField] instance fields, not readonly/[NonSerialized].
         static bool Serialized(FieldInfo f) =>
             !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));

@@ -320,9 +320,9 @@ namespace UnityEngine
             else ShowTree(g, 0, output);
         }
 
-        static void ShowTree(GameObject g, int depth, Action<string> output)
+        static void ShowTree(GameObject g, int depth, Action<string> output, string label = null)
         {
-            var sb = new StringBuilder().Append(' ', depth * 2).Append(g.name);
+            var sb = new StringBuilder().Append(' ', depth * 2).Append(label ?? g.name);
             foreach (var c in g.components)
             {
                 string d = Describe(c);
@@ -331,9 +331,21 @@ namespace UnityEngine
                 if (c is Behaviour b && !b.enabled) sb.Append(" (disabled)");
             }
             output(sb.ToString());
-            foreach (var t in g.transform.children.ToArray())
-                if (t.gameObject.m_Active && !t.destroyed) ShowTree(t.gameObject, depth + 1, output);
+            // Siblings of one name are shown as name[i] (i counts the active ones), the path a command takes.
+            var shown = g.transform.children.Where(t => t.gameObject.m_Active && !t.destroyed && Visible(t.gameObject)).ToList();
+            foreach (var t in shown)
+            {
+                var same = shown.Where(o => o.name == t.name).ToList();
+                ShowTree(t.gameObject, depth + 1, output, same.Count > 1 ? $"{t.name}[{same.IndexOf(t)}]" : null);
+            }
         }
+
+        static string ColorUtilityHex(Color c) => $"{(int)(c.r * 255 + 0.5f):X2}{(int)(c.g * 255 + 0.5f):X2}{(int)(c.b * 255 + 0.5f):X2}";
+
+        // Whether anything on the object or under it can be seen: an empty Text alone can't.
+        static bool Visible(GameObject g) =>
+            g.components.Any(c => !c.destroyed && Describe(c) != null && !(c is Text t && !(c is InputField) && string.IsNullOrEmpty(t.text)))
+            || g.transform.children.Any(t => t.gameObject.m_Active && !t.destroyed && Visible(t.gameObject));
 
         static string Quote(string s) => "\"" + (s ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "") + "\"";
 
@@ -342,7 +354,7 @@ namespace UnityEngine
             InputField f => "InputField " + Quote(f.text),
             Text t => "Text " + Quote(t.text),
             Slider s => "Slider " + s.value.ToString(CultureInfo.InvariantCulture),
-            Image i => "Image " + (i.sprite != null ? i.sprite.name : "none"),
+            Image i => "Image " + (i.sprite != null ? i.sprite.name : "none") + (i.color == Color.white ? "" : " #" + ColorUtilityHex(i.color)),
             Button b => b.interactable ? "Button" : "Button (not interactable)",
             _ => null
         };

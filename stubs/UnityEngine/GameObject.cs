@@ -39,6 +39,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) return m_Transform;
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.InitSerialized(c);
             Engine.Attach(this, c);
             return c;
         }

@@ -248,9 +248,15 @@ namespace UnityEngine
         static GameObject Descend(GameObject g, string[] parts, int i, bool activeOnly)
         {
             if (i == parts.Length) return g;
+            // "name[n]" is the n-th (from 0) of the children of that name.
+            string part = parts[i];
+            int nth = -1, b = part.LastIndexOf('[');
+            if (b > 0 && part.EndsWith("]") && int.TryParse(part.Substring(b + 1, part.Length - b - 2), out nth)) part = part.Substring(0, b);
+            else nth = -1;
             foreach (var t in g.transform.children.ToArray())
             {
-                if (t.name != parts[i] || t.destroyed || (activeOnly && !t.gameObject.m_Active)) continue;
+                if (t.name != part || t.destroyed || (activeOnly && !t.gameObject.m_Active)) continue;
+                if (nth > 0) { nth--; continue; }
                 var f = Descend(t.gameObject, parts, i + 1, activeOnly);
                 if (f != null) return f;
             }
