@@ -145,7 +145,8 @@ public static partial class Scenes
 
         UIPanelwwcdyx unfinished = Add<UIPanelwwcdyx>(w, "Panel_wwcdyx", false);
         unfinished.listView = Add<UIListView>(unfinished.gameObject, "Scroll View");
-        Fill(unfinished.listView.gameObject.AddComponent<ScrollRect>());
+        unfinished.listView.scrollRect = Fill(unfinished.listView.gameObject.AddComponent<ScrollRect>());
+        unfinished.listView.contentRect = unfinished.listView.scrollRect.content;
         unfinished.listView.itemPrefab = Prefab("Item_DontComplete", go => Fill(go.AddComponent<UIDontListItem>()));
         Btn(unfinished.gameObject, "Button_Back", unfinished.Shut);
         Fill(unfinished);

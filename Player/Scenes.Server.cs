@@ -51,6 +51,8 @@ public static partial class Scenes
             UIRankPassItem item = Fill(go.AddComponent<UIRankPassItem>());
             item.spriteDefault = Resources.Load<Sprite>("Texture/rank_item");
             item.spriteSelect = Resources.Load<Sprite>("Texture/rank_item_mine");
+            item.defaultColor = Color.white;
+            item.selectColor = new Color(1, 0.8f, 0, 1);
         }));
         rank.bottom = Footer(rank.listview);
         // The second toggle root selects nothing (its callback is empty), so it stays hidden.
@@ -113,7 +115,8 @@ public static partial class Scenes
         GameObject p = hourly.gameObject;
         hourly.listview = List(p, "listview", Prefab("UIZhengdianItem", go =>
         {
-            UIZhengdianItem item = go.AddComponent<UIZhengdianItem>();
+            UIZhengdianItem item = Fill(go.AddComponent<UIZhengdianItem>());
+            Label(item.btn_start.gameObject, "Text", "开始");
             item.ranks = new System.Collections.Generic.List<GameObject>();
             for (int i = 0; i < 4; i++)
             {
@@ -126,8 +129,6 @@ public static partial class Scenes
                 }
                 item.ranks.Add(r);
             }
-            item.btn_start = TextButton(go, "btn_start", "开始");
-            Fill(item);
         }));
         hourly.bottom = Footer(hourly.listview);
         Fill(hourly);
@@ -185,7 +186,7 @@ public static partial class Scenes
     static Button Toggle(GameObject root, string name, string text)
     {
         Button b = text == null ? Add<Button>(root, name) : TextButton(root, name, text);
-        Child(b.gameObject, "Image_select", false);
+        Child(b.gameObject, "Image_select", false).AddComponent<Image>();
         return b;
     }
 

@@ -52,7 +52,10 @@ public static partial class Scenes
     static Button Btn(GameObject parent, string name, UnityAction call)
     {
         Button b = Child(parent, name).AddComponent<Button>();
-        b.onClick.AddPersistentListener(call);
+        if (call != null)
+        {
+            b.onClick.AddPersistentListener(call);
+        }
         return b;
     }
 
@@ -97,6 +100,7 @@ public static partial class Scenes
     static void BuildDialog()
     {
         UIDialog dialog = Add<UIDialog>(null, "Canvas_Dialog");
+        dialog.gameObject.AddComponent<Canvas>().enabled = false;
         dialog.dialogRoot = Child(dialog.gameObject, "Dialog", false);
         dialog.textTitle = Label(dialog.dialogRoot, "Text_Title", "");
         dialog.textContent = Label(dialog.dialogRoot, "Text_Content", "");

@@ -422,9 +422,9 @@ public class GameMain : MonoBehaviour
 
         if (!iscontinue)
         {
-            // The save key is the mode plus the 1-based level number, the same key
-            // SaveLevelProgress removes on GameOver.
-            DontComplete dcInfo = PlayerData.GetDontCompleteLevel(currentMode, (currentLevel + 1) + string.Empty);
+            // The save key is the mode plus the 1-based level number (the hourly level's nid in
+            // ZHENGDIAN), the same key SaveLevelProgress removes on GameOver.
+            DontComplete dcInfo = PlayerData.GetDontCompleteLevel(currentMode, (gameMode == GameMode.ZHENGDIAN ? PlayerData.intlevel.nid : currentLevel + 1) + string.Empty);
             if (dcInfo != null)
             {
                 ContinueGame(dcInfo);
@@ -502,11 +502,11 @@ public class GameMain : MonoBehaviour
     public void ContinueGame(DontComplete dc)
     {
         SetGameMode(dc.gameMode);
-        if (gameMode == GameMode.TIAOZHAN)
+        if (gameMode == GameMode.ZHENGDIAN)
         {
-            // In TIAOZHAN the board comes from levelInfo.result and nid from levelNum, the fields
+            // In ZHENGDIAN the board comes from levelInfo.result and nid from levelNum, the fields
             // GetCurrentLevelProgress fills for that mode.
-            StartGame(dc.time, false, dc.levelInfo.result);
+            StartGame(dc.time, true, dc.levelInfo.result);
             PlayerData.intlevel.nid = int.Parse(dc.levelInfo.levelNum);
 
             foreach (OperationStep os in dc.currentInfo)
@@ -724,6 +724,9 @@ public class GameMain : MonoBehaviour
 
     public void CanclePause()
     {
+        // The guide pauses a first game from inside StartGame, before its timer starts, so the
+        // running timer is stopped here or two would count.
+        StopAllCoroutines();
         timerCorotine = StartCoroutine(Timing());
     }
 
@@ -739,12 +742,12 @@ public class GameMain : MonoBehaviour
     /// <returns>The current level progress.</returns>
     public DontComplete GetCurrentLevelProgress()
     {
-        // For TIAOZHAN this stores zhengdianMap and nid. For other modes it stores a reference to
+        // For ZHENGDIAN this stores zhengdianMap and nid. For other modes it stores a reference to
         // the current LevelInfo.
         DontComplete dc = new DontComplete();
         dc.gameMode = currentMode;
 
-        if (gameMode == GameMode.TIAOZHAN)
+        if (gameMode == GameMode.ZHENGDIAN)
         {
             dc.levelInfo = new LevelInfo();
             dc.levelInfo.result = zhengdianMap;
@@ -769,7 +772,8 @@ public class GameMain : MonoBehaviour
 
         // Net and Test never save. ispause only skips closing the analytics events. In Prepare
         // nothing is written. In Gaming a save is written and isContinue is set to "true". In
-        // GameOver the save for currentLevel + 1 is removed and isContinue is set to "false".
+        // GameOver the save for currentLevel + 1 (nid in ZHENGDIAN) is removed and isContinue is
+        // set to "false".
         if (gameMode == GameMode.Net || gameMode == GameMode.Test)
         {
             return;
@@ -808,7 +812,7 @@ public class GameMain : MonoBehaviour
         else if (currentGameStatus == GamingStatus.GameOver)
         {
         //游戏结束的关卡如果没有完成，那么就把游戏进度还原
-        PlayerData.RemoveDontCompleteLevel(currentMode, string.Empty + (currentLevel + 1));
+        PlayerData.RemoveDontCompleteLevel(currentMode, string.Empty + (gameMode == GameMode.ZHENGDIAN ? PlayerData.intlevel.nid : currentLevel + 1));
             PlayerData.PutUserMate("isContinue", "false");
             PlayerData.PutUserMate("lastLevel",string.Empty);
             Debug.LogError("3");

@@ -20,6 +20,24 @@ public class HWindowBase : MonoBehaviour
     bool displayed;
     bool shutting;
 
+    /// <summary>
+    /// 窗口通过它的 Canvas 显示、隐藏，隐藏时对象仍然激活，脚本照常运行。
+    /// </summary>
+    internal bool Visible
+    {
+        get { return Canvas.enabled; }
+        set { Canvas.enabled = value; }
+    }
+
+    Canvas Canvas
+    {
+        get
+        {
+            Canvas canvas = GetComponent<Canvas>();
+            return canvas != null ? canvas : gameObject.AddComponent<Canvas>();
+        }
+    }
+
     protected virtual void Awake()
     {
         HWindowManager.Instance.Register(this);
@@ -51,7 +69,7 @@ public class HWindowBase : MonoBehaviour
         }
         else
         {
-            gameObject.SetActive(false);
+            Visible = false;
         }
     }
 
@@ -77,12 +95,12 @@ public class HWindowBase : MonoBehaviour
     public void Display()
     {
         HWindowManager.Instance.SetTop(this);
-        if (displayed && gameObject.activeSelf)
+        if (displayed && Visible)
         {
             return;
         }
         displayed = true;
-        gameObject.SetActive(true);
+        Visible = true;
         EnsureCreated();
         OnWindowEnable();
     }
@@ -93,7 +111,7 @@ public class HWindowBase : MonoBehaviour
     /// </summary>
     public void Shut()
     {
-        if (shutting || !gameObject.activeSelf)
+        if (shutting || !Visible)
         {
             return;
         }
@@ -107,7 +125,7 @@ public class HWindowBase : MonoBehaviour
             }
         }
         panels.Clear();
-        gameObject.SetActive(false);
+        Visible = false;
         if (displayed)
         {
             displayed = false;

@@ -56,13 +56,13 @@ public class HWindowManager
     }
 
     /// <summary>
-    /// 最近显示的、仍处于激活状态的窗口；没有则为 null。
+    /// 最近显示的、仍在显示的窗口；没有则为 null。
     /// </summary>
     public HWindowBase PeekWindow()
     {
         for (int i = order.Count - 1; i >= 0; i--)
         {
-            if (order[i] != null && order[i].gameObject.activeSelf)
+            if (order[i] != null && order[i].Visible)
             {
                 return order[i];
             }
@@ -75,7 +75,7 @@ public class HWindowManager
         int count = 0;
         foreach (HWindowBase w in order)
         {
-            if (w != null && w.gameObject.activeSelf)
+            if (w != null && w.Visible)
             {
                 count++;
             }

@@ -65,7 +65,7 @@ public class UIPanel : MonoBehaviour
         if (windowParent != null)
         {
             // 窗口的 OnWindowEnable 可能打开本面板（UIOnlineServiceWindow），那次会完整显示，下面就直接返回
-            if (!windowParent.gameObject.activeSelf)
+            if (!windowParent.Visible)
             {
                 windowParent.Display();
             }

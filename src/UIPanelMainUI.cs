@@ -290,7 +290,6 @@ public class UIPanelMainUI : UIPanel
                     btnContinue.onClick.RemoveAllListeners();
                     btnContinue.onClick.AddListener(() =>
                     {
-                        Shut();
                         windowParent.StartUpWindow("Canvas_Main_Game");
                         GameMain.Instance.ContinueGame(dc);
                     });

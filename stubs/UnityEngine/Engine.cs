@@ -243,7 +243,7 @@ namespace UnityEngine
 
         static void Click(string path, Action<string> output)
         {
-            var g = FindPath(path, true);
+            var g = FindPath(path, true, true);
             var handlers = g == null ? new IPointerClickHandler[0]
                 : g.GetComponents<IPointerClickHandler>().Where(h => Usable((Component)h)).ToArray();
             if (handlers.Length == 0) { output($"no active clickable object at {path}"); return; }
@@ -266,7 +266,7 @@ namespace UnityEngine
             for (int i = rest.IndexOf(' '); ; i = rest.IndexOf(' ', i + 1))
             {
                 string path = i < 0 ? rest : rest.Substring(0, i), text = i < 0 ? "" : rest.Substring(i + 1);
-                var field = FindPath(path, true)?.GetComponent<InputField>();
+                var field = FindPath(path, true, true)?.GetComponent<InputField>();
                 if (field != null)
                 {
                     field.text = text;
@@ -287,7 +287,7 @@ namespace UnityEngine
                 return;
             }
             string path = rest.Substring(0, sp).Trim();
-            var g = FindPath(path, true);
+            var g = FindPath(path, true, true);
             if (g == null || !g.components.Any(c => c is IBeginDragHandler || c is IDragHandler || c is IEndDragHandler))
             {
                 output($"no active draggable object at {path}");
@@ -312,10 +312,10 @@ namespace UnityEngine
             if (path.Length == 0)
             {
                 foreach (var r in roots.ToArray())
-                    if (r.ActiveInScene && (r.hideFlags & HideFlags.HideInHierarchy) == 0) ShowTree(r, 0, output);
+                    if (r.ActiveInScene && (r.hideFlags & HideFlags.HideInHierarchy) == 0 && Drawn(r)) ShowTree(r, 0, output);
                 return;
             }
-            var g = FindPath(path, true);
+            var g = FindPath(path, true, true);
             if (g == null) output($"no active object at {path}");
             else ShowTree(g, 0, output);
         }
@@ -332,7 +332,7 @@ namespace UnityEngine
             }
             output(sb.ToString());
             // Siblings of one name are shown as name[i] (i counts the active ones), the path a command takes.
-            var shown = g.transform.children.Where(t => t.gameObject.m_Active && !t.destroyed && Visible(t.gameObject)).ToList();
+            var shown = g.transform.children.Where(t => t.gameObject.m_Active && !t.destroyed && Drawn(t.gameObject) && Visible(t.gameObject)).ToList();
             foreach (var t in shown)
             {
                 var same = shown.Where(o => o.name == t.name).ToList();
@@ -387,6 +387,11 @@ namespace UnityEngine
         // Gives each still-null public field of an engine UI type a new child object named after the field.
         public static void FillUnassigned(Component c)
         {
+            if (c is ScrollRect own && own.content == null)
+            {
+                own.content = (RectTransform)new GameObject("content").transform;
+                own.content.SetParent(c.transform, false);
+            }
             var chain = new List<Type>();
             for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType) chain.Insert(0, t);
             foreach (var t in chain)
@@ -399,12 +404,7 @@ namespace UnityEngine
                     object value = f.FieldType == typeof(GameObject) ? child
                         : typeof(Transform).IsAssignableFrom(f.FieldType) ? child.transform
                         : child.AddComponent(f.FieldType);
-                    if (value is ScrollRect sr)
-                    {
-                        var content = new GameObject("content");
-                        content.transform.SetParent(child.transform, false);
-                        sr.content = (RectTransform)content.transform;
-                    }
+                    if (value is ScrollRect sr) FillUnassigned(sr);
                     f.SetValue(c, value);
                 }
         }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 
@@ -233,19 +234,22 @@ namespace UnityEngine
             finally { EndDefer(); }
         }
 
-        internal static GameObject FindPath(string path, bool activeOnly)
+        // A disabled Canvas draws nothing under it, so a user can neither see nor touch that part.
+        internal static bool Drawn(GameObject g) => !g.components.Any(c => c is Canvas cv && !cv.destroyed && !cv.enabled);
+
+        internal static GameObject FindPath(string path, bool activeOnly, bool drawnOnly = false)
         {
             var parts = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return null;
             foreach (var r in roots.ToArray())
             {
-                if (r.name != parts[0] || (activeOnly && !r.ActiveInScene)) continue;
-                var f = Descend(r, parts, 1, activeOnly);
+                if (r.name != parts[0] || (activeOnly && !r.ActiveInScene) || (drawnOnly && !Drawn(r))) continue;
+                var f = Descend(r, parts, 1, activeOnly, drawnOnly);
                 if (f != null) return f;
             }
             return null;
         }
-        static GameObject Descend(GameObject g, string[] parts, int i, bool activeOnly)
+        static GameObject Descend(GameObject g, string[] parts, int i, bool activeOnly, bool drawnOnly)
         {
             if (i == parts.Length) return g;
             // "name[n]" is the n-th (from 0) of the children of that name.
@@ -255,9 +259,9 @@ namespace UnityEngine
             else nth = -1;
             foreach (var t in g.transform.children.ToArray())
             {
-                if (t.name != part || t.destroyed || (activeOnly && !t.gameObject.m_Active)) continue;
+                if (t.name != part || t.destroyed || (activeOnly && !t.gameObject.m_Active) || (drawnOnly && !Drawn(t.gameObject))) continue;
                 if (nth > 0) { nth--; continue; }
-                var f = Descend(t.gameObject, parts, i + 1, activeOnly);
+                var f = Descend(t.gameObject, parts, i + 1, activeOnly, drawnOnly);
                 if (f != null) return f;
             }
             return null;

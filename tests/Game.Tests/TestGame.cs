@@ -33,7 +33,21 @@ public static class TestGame
             Server.Stop();
         }
         Server = new GameServer();
-        Server.Start();
+        // Another test run on this machine may hold the ports for a while.
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                Server.Start();
+                break;
+            }
+            catch (Exception) when (i < 600)
+            {
+                Server.Stop();
+                Server = new GameServer();
+                System.Threading.Thread.Sleep(200);
+            }
+        }
         if (openTestPeriod)
         {
             Server.OpenTestPeriod();
@@ -47,9 +61,14 @@ public static class TestGame
         Wait(1);
     }
 
+    /// <summary>
+    /// One user action, then one frame, as the start does between two typed lines.
+    /// </summary>
     public static string Do(string command)
     {
-        return Engine.Execute(command);
+        string output = Engine.Execute(command);
+        Engine.Step(1f / 60f);
+        return output;
     }
 
     public static string Show(string path)
@@ -64,6 +83,14 @@ public static class TestGame
     {
         Engine.RunFor(seconds);
         Engine.Settle();
+    }
+
+    /// <summary>
+    /// Whether a user sees the object: active and not under a hidden window.
+    /// </summary>
+    public static bool Shown(string path)
+    {
+        return !Show(path).StartsWith("no active object");
     }
 
     public static T Find<T>(string path) where T : Component

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 6: the online duel. Player A is the game, driven by touch; player B is the test's own
+/// Photon client sending what the game's services send.
+/// </summary>
+public class DuelTests
+{
+    const int UidA = 1;
+    static readonly List<Client> clients = new List<Client>();
+
+    sealed class Client : IPhotonPeerListener
+    {
+        public readonly PhotonPeer Peer;
+        public readonly List<OperationResponse> Replies = new List<OperationResponse>();
+        public readonly List<EventData> Events = new List<EventData>();
+        public bool Connected;
+
+        public Client(int port, string app)
+        {
+            Peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
+            Peer.Connect("127.0.0.1:" + port, app);
+            clients.Add(this);
+        }
+
+        public void Send(byte code, byte key, object value)
+        {
+            Peer.OpCustom(code, new Dictionary<byte, object> { [key] = value }, true);
+        }
+
+        public EventData Event(MatchOperationCode code)
+        {
+            return Events.LastOrDefault(e => e.Code == (byte)code);
+        }
+
+        public void DebugReturn(DebugLevel level, string message) { }
+        public void OnOperationResponse(OperationResponse r) { Replies.Add(r); }
+        public void OnStatusChanged(StatusCode s) { Connected = s == StatusCode.Connect; }
+        public void OnEvent(EventData e) { Events.Add(e); }
+    }
+
+    static void Until(Func<bool> done)
+    {
+        Assert.True(Engine.RunUntil(() =>
+        {
+            clients.ForEach(c => c.Peer.Service());
+            return done();
+        }, 15));
+    }
+
+    static byte[] Pack(params object[] values)
+    {
+        MessageData m = new MessageData();
+        foreach (object v in values)
+        {
+            if (v is string s) m.AddString(s); else m.AddInt((int)v);
+        }
+        return m.ToDataBytes();
+    }
+
+    static T Unpack<T>(EventData e) where T : new()
+    {
+        T value = new T();
+        MessageData.CreateMessage((byte[])e[1]).Pakcet2Object(value);
+        return value;
+    }
+
+    /// <summary>A opens the duel window and searches; B (if any) searches too and enters the room
+    /// as the game would. Returns B's room client (null alone) once A's game has started.</summary>
+    static Client StartDuel(User b)
+    {
+        clients.Clear();
+        TestGame.Do("click Canvas_Main_New/Panel_Main/Button_Duizhan");
+        Until(() => TestGame.Find<UIOnlineServiceWindow>("Canvas_Online").matchService.peer.PeerState == PeerStateValue.Connected);
+        TestGame.Do("click Canvas_Online/Panel_RankPass/Button_Match");
+        Assert.Contains("Text \"匹配中\"", TestGame.Show("Canvas_Online/Panel_RankPass/Button_Match"));
+        Client room = null;
+        if (b != null)
+        {
+            Client match = new Client(GameServer.MatchPort, "SDMatchServer");
+            Until(() => match.Replies.Count == 1);
+            match.Send((byte)MatchOperationCode.SearchPlayer, 0, Pack(b.Uid));
+            Until(() => match.Replies.Count == 2);
+            room = new Client(GameServer.RoomPort, "SDRoomServer");
+            Until(() => room.Connected);
+            room.Send((byte)MatchOperationCode.ONLINE_OPERATION_ENTROOM, 1, b.Uid);
+            Until(() => room.Replies.Count == 1);
+            room.Send((byte)MatchOperationCode.Join, 0, Pack((string)match.Replies[1][1], b.Uid));
+        }
+        Until(() => GameObject.Find("Canvas_Online/Players") != null);
+        Until(() => GameController.Instance.allItem.Count == 81);
+        return room;
+    }
+
+    static string Solution()
+    {
+        return GameServer.Solve(string.Concat(GameController.Instance.allItem.OrderBy(i => i.index.x * 9 + i.index.y).Select(i => i.value)));
+    }
+
+    static List<int> Blanks()
+    {
+        return GameController.Instance.allItem.Where(i => i.value == 0).Select(i => i.index.x * 9 + i.index.y).OrderBy(i => i).ToList();
+    }
+
+    static void Enter(int cell, char digit)
+    {
+        TestGame.Do("click Canvas_Main_Game/Center/Board_9x9/Item_" + cell / 9 + "_" + cell % 9);
+        TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[" + (digit - '1') + "]");
+    }
+
+    static string Result()
+    {
+        Until(() => GameObject.Find("Canvas_Online/Panel_finish") != null);
+        Assert.Null(GameObject.Find("Canvas_Main_Game"));
+        return TestGame.Show("Canvas_Online/Panel_finish");
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TwoPlayersArePairedPlayOneMapAndTheFirstToFillTheBoardWins(bool aFinishes)
+    {
+        TestGame.Start(true);
+        User b = TestGame.Server.State.UserByDevice("other-device");
+        Client room = StartDuel(b);
+        string players = TestGame.Show("Canvas_Online/Players");
+        Assert.Contains("Text_name  Text \"玩家1\"", players.Split("Image_right")[0]);
+        Assert.Contains("Text_name  Text \"玩家2\"", players.Split("Image_right")[1]);
+        string map = Unpack<JoinRoomResponse>(room.Event(MatchOperationCode.ONLINE_OPERATION_JOIN)).map;
+        Assert.Equal(map, string.Concat(GameController.Instance.allItem.OrderBy(i => i.index.x * 9 + i.index.y).Select(i => i.value)));
+
+        Assert.Contains("Text \"3\"", TestGame.Show("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
+        TestGame.Wait(1.05f);
+        Assert.Contains("Text \"2\"", TestGame.Show("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
+        TestGame.Wait(2);
+        Assert.Null(GameObject.Find("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
+
+        string solution = GameServer.Solve(map);
+        List<int> blanks = Blanks();
+        Enter(blanks[0], solution[blanks[0]]);
+        Until(() => room.Event(MatchOperationCode.ONLINE_OPERATION_SYNGROUP) != null && TestGame.Find<UnityEngine.UI.Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_self/slider_self").value > 0);
+        Assert.Equal(new object[] { 1, UidA }, new[] { room.Events.Last()[1], room.Events.Last()[4] });
+        Assert.Equal(1f / blanks.Count, TestGame.Find<UnityEngine.UI.Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_self/slider_self").value);
+        room.Send((byte)MatchOperationCode.ONLINE_OPERATION_SYNGROUP, 0, Pack(blanks[1], solution[blanks[1]] - '0'));
+        Until(() => TestGame.Find<UnityEngine.UI.Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_outher/slider_ouhter").value > 0);
+        Assert.Contains("Text \"1/" + blanks.Count + "\"", TestGame.Show("Canvas_Main_Game/Panel_DuiZhanTop/text_outherProgress"));
+
+        foreach (int cell in blanks.Where(c => c != blanks[aFinishes ? 0 : 1]))
+        {
+            if (aFinishes)
+            {
+                Enter(cell, solution[cell]);
+            }
+            else
+            {
+                room.Send((byte)MatchOperationCode.ONLINE_OPERATION_SYNGROUP, 0, Pack(cell, solution[cell] - '0'));
+            }
+        }
+        string result = Result();
+        Assert.Equal(aFinishes, result.Contains("imgWinLogo"));
+        Assert.Equal(!aFinishes, result.Contains("再接再厉"));
+        Until(() => room.Event(MatchOperationCode.CODE_MATCH_TIEM_ONLINE_FINISH) != null);
+        List<Settlement> settlement = new List<Settlement>();
+        MessageData.CreateMessage((byte[])room.Event(MatchOperationCode.CODE_MATCH_TIEM_ONLINE_FINISH)[1]).Pakcet2Object(settlement);
+        Assert.Equal(aFinishes ? UidA : b.Uid, settlement[0].id);
+        Assert.Equal(1, TestGame.Server.State.FindUid(settlement[0].id).DuelWins);
+    }
+}

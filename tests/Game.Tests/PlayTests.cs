@@ -1,0 +1,284 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Issue 4 (and the build's first test): level mode, hourly maps, board and keyboard, marks, undo
+/// and redo, save and continue, the guide, the back key.
+/// </summary>
+public class PlayTests
+{
+    const string Game = "Canvas_Main_Game";
+    const string Menu = "Canvas_Main_New/Panel_Main";
+
+    static string Board()
+    {
+        int n = GameController.Instance.mode;
+        return Game + "/Center/Board_" + n + "x" + n;
+    }
+
+    static UISelectItem Cell(int x, int y)
+    {
+        return TestGame.Find<UISelectItem>(Board() + "/Item_" + x + "_" + y);
+    }
+
+    static void Enter(int x, int y, int digit)
+    {
+        TestGame.Do("click " + Board() + "/Item_" + x + "_" + y);
+        TestGame.Do("click " + Game + "/Panel_KeyBoard/Keys/Key(Clone)[" + (digit - 1) + "]");
+    }
+
+    static UISelectItem FirstBlank()
+    {
+        return GameController.Instance.GetEmptySelectItem();
+    }
+
+    /// <summary>
+    /// Starts a level-mode game from the menu and closes the first game's guide.
+    /// </summary>
+    static void StartLevel(string key)
+    {
+        TestGame.Start(true);
+        TestGame.Do("click " + Menu + "/Button_StartGame_" + key);
+        TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_1/Button_Next");
+        TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_2/Button_Next");
+        TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_3/Button_Close");
+    }
+
+    /// <summary>
+    /// Fills every blank through the board and keyboard with the digits in solution.
+    /// </summary>
+    static void Solve(string solution)
+    {
+        int n = GameController.Instance.mode;
+        foreach (UISelectItem item in GameController.Instance.allItem.Where(i => i.selectType == SelectType.Dynamic).ToList())
+        {
+            Enter(item.index.x, item.index.y, solution[item.index.x * n + item.index.y] - '0');
+        }
+    }
+
+    [Theory]
+    [InlineData("row")]
+    [InlineData("column")]
+    [InlineData("box")]
+    public void RepeatedDigitMarksBothCellsAsErrors(string unit)
+    {
+        StartLevel("4_1");
+        var items = GameController.Instance.allItem;
+        System.Func<UISelectItem, UISelectItem, bool> same = (a, b) => unit == "row" ? a.index.x == b.index.x : unit == "column" ? a.index.y == b.index.y : a.group == b.group;
+        UISelectItem given = items.First(g => g.selectType == SelectType.Static && items.Any(b => b.selectType == SelectType.Dynamic && same(g, b)));
+        UISelectItem blank = items.First(b => b.selectType == SelectType.Dynamic && same(given, b));
+        Enter(blank.index.x, blank.index.y, given.value);
+        Assert.Equal(GameController.Instance.errorColor, blank.GetComponent<Image>().color);
+        Assert.Equal(GameController.Instance.errorColor, given.GetComponent<Image>().color);
+    }
+
+    [Theory]
+    [InlineData("4_1", 4)]
+    [InlineData("6_1", 6)]
+    [InlineData("9_1", 9)]
+    [InlineData("9_2", 9)]
+    [InlineData("9_3", 9)]
+    [InlineData("9_4", 9)]
+    [InlineData("9_5", 9)]
+    [InlineData("9_6", 9)]
+    public void EachModeStartsItsBoardProgressAndClock(string key, int size)
+    {
+        StartLevel(key);
+        TestGame.Wait(2);
+        string game = TestGame.Show(Game);
+        Assert.Contains("Board_" + size + "x" + size, game);
+        Assert.Contains("Item_" + (size - 1) + "_" + (size - 1), game);
+        Assert.Contains("Text_Progress  Text \"1/4\"", game);
+        Assert.Contains("Text_Time  Text \" [00:02]\"", game);
+        Assert.Contains("Key(Clone)[" + (size - 1) + "]", game);
+    }
+
+    [Fact]
+    public void DigitGoesInAndUndoRedoClearWork()
+    {
+        StartLevel("9_1");
+        UISelectItem blank = FirstBlank();
+        string solution = GameMain.Instance.currentLevels[0].result;
+        int digit = solution[blank.index.x * 9 + blank.index.y] - '0';
+        Enter(blank.index.x, blank.index.y, digit);
+        Assert.Equal(digit + "", blank.text_value.text);
+
+        TestGame.Do("click " + Game + "/Button_Undo");
+        Assert.Equal("", blank.text_value.text);
+        TestGame.Do("click " + Game + "/Button_Redo");
+        Assert.Equal(digit + "", blank.text_value.text);
+        TestGame.Do("click " + Board() + "/Item_" + blank.index.x + "_" + blank.index.y);
+        TestGame.Do("click " + Game + "/Button_Clear");
+        Assert.Equal("", blank.text_value.text);
+    }
+
+    [Fact]
+    public void FlagModePutsPencilMarks()
+    {
+        StartLevel("9_1");
+        UISelectItem blank = FirstBlank();
+        TestGame.Do("click " + Board() + "/Item_" + blank.index.x + "_" + blank.index.y);
+        TestGame.Do("click " + Game + "/Panel_KeyBoard/Button_Flag");
+        TestGame.Do("click " + Game + "/Panel_KeyBoard/Keys/Key(Clone)[2]");
+        TestGame.Do("click " + Game + "/Panel_KeyBoard/Keys/Key(Clone)[6]");
+        Assert.Equal(new[] { "", "", "3", "", "", "", "7", "", "" }, blank.GetFlagValue());
+        Assert.Equal("", blank.text_value.text);
+        TestGame.Do("click " + Game + "/Panel_KeyBoard/Button_Flag");
+        Enter(blank.index.x, blank.index.y, 5);
+        Assert.Equal("5", blank.text_value.text);
+        Assert.All(blank.GetFlagValue(), f => Assert.Equal("", f));
+    }
+
+    [Fact]
+    public void FinishedLevelShowsResultAndUnlocksTheNext()
+    {
+        StartLevel("4_1");
+        TestGame.Wait(3);
+        Solve(GameMain.Instance.currentLevels[0].result);
+        TestGame.Wait(0.5f);
+        string result = TestGame.Show(Game + "/Panel_Accounts");
+        Assert.Contains("text_progerss  Text \"1/4\"", result);
+        Assert.Contains("text_time  Text \"00:03\"", result);
+        Assert.Equal("1", PlayerData.GetUserMate("4_1"));
+
+        TestGame.Do("click " + Game + "/Panel_Accounts/btn_next");
+        TestGame.Wait(0.1f);
+        Assert.Contains("Text_Progress  Text \"2/4\"", TestGame.Show(Game + "/Top"));
+        Assert.NotNull(GameObject.Find(Game + "/Top/Button_Front"));
+        Assert.Null(GameObject.Find(Game + "/Top/Button_Next"));
+        TestGame.Do("click " + Game + "/Top/Button_Front");
+        TestGame.Wait(0.1f);
+        Assert.Contains("Text_Progress  Text \"1/4\"", TestGame.Show(Game + "/Top"));
+        Assert.NotNull(GameObject.Find(Game + "/Top/Button_Next"));
+    }
+
+    [Theory]
+    [InlineData(0, 4)]
+    [InlineData(1, 6)]
+    [InlineData(2, 9)]
+    [InlineData(3, 9)]
+    [InlineData(4, 9)]
+    public void HourlyMapOfEachTypePlaysToTheEnd(int type, int size)
+    {
+        TestGame.Start(true);
+        TestGame.Do("click " + Menu + "/Button_ZhengDian_" + type);
+        Assert.Equal(size, GameController.Instance.mode);
+        int[] grid = GameController.Instance.allItem.OrderBy(i => i.index.x * size + i.index.y).Select(i => i.value).ToArray();
+        Assert.True(SolveGrid(grid, size));
+        Solve(string.Concat(grid));
+        TestGame.Wait(0.5f);
+        Assert.Contains("text_progerss  Text \"整点挑战\"", TestGame.Show(Game + "/Panel_Accounts"));
+    }
+
+    static bool SolveGrid(int[] g, int n)
+    {
+        int i = System.Array.IndexOf(g, 0);
+        if (i < 0)
+        {
+            return true;
+        }
+        int rows = n == 9 ? 3 : 2, cols = n / rows, x = i / n, y = i % n;
+        for (int d = 1; d <= n; d++)
+        {
+            bool ok = true;
+            for (int k = 0; k < n && ok; k++)
+            {
+                int bx = x / rows * rows + k / cols, by = y / cols * cols + k % cols;
+                ok = g[x * n + k] != d && g[k * n + y] != d && g[bx * n + by] != d;
+            }
+            if (ok)
+            {
+                g[i] = d;
+                if (SolveGrid(g, n))
+                {
+                    return true;
+                }
+            }
+        }
+        g[i] = 0;
+        return false;
+    }
+
+    [Fact]
+    public void TestModeFillsLevelsByItself()
+    {
+        TestGame.Start(true);
+        TestGame.Do("click " + Menu + "/Button_TestGame");
+        Engine.RunFor(0.2f);
+        Assert.Equal(GameMode.Test, GameMain.Instance.gameMode);
+        Assert.Equal(1, GameMain.Instance.currentLevel);
+    }
+
+    [Fact]
+    public void HalfDoneLevelContinuesFromMenuAndUnfinishedList()
+    {
+        StartLevel("9_1");
+        TestGame.Wait(4);
+        UISelectItem blank = FirstBlank();
+        Enter(blank.index.x, blank.index.y, 5);
+        TestGame.Do("click " + Game + "/Top/Button_Menu");
+        Assert.False(TestGame.Shown(Game));
+
+        TestGame.Do("click " + Menu + "/btnContinue");
+        Assert.Equal("5", Cell(blank.index.x, blank.index.y).text_value.text);
+        TestGame.Wait(1);
+        Assert.Contains("Text_Time  Text \" [00:05]\"", TestGame.Show(Game + "/Top"));
+        TestGame.Do("click " + Game + "/Top/Button_Menu");
+
+        TestGame.Do("click " + Menu + "/Button_Unfinished");
+        Assert.Contains("第1关", TestGame.Show("Canvas_Main_New/Panel_wwcdyx"));
+        TestGame.Do("click Canvas_Main_New/Panel_wwcdyx/Scroll View/content/Item_DontComplete(Clone)/btn_continue");
+        Assert.Equal("5", Cell(blank.index.x, blank.index.y).text_value.text);
+        TestGame.Do("click " + Game + "/Top/Button_Menu");
+
+        TestGame.Do("click " + Menu + "/Button_Unfinished");
+        TestGame.Do("click Canvas_Main_New/Panel_wwcdyx/Scroll View/content/Item_DontComplete(Clone)/btn_delete");
+        TestGame.Wait(0.1f);
+        Assert.Empty(PlayerData.gameConfig.dontCompletes);
+        Assert.DoesNotContain("第1关", TestGame.Show("Canvas_Main_New/Panel_wwcdyx"));
+    }
+
+    [Fact]
+    public void HalfDoneHourlyMapContinuesWithItsMap()
+    {
+        TestGame.Start(true);
+        TestGame.Do("click " + Menu + "/Button_ZhengDian_2");
+        string map = GameMain.Instance.zhengdianMap;
+        UISelectItem blank = FirstBlank();
+        Enter(blank.index.x, blank.index.y, 5);
+        TestGame.Do("click " + Game + "/Top/Button_Menu");
+        TestGame.Do("click " + Menu + "/btnContinue");
+        Assert.Equal(map, GameMain.Instance.zhengdianMap);
+        Assert.Equal("5", Cell(blank.index.x, blank.index.y).text_value.text);
+    }
+
+    [Fact]
+    public void GuideShowsOnTheFirstGameOnly()
+    {
+        TestGame.Start(true);
+        TestGame.Do("click " + Menu + "/Button_StartGame_4_1");
+        Assert.Contains("Page_1", TestGame.Show("Canvas_GUIDE"));
+        TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_1/Button_Next");
+        TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_2/Button_Next");
+        TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_3/Button_Close");
+        Solve(GameMain.Instance.currentLevels[0].result);
+        TestGame.Do("click " + Game + "/Panel_Accounts/btn_next");
+        Assert.False(TestGame.Shown("Canvas_GUIDE"));
+    }
+
+    [Fact]
+    public void BackKeyPausesAGame()
+    {
+        StartLevel("4_1");
+        TestGame.Wait(2);
+        TestGame.Do("key Escape");
+        TestGame.Wait(3);
+        Assert.Contains("Button_Continue", TestGame.Show(Game + "/Panel_Pause"));
+        Assert.Contains("[00:02]", TestGame.Show(Game + "/Top"));
+        TestGame.Do("click " + Game + "/Panel_Pause/Content/Button_Continue");
+        TestGame.Wait(1);
+        Assert.Contains("[00:03]", TestGame.Show(Game + "/Top"));
+    }
+}
