@@ -11,14 +11,14 @@ namespace GameServerStandIn
 {
     /// <summary>
     /// The match server pairs two searching players into a room of the room server (RoomServer.cs);
-    /// a player left alone for BotWait gets a room with a bot. Every duel call runs under State.Sync.
+    /// a player left alone for BotWaitSeconds gets a room with a bot. Every duel call runs under State.Sync.
     /// </summary>
     public partial class GameServer
     {
         public const int MatchPort = 5015, RoomPort = 5016;
 
         /// <summary>How long a lone searching player waits before the bot takes the other seat.</summary>
-        public TimeSpan BotWait = TimeSpan.FromSeconds(10);
+        public int BotWaitSeconds = 10;
 
         private readonly List<TcpListener> duelListeners = new List<TcpListener>();
         private readonly List<TcpClient> duelClients = new List<TcpClient>();
@@ -165,7 +165,7 @@ namespace GameServerStandIn
                     Console.WriteLine("[SDMatchServer] uid " + peer.Uid + " waited alone -> room " + room.Id + " with a bot");
                     RoomReply(peer, MatchOperationCode.Timeout, room);
                 }
-            }, null, BotWait, Timeout.InfiniteTimeSpan);
+            }, null, TimeSpan.FromSeconds(BotWaitSeconds), Timeout.InfiniteTimeSpan);
         }
 
         private void RoomReply(DuelPeer peer, MatchOperationCode code, Room room)

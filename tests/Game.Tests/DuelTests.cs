@@ -93,7 +93,7 @@ public class DuelTests
             Until(() => room.Replies.Count == 1);
             room.Send((byte)MatchOperationCode.Join, 0, Pack((string)match.Replies[1][1], b.Uid));
         }
-        Until(() => GameObject.Find("Canvas_Online/Players") != null);
+        Until(() => TestGame.Shown("Canvas_Online/Players"));
         Until(() => GameController.Instance.allItem.Count == 81);
         return room;
     }
@@ -116,8 +116,8 @@ public class DuelTests
 
     static string Result()
     {
-        Until(() => GameObject.Find("Canvas_Online/Panel_finish") != null);
-        Assert.Null(GameObject.Find("Canvas_Main_Game"));
+        Until(() => TestGame.Shown("Canvas_Online/Panel_finish"));
+        Assert.False(TestGame.Shown("Canvas_Main_Game"));
         return TestGame.Show("Canvas_Online/Panel_finish");
     }
 
@@ -132,14 +132,16 @@ public class DuelTests
         string players = TestGame.Show("Canvas_Online/Players");
         Assert.Contains("Text_name  Text \"玩家1\"", players.Split("Image_right")[0]);
         Assert.Contains("Text_name  Text \"玩家2\"", players.Split("Image_right")[1]);
-        string map = Unpack<JoinRoomResponse>(room.Event(MatchOperationCode.ONLINE_OPERATION_JOIN)).map;
+        JoinRoomResponse join = Unpack<JoinRoomResponse>(room.Event(MatchOperationCode.ONLINE_OPERATION_JOIN));
+        Assert.Equal(new[] { b.Uid, UidA }, join.playerInfo.Select(i => i.playerID));
+        string map = join.map;
         Assert.Equal(map, string.Concat(GameController.Instance.allItem.OrderBy(i => i.index.x * 9 + i.index.y).Select(i => i.value)));
 
         Assert.Contains("Text \"3\"", TestGame.Show("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
         TestGame.Wait(1.05f);
         Assert.Contains("Text \"2\"", TestGame.Show("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
         TestGame.Wait(2);
-        Assert.Null(GameObject.Find("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
+        Assert.False(TestGame.Shown("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
 
         string solution = GameServer.Solve(map);
         List<int> blanks = Blanks();
@@ -170,5 +172,86 @@ public class DuelTests
         MessageData.CreateMessage((byte[])room.Event(MatchOperationCode.CODE_MATCH_TIEM_ONLINE_FINISH)[1]).Pakcet2Object(settlement);
         Assert.Equal(aFinishes ? UidA : b.Uid, settlement[0].id);
         Assert.Equal(1, TestGame.Server.State.FindUid(settlement[0].id).DuelWins);
+    }
+
+    static void UseItem(int n, string tip)
+    {
+        // The item key's menu toggles with every cell chosen too, so it may take a second tap.
+        for (int i = 0; i < 2 && !TestGame.Shown("Canvas_Main_Game/Panel_KeyBoard/Items"); i++)
+        {
+            TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[9]");
+        }
+        TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Items/Key_Item" + n);
+        Until(() => TestGame.Show("Canvas_Tips").Contains(tip));
+    }
+
+    [Fact]
+    public void ItemsCostGoldOnceAreRefusedWhenShortOrUsedAndReachTheOpponent()
+    {
+        TestGame.Start(true);
+        User a = TestGame.Server.State.FindUid(UidA);
+        Client room = StartDuel(TestGame.Server.State.UserByDevice("other-device"));
+        TestGame.Wait(3.1f);
+        int cell = Blanks()[0];
+        TestGame.Do("click Canvas_Main_Game/Center/Board_9x9/Item_" + cell / 9 + "_" + cell % 9);
+        a.Gold = GameServer.ItemGold;
+        UseItem(1, "使用成功！，玩家2被涂抹了");
+        Until(() => room.Event(MatchOperationCode.ONLINE_PROP_MALIPULATION) != null);
+        Assert.Equal(0, a.Gold);
+        UseItem(1, "已经使用过不能再次使用");
+        UseItem(2, "金币不足，不能使用");
+        a.Gold = GameServer.ItemGold;
+        UseItem(2, "");
+        string key = "Key(Clone)[" + (Solution()[cell] - '1') + "]  Image none #000000";
+        Until(() => TestGame.Show("Canvas_Main_Game/Panel_KeyBoard/Keys").Contains(key));
+        UseItem(2, "已经使用过不能再次使用");
+
+        room.Peer.OpCustom((byte)MatchOperationCode.ONLINE_PROP_OWN, new Dictionary<byte, object>(), true);
+        Until(() => TestGame.Show("Canvas_Tips").Contains("你被对手被涂抹了"));
+        int smeared = (int)room.Event(MatchOperationCode.ONLINE_PROP_OWN_NUM)[1];
+        Assert.True(TestGame.Shown("Canvas_Main_Game/Center/Board_9x9/Item_" + smeared / 9 + "_" + smeared % 9 + "/Image_Mask"));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SurrenderEndsTheDuelForBothAndTheOtherWins(bool aSurrenders)
+    {
+        TestGame.Start(true);
+        User b = TestGame.Server.State.UserByDevice("other-device");
+        Client room = StartDuel(b);
+        TestGame.Wait(3.1f);
+        if (aSurrenders)
+        {
+            TestGame.Do("click Canvas_Main_Game/Panel_DuiZhanTop/Button_Pause");
+            TestGame.Do("click Canvas_Main_Game/Panel_Pause/Content_Net/Button_Surrender");
+            Assert.Contains("你你确定要放弃本场比赛吗？", TestGame.Show("Canvas_Dialog"));
+            TestGame.Do("click Canvas_Dialog/Dialog/Buttons/Button_Okey(Clone)");
+        }
+        else
+        {
+            room.Peer.OpCustom((byte)MatchOperationCode.PlayerSurrender, new Dictionary<byte, object>(), true);
+        }
+        Assert.Equal(!aSurrenders, Result().Contains("imgWinLogo"));
+        Assert.Contains(aSurrenders ? "你放弃了本场比赛！" : "你的对手放弃了比赛", TestGame.Show("Canvas_Dialog"));
+        Until(() => room.Event(MatchOperationCode.ONLINE_PROP_ABNORMAL_NUM) != null);
+        List<Settlement> settlement = new List<Settlement>();
+        MessageData.CreateMessage((byte[])room.Event(MatchOperationCode.ONLINE_PROP_ABNORMAL_NUM)[1]).Pakcet2Object(settlement);
+        Assert.Equal(aSurrenders ? b.Uid : UidA, settlement[0].id);
+    }
+
+    [Fact]
+    public void ALonePlayerGetsABotThatPlaysNoMoveAndWinsWhenTheClockRunsOut()
+    {
+        TestGame.Start(true);
+        TestGame.Server.BotWaitSeconds = 1;
+        TestGame.Server.DuelSeconds = 4;
+        StartDuel(null);
+        Assert.Contains("Text_name  Text \"数独达人\"", TestGame.Show("Canvas_Online/Players"));
+        TestGame.Wait(3.1f);
+        int cell = Blanks()[0];
+        Enter(cell, Solution()[cell]);
+        Assert.Contains("imgWinLogo", Result());
+        Assert.Equal(1, TestGame.Server.State.FindUid(UidA).DuelWins);
     }
 }

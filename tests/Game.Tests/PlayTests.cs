@@ -41,6 +41,14 @@ public class PlayTests
     {
         TestGame.Start(true);
         TestGame.Do("click " + Menu + "/Button_StartGame_" + key);
+        CloseGuide();
+    }
+
+    /// <summary>
+    /// The guide opens on every game start until a first game is finished.
+    /// </summary>
+    static void CloseGuide()
+    {
         TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_1/Button_Next");
         TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_2/Button_Next");
         TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_3/Button_Close");
@@ -220,9 +228,14 @@ public class PlayTests
         Enter(blank.index.x, blank.index.y, 5);
         TestGame.Do("click " + Game + "/Top/Button_Menu");
         Assert.False(TestGame.Shown(Game));
+        GameConfig saved = new GameConfig();
+        MessageData.CreateMessage(System.IO.File.ReadAllBytes(System.IO.Path.Combine(AssetPath.filepath, "udata.md"))).Pakcet2Object(saved);
+        Assert.Equal("5", saved.dontCompletes[0].currentInfo[0].value);
+        Assert.Equal("9_1", saved.dontCompletes[0].gameMode);
 
         TestGame.Do("click " + Menu + "/btnContinue");
         Assert.Equal("5", Cell(blank.index.x, blank.index.y).text_value.text);
+        CloseGuide();
         TestGame.Wait(1);
         Assert.Contains("Text_Time  Text \" [00:05]\"", TestGame.Show(Game + "/Top"));
         TestGame.Do("click " + Game + "/Top/Button_Menu");
@@ -260,9 +273,7 @@ public class PlayTests
         TestGame.Start(true);
         TestGame.Do("click " + Menu + "/Button_StartGame_4_1");
         Assert.Contains("Page_1", TestGame.Show("Canvas_GUIDE"));
-        TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_1/Button_Next");
-        TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_2/Button_Next");
-        TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_3/Button_Close");
+        CloseGuide();
         Solve(GameMain.Instance.currentLevels[0].result);
         TestGame.Do("click " + Game + "/Panel_Accounts/btn_next");
         Assert.False(TestGame.Shown("Canvas_GUIDE"));
