@@ -17,6 +17,7 @@ public static partial class Scenes
 
         UIPanelDuizhanRank rank = Add<UIPanelDuizhanRank>(w, "Panel_RankPass", false);
         GameObject p = rank.gameObject;
+        // The duel ranking's rows are the menu's rank rows (registered by BuildMenuPanels).
         rank.listview = List(p, "listview", Resources.Load<GameObject>("UIRankPassItem"));
         rank.bottom = Footer(rank.listview);
         online.btnSearchPlayer = TextButton(p, "Button_Match", "开始匹配");

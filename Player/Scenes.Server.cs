@@ -88,11 +88,10 @@ public static partial class Scenes
         Toggle(search.tr_mode.gameObject, "Toggle_Local", "本地");
         Toggle(search.tr_mode.gameObject, "Toggle_Online", "整点");
         search.tr_level = Add<UIToggleRoot>(p, "tr_level");
-        search.toggleTexts = new System.Collections.Generic.List<Text>();
         string[] levels = { "四宫", "六宫", "普通", "专家", "大师", "导师", "隐士", "国手" };
         for (int i = 0; i < levels.Length; i++)
         {
-            search.toggleTexts.Add(Toggle(search.tr_level.gameObject, "Toggle_" + i, levels[i]).GetComponentInChildren<Text>());
+            Toggle(search.tr_level.gameObject, "Toggle_" + i, levels[i]);
         }
         search.input_sort = Add<InputField>(p, "input_sort");
         search.tipsText = Label(p, "tipsText", "输入整点挑战的关卡编号").gameObject;
@@ -103,8 +102,9 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Canvas_Main: the windows-of-their-own panels (their OnShut shuts the window too): the hourly
-    /// challenge list and the feedback board, with their buttons on the main menu.
+    /// Canvas_Main, the window of the two panels whose OnShut shuts their window too (so they cannot
+    /// sit in the menu's window): the hourly challenge list and the feedback board, with their
+    /// buttons on the main menu.
     /// </summary>
     static void BuildServerPanels(UIController ui)
     {
@@ -117,7 +117,6 @@ public static partial class Scenes
         {
             UIZhengdianItem item = Fill(go.AddComponent<UIZhengdianItem>());
             Label(item.btn_start.gameObject, "Text", "开始");
-            item.ranks = new System.Collections.Generic.List<GameObject>();
             for (int i = 0; i < 4; i++)
             {
                 GameObject r = Child(go, "Rank_" + i, i < 3);

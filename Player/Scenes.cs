@@ -93,7 +93,6 @@ public static partial class Scenes
         BuildGame(gameMain, controller, ui);
         BuildServerPanels(ui);
         BuildOnline(ui);
-        Add<HWindowBase>(null, "Canvas_Main");
         BuildGuide(Add<UIPanelGuide>(null, "Canvas_GUIDE"));
     }
 

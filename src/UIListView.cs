@@ -22,12 +22,6 @@ public class UIListView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     bool inited;
     OnScrollChangeListener scrollListener;
 
-    void Start()
-    {
-        // UIPanelDuizhanRank 没有调用 Init
-        Init();
-    }
-
     public void Init()
     {
         if (inited)
@@ -49,9 +43,9 @@ public class UIListView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         }
         scrollRect.onValueChanged.AddListener(v =>
         {
-            if (Listener != null)
+            if (scrollListener != null)
             {
-                Listener.OnScrollChange(v.x, v.y);
+                scrollListener.OnScrollChange(v.x, v.y);
             }
         });
     }
@@ -164,40 +158,25 @@ public class UIListView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        if (Listener != null)
+        if (scrollListener != null)
         {
-            Listener.OnScrollDragBegin(scrollRect.normalizedPosition.x, scrollRect.normalizedPosition.y);
+            scrollListener.OnScrollDragBegin(scrollRect.normalizedPosition.x, scrollRect.normalizedPosition.y);
         }
     }
 
     public void OnDrag(PointerEventData eventData)
     {
-        if (Listener != null)
+        if (scrollListener != null)
         {
-            Listener.OnScrollDrag(scrollRect.normalizedPosition.x, scrollRect.normalizedPosition.y);
+            scrollListener.OnScrollDrag(scrollRect.normalizedPosition.x, scrollRect.normalizedPosition.y);
         }
     }
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (Listener != null)
+        if (scrollListener != null)
         {
-            Listener.OnScrollDragEnd(scrollRect.normalizedPosition.x, scrollRect.normalizedPosition.y);
-        }
-    }
-
-    /// <summary>
-    /// 未设置监听时用父级中实现了 OnScrollChangeListener 的组件（UIPanelDuizhanRank 实现了接口但没有设置）。
-    /// </summary>
-    OnScrollChangeListener Listener
-    {
-        get
-        {
-            if (scrollListener == null)
-            {
-                scrollListener = GetComponentInParent<OnScrollChangeListener>();
-            }
-            return scrollListener;
+            scrollListener.OnScrollDragEnd(scrollRect.normalizedPosition.x, scrollRect.normalizedPosition.y);
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using ExitGames.Client.Photon;
 using GameServerStandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -98,9 +99,9 @@ public class DuelTests
         return room;
     }
 
-    static string Solution()
+    static string BoardMap()
     {
-        return GameServer.Solve(string.Concat(GameController.Instance.allItem.OrderBy(i => i.index.x * 9 + i.index.y).Select(i => i.value)));
+        return string.Concat(GameController.Instance.allItem.OrderBy(i => i.index.x * 9 + i.index.y).Select(i => i.value));
     }
 
     static List<int> Blanks()
@@ -134,8 +135,7 @@ public class DuelTests
         Assert.Contains("Text_name  Text \"玩家2\"", players.Split("Image_right")[1]);
         JoinRoomResponse join = Unpack<JoinRoomResponse>(room.Event(MatchOperationCode.ONLINE_OPERATION_JOIN));
         Assert.Equal(new[] { b.Uid, UidA }, join.playerInfo.Select(i => i.playerID));
-        string map = join.map;
-        Assert.Equal(map, string.Concat(GameController.Instance.allItem.OrderBy(i => i.index.x * 9 + i.index.y).Select(i => i.value)));
+        Assert.Equal(join.map, BoardMap());
 
         Assert.Contains("Text \"3\"", TestGame.Show("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
         TestGame.Wait(1.05f);
@@ -143,14 +143,14 @@ public class DuelTests
         TestGame.Wait(2);
         Assert.False(TestGame.Shown("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
 
-        string solution = GameServer.Solve(map);
+        string solution = GameServer.Solve(join.map);
         List<int> blanks = Blanks();
         Enter(blanks[0], solution[blanks[0]]);
-        Until(() => room.Event(MatchOperationCode.ONLINE_OPERATION_SYNGROUP) != null && TestGame.Find<UnityEngine.UI.Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_self/slider_self").value > 0);
+        Until(() => room.Event(MatchOperationCode.ONLINE_OPERATION_SYNGROUP) != null && TestGame.Find<Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_self/slider_self").value > 0);
         Assert.Equal(new object[] { 1, UidA }, new[] { room.Events.Last()[1], room.Events.Last()[4] });
-        Assert.Equal(1f / blanks.Count, TestGame.Find<UnityEngine.UI.Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_self/slider_self").value);
+        Assert.Equal(1f / blanks.Count, TestGame.Find<Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_self/slider_self").value);
         room.Send((byte)MatchOperationCode.ONLINE_OPERATION_SYNGROUP, 0, Pack(blanks[1], solution[blanks[1]] - '0'));
-        Until(() => TestGame.Find<UnityEngine.UI.Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_outher/slider_ouhter").value > 0);
+        Until(() => TestGame.Find<Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_outher/slider_ouhter").value > 0);
         Assert.Contains("Text \"1/" + blanks.Count + "\"", TestGame.Show("Canvas_Main_Game/Panel_DuiZhanTop/text_outherProgress"));
 
         foreach (int cell in blanks.Where(c => c != blanks[aFinishes ? 0 : 1]))
@@ -168,8 +168,7 @@ public class DuelTests
         Assert.Equal(aFinishes, result.Contains("imgWinLogo"));
         Assert.Equal(!aFinishes, result.Contains("再接再厉"));
         Until(() => room.Event(MatchOperationCode.CODE_MATCH_TIEM_ONLINE_FINISH) != null);
-        List<Settlement> settlement = new List<Settlement>();
-        MessageData.CreateMessage((byte[])room.Event(MatchOperationCode.CODE_MATCH_TIEM_ONLINE_FINISH)[1]).Pakcet2Object(settlement);
+        List<Settlement> settlement = Unpack<List<Settlement>>(room.Event(MatchOperationCode.CODE_MATCH_TIEM_ONLINE_FINISH));
         Assert.Equal(aFinishes ? UidA : b.Uid, settlement[0].id);
         Assert.Equal(1, TestGame.Server.State.FindUid(settlement[0].id).DuelWins);
     }
@@ -182,7 +181,10 @@ public class DuelTests
             TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[9]");
         }
         TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Items/Key_Item" + n);
-        Until(() => TestGame.Show("Canvas_Tips").Contains(tip));
+        if (tip != null)
+        {
+            Until(() => TestGame.Show("Canvas_Tips").Contains(tip));
+        }
     }
 
     [Fact]
@@ -201,8 +203,8 @@ public class DuelTests
         UseItem(1, "已经使用过不能再次使用");
         UseItem(2, "金币不足，不能使用");
         a.Gold = GameServer.ItemGold;
-        UseItem(2, "");
-        string key = "Key(Clone)[" + (Solution()[cell] - '1') + "]  Image none #000000";
+        UseItem(2, null);
+        string key = "Key(Clone)[" + (GameServer.Solve(BoardMap())[cell] - '1') + "]  Image none #000000";
         Until(() => TestGame.Show("Canvas_Main_Game/Panel_KeyBoard/Keys").Contains(key));
         UseItem(2, "已经使用过不能再次使用");
 
@@ -235,8 +237,7 @@ public class DuelTests
         Assert.Equal(!aSurrenders, Result().Contains("imgWinLogo"));
         Assert.Contains(aSurrenders ? "你放弃了本场比赛！" : "你的对手放弃了比赛", TestGame.Show("Canvas_Dialog"));
         Until(() => room.Event(MatchOperationCode.ONLINE_PROP_ABNORMAL_NUM) != null);
-        List<Settlement> settlement = new List<Settlement>();
-        MessageData.CreateMessage((byte[])room.Event(MatchOperationCode.ONLINE_PROP_ABNORMAL_NUM)[1]).Pakcet2Object(settlement);
+        List<Settlement> settlement = Unpack<List<Settlement>>(room.Event(MatchOperationCode.ONLINE_PROP_ABNORMAL_NUM));
         Assert.Equal(aSurrenders ? b.Uid : UidA, settlement[0].id);
     }
 
@@ -250,7 +251,7 @@ public class DuelTests
         Assert.Contains("Text_name  Text \"数独达人\"", TestGame.Show("Canvas_Online/Players"));
         TestGame.Wait(3.1f);
         int cell = Blanks()[0];
-        Enter(cell, Solution()[cell]);
+        Enter(cell, GameServer.Solve(BoardMap())[cell]);
         Assert.Contains("imgWinLogo", Result());
         Assert.Equal(1, TestGame.Server.State.FindUid(UidA).DuelWins);
     }

@@ -222,6 +222,21 @@ public class ServerTests
     }
 
     [Fact]
+    public void DuelRankPanelPullsToRefreshAndLoadsMore()
+    {
+        const string L = "Canvas_Online/Panel_RankPass/listview";
+        TestGame.Start(true);
+        TwentyFourBetterPlayers();
+        Tap(M + "Button_Duizhan");
+        TestGame.Do("drag " + L + " 5000");
+        TestGame.Wait(0.3f);
+        Assert.Equal(10, Count(TestGame.Show(L), "UIRankPassItem(Clone)"));
+        TestGame.Do("drag " + L + " -5000");
+        TestGame.Wait(0.3f);
+        Assert.Equal(20, Count(TestGame.Show(L), "UIRankPassItem(Clone)"));
+    }
+
+    [Fact]
     public void RankRewardShowsMyDuelRankAndItsGold()
     {
         TestGame.Start(true);
