@@ -54,18 +54,6 @@ public class PlayTests
         TestGame.Do("click Canvas_GUIDE/ViewPager/Pages/Page_3/Button_Close");
     }
 
-    /// <summary>
-    /// Fills every blank through the board and keyboard with the digits in solution.
-    /// </summary>
-    static void Solve(string solution)
-    {
-        int n = GameController.Instance.mode;
-        foreach (UISelectItem item in GameController.Instance.allItem.Where(i => i.selectType == SelectType.Dynamic).ToList())
-        {
-            Enter(item.index.x, item.index.y, solution[item.index.x * n + item.index.y] - '0');
-        }
-    }
-
     [Theory]
     [InlineData("row")]
     [InlineData("column")]
@@ -144,8 +132,7 @@ public class PlayTests
     {
         StartLevel("4_1");
         TestGame.Wait(3);
-        Solve(GameMain.Instance.currentLevels[0].result);
-        TestGame.Wait(0.5f);
+        TestGame.SolveBoard();
         string result = TestGame.Show(Game + "/Panel_Accounts");
         Assert.Contains("text_progerss  Text \"1/4\"", result);
         Assert.Contains("text_time  Text \"00:03\"", result);
@@ -173,40 +160,8 @@ public class PlayTests
         TestGame.Start(true);
         TestGame.Do("click " + Menu + "/Button_ZhengDian_" + type);
         Assert.Equal(size, GameController.Instance.mode);
-        int[] grid = GameController.Instance.allItem.OrderBy(i => i.index.x * size + i.index.y).Select(i => i.value).ToArray();
-        Assert.True(SolveGrid(grid, size));
-        Solve(string.Concat(grid));
-        TestGame.Wait(0.5f);
+        TestGame.SolveBoard();
         Assert.Contains("text_progerss  Text \"整点挑战\"", TestGame.Show(Game + "/Panel_Accounts"));
-    }
-
-    static bool SolveGrid(int[] g, int n)
-    {
-        int i = System.Array.IndexOf(g, 0);
-        if (i < 0)
-        {
-            return true;
-        }
-        int rows = n == 9 ? 3 : 2, cols = n / rows, x = i / n, y = i % n;
-        for (int d = 1; d <= n; d++)
-        {
-            bool ok = true;
-            for (int k = 0; k < n && ok; k++)
-            {
-                int bx = x / rows * rows + k / cols, by = y / cols * cols + k % cols;
-                ok = g[x * n + k] != d && g[k * n + y] != d && g[bx * n + by] != d;
-            }
-            if (ok)
-            {
-                g[i] = d;
-                if (SolveGrid(g, n))
-                {
-                    return true;
-                }
-            }
-        }
-        g[i] = 0;
-        return false;
     }
 
     [Fact]
@@ -274,7 +229,7 @@ public class PlayTests
         TestGame.Do("click " + Menu + "/Button_StartGame_4_1");
         Assert.Contains("Page_1", TestGame.Show("Canvas_GUIDE"));
         CloseGuide();
-        Solve(GameMain.Instance.currentLevels[0].result);
+        TestGame.SolveBoard();
         TestGame.Do("click " + Game + "/Panel_Accounts/btn_next");
         Assert.False(TestGame.Shown("Canvas_GUIDE"));
     }
@@ -291,5 +246,28 @@ public class PlayTests
         TestGame.Do("click " + Game + "/Panel_Pause/Content/Button_Continue");
         TestGame.Wait(1);
         Assert.Contains("[00:03]", TestGame.Show(Game + "/Top"));
+    }
+
+    [Theory]
+    [InlineData("2", null)]
+    [InlineData("3", "你还没有解锁此关卡！")]
+    [InlineData("0", "不存在此关卡！")]
+    [InlineData("", "不存在此关卡！")]
+    public void LocalSearchStartsAnUnlockedLevelOnly(string number, string refusal)
+    {
+        TestGame.Start(true);
+        PlayerData.PutUserMate("4_1", "1");
+        TestGame.Do("click " + Menu + "/Button_Search");
+        TestGame.Do("type Canvas_Main_New/Panel_Search/input_sort " + number);
+        TestGame.Do("click Canvas_Main_New/Panel_Search/btn_search");
+        if (refusal == null)
+        {
+            Assert.Contains("Text_Progress  Text \"2/4\"", TestGame.Show(Game + "/Top"));
+        }
+        else
+        {
+            Assert.Contains(refusal, TestGame.Show("Canvas_Dialog"));
+            Assert.False(TestGame.Shown(Game));
+        }
     }
 }

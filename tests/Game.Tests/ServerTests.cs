@@ -34,47 +34,6 @@ public class ServerTests
         get { return TestGame.Server.State.FindUid(PlayerData.userinfo.uid); }
     }
 
-    /// <summary>
-    /// Solves the board on screen and enters the answer as a player does: each blank cell, then
-    /// the key of its digit.
-    /// </summary>
-    static void Solve()
-    {
-        int n = GameController.Instance.mode;
-        int[] grid = GameController.Instance.allItem.OrderBy(i => i.index.x * n + i.index.y).Select(i => i.value).ToArray();
-        Assert.True(SolveGrid(grid, n));
-        foreach (UISelectItem item in GameController.Instance.allItem.Where(i => i.selectType == SelectType.Dynamic).ToList())
-        {
-            TestGame.Do("click Canvas_Main_Game/Center/Board_" + n + "x" + n + "/Item_" + item.index.x + "_" + item.index.y);
-            TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[" + (grid[item.index.x * n + item.index.y] - 1) + "]");
-        }
-        TestGame.Wait(0.5f);
-    }
-
-    static bool SolveGrid(int[] g, int n)
-    {
-        int i = System.Array.IndexOf(g, 0), rows = n == 9 ? 3 : 2, cols = n / rows;
-        if (i < 0)
-        {
-            return true;
-        }
-        for (g[i] = 1; g[i] <= n; g[i]++)
-        {
-            bool ok = true;
-            for (int k = 0, x = i / n, y = i % n; k < n && ok; k++)
-            {
-                int c = (x / rows * rows + k / cols) * n + y / cols * cols + k % cols;
-                ok = (x * n + k == i || g[x * n + k] != g[i]) && (k * n + y == i || g[k * n + y] != g[i]) && (c == i || g[c] != g[i]);
-            }
-            if (ok && SolveGrid(g, n))
-            {
-                return true;
-            }
-        }
-        g[i] = 0;
-        return false;
-    }
-
     [Fact]
     public void RenameIsKeptShownInTheRanksAndRefusedAgainWithinFiveMinutes()
     {
@@ -277,7 +236,7 @@ public class ServerTests
         Assert.StartsWith("no active object", TestGame.Show("Canvas_Main"));
         Assert.Contains("Board_4x4", TestGame.Show("Canvas_Main_Game/Center"));
         TestGame.Wait(3);
-        Solve();
+        TestGame.SolveBoard();
         Assert.Contains("Text \"整点挑战\"", TestGame.Show("Canvas_Main_Game/Panel_Accounts"));
         Tap("Canvas_Main_Game/Panel_Accounts/Button_Back");
 
@@ -324,7 +283,7 @@ public class ServerTests
     {
         TestGame.Start(true);
         Tap(M + "Button_StartGame_4_1");
-        Solve();
+        TestGame.SolveBoard();
         Assert.Contains("Text_Glod  Text \" +5\"", TestGame.Show("Canvas_Main_Game/Panel_Accounts"));
         Assert.Equal(105, Me.Gold);
         Tap("Canvas_Main_Game/Panel_Accounts/Button_Back");
@@ -332,7 +291,7 @@ public class ServerTests
         Tap(M + "Button_Search");
         Type("Canvas_Main_New/Panel_Search/input_sort", "1");
         Tap("Canvas_Main_New/Panel_Search/btn_search");
-        Solve();
+        TestGame.SolveBoard();
         Assert.Contains("已经通过此关，不再获得金币", TestGame.Show("Canvas_Dialog"));
         Assert.Equal(105, Me.Gold);
     }

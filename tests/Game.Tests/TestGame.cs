@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -96,5 +97,46 @@ public static class TestGame
     public static T Find<T>(string path) where T : Component
     {
         return GameObject.Find(path).GetComponent<T>();
+    }
+
+    /// <summary>
+    /// Solves the board on screen and enters the answer as a player does: each blank cell, then
+    /// the key of its digit.
+    /// </summary>
+    public static void SolveBoard()
+    {
+        int n = GameController.Instance.mode;
+        int[] grid = GameController.Instance.allItem.OrderBy(i => i.index.x * n + i.index.y).Select(i => i.value).ToArray();
+        Assert.True(SolveGrid(grid, n));
+        foreach (UISelectItem item in GameController.Instance.allItem.Where(i => i.selectType == SelectType.Dynamic).ToList())
+        {
+            TestGame.Do("click Canvas_Main_Game/Center/Board_" + n + "x" + n + "/Item_" + item.index.x + "_" + item.index.y);
+            TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[" + (grid[item.index.x * n + item.index.y] - 1) + "]");
+        }
+        TestGame.Wait(0.5f);
+    }
+
+    static bool SolveGrid(int[] g, int n)
+    {
+        int i = System.Array.IndexOf(g, 0), rows = n == 9 ? 3 : 2, cols = n / rows;
+        if (i < 0)
+        {
+            return true;
+        }
+        for (g[i] = 1; g[i] <= n; g[i]++)
+        {
+            bool ok = true;
+            for (int k = 0, x = i / n, y = i % n; k < n && ok; k++)
+            {
+                int c = (x / rows * rows + k / cols) * n + y / cols * cols + k % cols;
+                ok = (x * n + k == i || g[x * n + k] != g[i]) && (k * n + y == i || g[k * n + y] != g[i]) && (c == i || g[c] != g[i]);
+            }
+            if (ok && SolveGrid(g, n))
+            {
+                return true;
+            }
+        }
+        g[i] = 0;
+        return false;
     }
 }
