@@ -99,8 +99,13 @@ public static partial class Scenes
     static void BuildDialog()
     {
         UIDialog dialog = Add<UIDialog>(null, "Canvas_Dialog");
-        dialog.gameObject.AddComponent<Canvas>().enabled = false;
+        Canvas canvas = dialog.gameObject.AddComponent<Canvas>();
+        canvas.enabled = false;
+        canvas.sortingOrder = 10;
+        // The dialog's full-screen backdrop keeps touches off the screens under it.
         dialog.dialogRoot = Child(dialog.gameObject, "Dialog", false);
+        dialog.dialogRoot.AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
+        dialog.dialogRoot.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         dialog.textTitle = Label(dialog.dialogRoot, "Text_Title", "");
         dialog.textContent = Label(dialog.dialogRoot, "Text_Content", "");
         dialog.btnContent = Child(dialog.dialogRoot, "Buttons").transform;
@@ -113,6 +118,7 @@ public static partial class Scenes
     static void BuildTips()
     {
         UIWindowTips tips = Add<UIWindowTips>(null, "Canvas_Tips");
+        tips.gameObject.AddComponent<Canvas>().sortingOrder = 11;
         tips.Image = Child(tips.gameObject, "Image", false);
         tips.Image.AddComponent<Image>();
         Label(tips.Image, "Text", "");

@@ -79,7 +79,12 @@ namespace UnityEngine
         }
     }
 
-    public class Canvas : Behaviour { }
+    public class Canvas : Behaviour
+    {
+        // Canvases of a higher order are drawn over the others.
+        [SerializeField] int m_SortingOrder;
+        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+    }
 
     public class Animator : Behaviour { }
 

@@ -241,9 +241,29 @@ namespace UnityEngine
 
         static bool Usable(Component c) => !c.destroyed && (!(c is Behaviour b) || b.isActiveAndEnabled);
 
-        static void Click(string path, Action<string> output)
+        // The object a touch at PATH reaches: none when a full-screen raycast target is drawn over it.
+        static GameObject Touch(string path, Action<string> output)
         {
             var g = FindPath(path, true, true);
+            if (g == null) return null;
+            var drawn = new List<GameObject>();
+            void Walk(GameObject o)
+            {
+                drawn.Add(o);
+                foreach (var t in o.transform.children) if (t.gameObject.m_Active && !t.destroyed && Drawn(t.gameObject)) Walk(t.gameObject);
+            }
+            foreach (var r in roots.Where(r => r.ActiveInScene && Drawn(r)).OrderBy(r => r.GetComponent<Canvas>()?.sortingOrder ?? 0)) Walk(r);
+            var cover = drawn.Skip(drawn.IndexOf(g) + 1).FirstOrDefault(o => o.GetComponents<Graphic>().Any(c => c.raycastTarget && Usable(c))
+                && ((RectTransform)o.transform).sizeDelta.x >= Screen.width && ((RectTransform)o.transform).sizeDelta.y >= Screen.height);
+            if (cover == null) return g;
+            output($"{path} is covered by {cover.name}");
+            return null;
+        }
+
+        static void Click(string path, Action<string> output)
+        {
+            var g = Touch(path, output);
+            if (g == null && FindPath(path, true, true) != null) return;
             var handlers = g == null ? new IPointerClickHandler[0]
                 : g.GetComponents<IPointerClickHandler>().Where(h => Usable((Component)h)).ToArray();
             if (handlers.Length == 0) { output($"no active clickable object at {path}"); return; }
@@ -267,6 +287,7 @@ namespace UnityEngine
             {
                 string path = i < 0 ? rest : rest.Substring(0, i), text = i < 0 ? "" : rest.Substring(i + 1);
                 var field = FindPath(path, true, true)?.GetComponent<InputField>();
+                if (field != null && Touch(path, output) == null) return;
                 if (field != null)
                 {
                     field.text = text;
@@ -288,6 +309,7 @@ namespace UnityEngine
             }
             string path = rest.Substring(0, sp).Trim();
             var g = FindPath(path, true, true);
+            if (g != null && Touch(path, output) == null) return;
             if (g == null || !g.components.Any(c => c is IBeginDragHandler || c is IDragHandler || c is IEndDragHandler))
             {
                 output($"no active draggable object at {path}");

@@ -8,6 +8,9 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] Material m_Material;
+        [SerializeField] bool m_RaycastTarget = true;
+        // A raycast target covering the whole screen takes the touches meant for what lies under it.
+        public bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public virtual Color color { get => m_Color; set => m_Color = value; }
         // Each graphic gets its own material on first use.
         public virtual Material material

@@ -23,6 +23,7 @@ public class StartTests
     {
         TestGame.Start();
         Assert.Contains("本次测试已结束", TestGame.Show("Canvas_Dialog"));
+        Assert.Contains("covered by Dialog", TestGame.Do("click Canvas_Main_New/Panel_Main/Button_StartGame_4_1"));
         Assert.False(Engine.QuitRequested);
         TestGame.Do("click Canvas_Dialog/Dialog/Buttons/Button_Okey(Clone)");
         Assert.True(Engine.QuitRequested);
