@@ -45,7 +45,7 @@ public static partial class Scenes
         gameMain.uikeyboard = BuildKeyBoard(w);
         controller.operationButtons = new Button[]
         {
-            Titled(Btn(w, "Button_Undo", null), "撤销"), Titled(Btn(w, "Button_Redo", null), "恢复"), Titled(Btn(w, "Button_Clear", null), "清除"), gameMain.uikeyboard.btn_flag
+            TextButton(w, "Button_Undo", "撤销"), TextButton(w, "Button_Redo", "恢复"), TextButton(w, "Button_Clear", "清除"), gameMain.uikeyboard.btn_flag
         };
         controller.defaultColor = Color.white;
         controller.emptyColor = Color.white;
@@ -75,12 +75,6 @@ public static partial class Scenes
         BuildPlayMenu(ui);
     }
 
-    static Button Titled(Button button, string text)
-    {
-        Label(button.gameObject, "Text", text);
-        return button;
-    }
-
     static ChessBoard4x4 Board(GameObject center, string name, GameObject cell)
     {
         ChessBoard4x4 board = Add<ChessBoard4x4>(center, name, false);
@@ -97,7 +91,7 @@ public static partial class Scenes
         keyboard.tipsKeyPrefab = Prefab("Key_Tip", go => Key(go, "提示"));
         keyboard.keyRootContent = Child(k, "Keys").transform;
         keyboard.gridlayout = keyboard.keyRootContent.gameObject.AddComponent<GridLayoutGroup>();
-        keyboard.btn_flag = Titled(Btn(k, "Button_Flag", null), "标记");
+        keyboard.btn_flag = TextButton(k, "Button_Flag", "标记");
         keyboard.itemRoot = Child(k, "Items", false);
         keyboard.btn_item1 = Key(Child(keyboard.itemRoot, "Key_Item1"), "涂抹");
         keyboard.btn_item1.key = "item1";
@@ -144,10 +138,7 @@ public static partial class Scenes
         Btn(m, "Button_TestGame", () => ui.StartTestGame("4_1.0"));
 
         UIPanelwwcdyx unfinished = Add<UIPanelwwcdyx>(w, "Panel_wwcdyx", false);
-        unfinished.listView = Add<UIListView>(unfinished.gameObject, "Scroll View");
-        unfinished.listView.scrollRect = Fill(unfinished.listView.gameObject.AddComponent<ScrollRect>());
-        unfinished.listView.contentRect = unfinished.listView.scrollRect.content;
-        unfinished.listView.itemPrefab = Prefab("Item_DontComplete", go => Fill(go.AddComponent<UIDontListItem>()));
+        unfinished.listView = List(unfinished.gameObject, "Scroll View", Prefab("Item_DontComplete", go => Fill(go.AddComponent<UIDontListItem>())));
         Btn(unfinished.gameObject, "Button_Back", unfinished.Shut);
         Fill(unfinished);
         m.GetComponent<UIPanelMainUI>().btnContinue2.onClick.AddPersistentListener(unfinished.Display);

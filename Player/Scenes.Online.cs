@@ -44,12 +44,11 @@ public static partial class Scenes
 
         UIPanelDuizhanFinish finish = Add<UIPanelDuizhanFinish>(w, "Panel_finish", false);
         online.panel_finish = finish;
-        finish.btn_goon = Btn(finish.gameObject, "btn_goon", () =>
+        finish.btn_goon = TextButton(finish.gameObject, "btn_goon", "继续", () =>
         {
             online.Shut();
             online.Display();
         });
-        Label(finish.btn_goon.gameObject, "Text", "继续");
         finish.btn_share = Add<Button>(finish.gameObject, "btn_share", false);
         Fill(finish);
         Fill(online);

@@ -165,6 +165,7 @@ public static partial class Scenes
         sr.content = (RectTransform)Child(sr.gameObject, "content").transform;
         UIListView list = sr.gameObject.AddComponent<UIListView>();
         list.scrollRect = sr;
+        list.contentRect = sr.content;
         list.itemPrefab = itemPrefab;
         return list;
     }
@@ -186,13 +187,6 @@ public static partial class Scenes
     {
         Button b = text == null ? Add<Button>(root, name) : TextButton(root, name, text);
         Child(b.gameObject, "Image_select", false).AddComponent<Image>();
-        return b;
-    }
-
-    static Button TextButton(GameObject parent, string name, string text)
-    {
-        Button b = Add<Button>(parent, name);
-        Label(b.gameObject, "Text", text);
         return b;
     }
 }

@@ -59,6 +59,16 @@ public static partial class Scenes
         return b;
     }
 
+    /// <summary>
+    /// A button with its label, wired in the inspector to call if one is given.
+    /// </summary>
+    static Button TextButton(GameObject parent, string name, string text, UnityAction call = null)
+    {
+        Button b = Btn(parent, name, call);
+        Label(b.gameObject, "Text", text);
+        return b;
+    }
+
     static GameObject Prefab(string path, System.Action<GameObject> build)
     {
         GameObject go = Engine.CreatePrefab(path);

@@ -40,8 +40,10 @@ namespace GameServerStandIn
                 ["pageMail"] = PageMail, ["receiveGlod"] = ReceiveGold, ["commenting"] = Commenting,
                 ["commentpage"] = CommentPage, ["sexname"] = Rename, ["lookAdNum"] = LookAdNum,
                 ["adManager"] = AdManager, ["verRank"] = VerRankRows, ["MyRank"] = MyTimeRow,
-                ["MyTimeRank"] = MyTimePage, ["levelTimeRank"] = TimeRankPage, ["userpassrank"] = MyPassPage,
-                ["rankpass"] = PassRankPage, ["usermessage"] = MyPassRow, ["searchwholelevel"] = SearchHourly,
+                ["MyTimeRank"] = c => MyPage(c, State.HourRanking, TimeRow, "hourly"),
+                ["levelTimeRank"] = c => RankPage(c, State.HourRanking, TimeRow),
+                ["userpassrank"] = c => MyPage(c, State.PassRanking, PassRow, "pass"),
+                ["rankpass"] = c => RankPage(c, State.PassRanking, PassRow), ["usermessage"] = MyPassRow, ["searchwholelevel"] = SearchHourly,
                 ["Wholechallengelevel"] = HourlyLevels,
             };
         }
@@ -413,22 +415,6 @@ namespace GameServerStandIn
             return Obj(c, row, "hourly rank " + row.index + " score " + row.score);
         }
 
-        private byte[] MyTimePage(Call c)
-        {
-            User u = Device(c);
-            List<User> ranking = State.HourRanking();
-            int page = PageOf(Rank(ranking, u));
-            List<Leveltime> rows = Page(ranking, page, TimeRow);
-            return Obj(c, rows, "hourly page " + page + ": " + rows.Count + " rows");
-        }
-
-        private byte[] TimeRankPage(Call c)
-        {
-            int page = c.In.GetInt();
-            c.Who = "page " + page;
-            List<Leveltime> rows = Page(State.HourRanking(), page, TimeRow);
-            return Obj(c, rows, rows.Count + " rows");
-        }
 
         // ---- levels-passed ranking ----
 
@@ -449,20 +435,24 @@ namespace GameServerStandIn
             return Obj(c, row, "pass rank " + row.index + " score " + row.score);
         }
 
-        private byte[] MyPassPage(Call c)
+        // ---- the hourly-time and levels-passed rankings' pages ----
+
+        /// <summary>The page of ten that holds the caller's row.</summary>
+        private byte[] MyPage<T>(Call c, Func<List<User>> ranking, Func<User, int, T> row, string what)
         {
             User u = Device(c);
-            List<User> ranking = State.PassRanking();
-            int page = PageOf(Rank(ranking, u));
-            List<RankUserLevel> rows = Page(ranking, page, PassRow);
-            return Obj(c, rows, "pass page " + page + ": " + rows.Count + " rows");
+            List<User> users = ranking();
+            int page = PageOf(Rank(users, u));
+            List<T> rows = Page(users, page, row);
+            return Obj(c, rows, what + " page " + page + ": " + rows.Count + " rows");
         }
 
-        private byte[] PassRankPage(Call c)
+        /// <summary>The page of ten the request names.</summary>
+        private byte[] RankPage<T>(Call c, Func<List<User>> ranking, Func<User, int, T> row)
         {
             int page = c.In.GetInt();
             c.Who = "page " + page;
-            List<RankUserLevel> rows = Page(State.PassRanking(), page, PassRow);
+            List<T> rows = Page(ranking(), page, row);
             return Obj(c, rows, rows.Count + " rows");
         }
 
