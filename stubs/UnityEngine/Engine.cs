@@ -35,14 +35,6 @@ namespace UnityEngine
             return g;
         }
 
-        // Runs a with Awake/OnEnable deferred until it returns, as objects of a loading scene.
-        public static void Build(Action a)
-        {
-            BeginDefer();
-            try { a(); }
-            finally { EndDefer(); }
-        }
-
         // UnitySendMessage: delivered at the next frame to the named object, active or not.
         public static void SendMessage(string objectName, string method, string arg) => mainQueue.Enqueue(() =>
         {
@@ -50,11 +42,6 @@ namespace UnityEngine
             if (g == null) Debug.LogWarning($"SendMessage: object {objectName} not found!");
             else SendMessageTo(g, method, arg, true, false);
         });
-
-        // Runs an action on the main thread at the start of the next frame.
-        public static void Post(Action action) => mainQueue.Enqueue(action);
-
-        public static void SendFocus(bool hasFocus) => Broadcast("OnApplicationFocus", hasFocus, true);
 
         internal static void Quit()
         {

@@ -14,7 +14,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime => deltaTime;
         public static float time => (float)Engine.gameTime;
         public static float realtimeSinceStartup => (float)Engine.clock.Elapsed.TotalSeconds;
         public static int frameCount => Engine.frame;
@@ -30,7 +29,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
 
         // GAME_DATA_DIR (read on every access), default ~/.sudoku-game; created if missing.
         public static string persistentDataPath
@@ -82,13 +80,8 @@ namespace UnityEngine
     {
         static string Text(object m) => m == null ? "Null" : m.ToString();
         public static void Log(object message) => Engine.Print(Text(message));
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Engine.Print("WARNING: " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Engine.Print("ERROR: " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 
@@ -104,7 +97,6 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.keysDown.Contains(key);
-        public static bool anyKeyDown => Engine.keysDown.Count > 0;
     }
 
     public static class JsonUtility
@@ -114,7 +106,6 @@ namespace UnityEngine
         static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(plain) { WriteIndented = true };
 
         public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, plain);
-        public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, plain);
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint)
             => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : plain);

@@ -128,10 +128,10 @@ namespace UnityEngine
             if (!any) Debug.LogError($"SendMessage {method} has no receiver!");
         }
 
-        internal static void Broadcast(string name, object arg = null, bool hasArg = false)
+        internal static void Broadcast(string name)
         {
             foreach (var c in all.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken && mb.go.ActiveInScene) Send(mb, name, arg, hasArg);
+                if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken && mb.go.ActiveInScene) Send(mb, name, null, false);
         }
 
         // ---- destroy ----

@@ -18,7 +18,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public int GetSiblingIndex() => m_Parent != null ? m_Parent.children.IndexOf(this) : Engine.roots.IndexOf(go);
         public void SetSiblingIndex(int index)
         {
             if (m_Parent != null) Move(m_Parent.children, this, index);
@@ -29,8 +28,6 @@ namespace UnityEngine
             list.Remove(item);
             list.Insert(Mathf.Clamp(index, 0, list.Count), item);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         // A direct child by name, or a path "a/b/c"; inactive children included.
         public Transform Find(string n)
