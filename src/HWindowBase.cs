@@ -90,7 +90,7 @@ public class HWindowBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 激活窗口、置顶并调用 OnWindowEnable；已显示时只置顶。
+    /// 显示窗口（启用其 Canvas）、置顶并调用 OnWindowEnable；已显示时只置顶。
     /// </summary>
     public void Display()
     {

@@ -111,8 +111,7 @@ public class DuelTests
 
     static void Enter(int cell, char digit)
     {
-        TestGame.Do("click Canvas_Main_Game/Center/Board_9x9/Item_" + cell / 9 + "_" + cell % 9);
-        TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[" + (digit - '1') + "]");
+        TestGame.Enter(cell / 9, cell % 9, digit - '0');
     }
 
     static string Result()

@@ -23,12 +23,6 @@ public class PlayTests
         return TestGame.Find<UISelectItem>(Board() + "/Item_" + x + "_" + y);
     }
 
-    static void Enter(int x, int y, int digit)
-    {
-        TestGame.Do("click " + Board() + "/Item_" + x + "_" + y);
-        TestGame.Do("click " + Game + "/Panel_KeyBoard/Keys/Key(Clone)[" + (digit - 1) + "]");
-    }
-
     static UISelectItem FirstBlank()
     {
         return GameController.Instance.GetEmptySelectItem();
@@ -65,7 +59,7 @@ public class PlayTests
         System.Func<UISelectItem, UISelectItem, bool> same = (a, b) => unit == "row" ? a.index.x == b.index.x : unit == "column" ? a.index.y == b.index.y : a.group == b.group;
         UISelectItem given = items.First(g => g.selectType == SelectType.Static && items.Any(b => b.selectType == SelectType.Dynamic && same(g, b)));
         UISelectItem blank = items.First(b => b.selectType == SelectType.Dynamic && same(given, b));
-        Enter(blank.index.x, blank.index.y, given.value);
+        TestGame.Enter(blank.index.x, blank.index.y, given.value);
         Assert.Equal(GameController.Instance.errorColor, blank.GetComponent<Image>().color);
         Assert.Equal(GameController.Instance.errorColor, given.GetComponent<Image>().color);
     }
@@ -98,7 +92,7 @@ public class PlayTests
         UISelectItem blank = FirstBlank();
         string solution = GameMain.Instance.currentLevels[0].result;
         int digit = solution[blank.index.x * 9 + blank.index.y] - '0';
-        Enter(blank.index.x, blank.index.y, digit);
+        TestGame.Enter(blank.index.x, blank.index.y, digit);
         Assert.Equal(digit + "", blank.text_value.text);
 
         TestGame.Do("click " + Game + "/Button_Undo");
@@ -122,7 +116,7 @@ public class PlayTests
         Assert.Equal(new[] { "", "", "3", "", "", "", "7", "", "" }, blank.GetFlagValue());
         Assert.Equal("", blank.text_value.text);
         TestGame.Do("click " + Game + "/Panel_KeyBoard/Button_Flag");
-        Enter(blank.index.x, blank.index.y, 5);
+        TestGame.Enter(blank.index.x, blank.index.y, 5);
         Assert.Equal("5", blank.text_value.text);
         Assert.All(blank.GetFlagValue(), f => Assert.Equal("", f));
     }
@@ -180,7 +174,7 @@ public class PlayTests
         StartLevel("9_1");
         TestGame.Wait(4);
         UISelectItem blank = FirstBlank();
-        Enter(blank.index.x, blank.index.y, 5);
+        TestGame.Enter(blank.index.x, blank.index.y, 5);
         TestGame.Do("click " + Game + "/Top/Button_Menu");
         Assert.False(TestGame.Shown(Game));
         GameConfig saved = new GameConfig();
@@ -215,7 +209,7 @@ public class PlayTests
         TestGame.Do("click " + Menu + "/Button_ZhengDian_2");
         string map = GameMain.Instance.zhengdianMap;
         UISelectItem blank = FirstBlank();
-        Enter(blank.index.x, blank.index.y, 5);
+        TestGame.Enter(blank.index.x, blank.index.y, 5);
         TestGame.Do("click " + Game + "/Top/Button_Menu");
         TestGame.Do("click " + Menu + "/btnContinue");
         Assert.Equal(map, GameMain.Instance.zhengdianMap);

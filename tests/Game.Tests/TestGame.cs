@@ -110,10 +110,19 @@ public static class TestGame
         Assert.True(SolveGrid(grid, n));
         foreach (UISelectItem item in GameController.Instance.allItem.Where(i => i.selectType == SelectType.Dynamic).ToList())
         {
-            TestGame.Do("click Canvas_Main_Game/Center/Board_" + n + "x" + n + "/Item_" + item.index.x + "_" + item.index.y);
-            TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[" + (grid[item.index.x * n + item.index.y] - 1) + "]");
+            Enter(item.index.x, item.index.y, grid[item.index.x * n + item.index.y]);
         }
         TestGame.Wait(0.5f);
+    }
+
+    /// <summary>
+    /// Touches the cell at row x, column y of the board on screen, then the key of digit.
+    /// </summary>
+    public static void Enter(int x, int y, int digit)
+    {
+        int n = GameController.Instance.mode;
+        Do("click Canvas_Main_Game/Center/Board_" + n + "x" + n + "/Item_" + x + "_" + y);
+        Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[" + (digit - 1) + "]");
     }
 
     static bool SolveGrid(int[] g, int n)
