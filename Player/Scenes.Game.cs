@@ -142,7 +142,6 @@ public static partial class Scenes
         Btn(unfinished.gameObject, "Button_Back", unfinished.Shut);
         Fill(unfinished);
         m.GetComponent<UIPanelMainUI>().btnContinue2.onClick.AddPersistentListener(unfinished.Display);
-        Btn(m, "Button_Unfinished", unfinished.Display);
 
         UIPanelChallange challange = w.GetComponent<UIMainWindow>().upc;
         challange.texts = new Text[8];

@@ -146,6 +146,7 @@ public class CocoSdk
 
     private void CommentAppPlatform()
     {
+        _jo.Call("commentApp");
     }
     #endregion 
 }

@@ -258,7 +258,7 @@ public class GameController : MonoBehaviour
         string result = string.Empty;
         if (currentSelectItem != null)
         {
-            result = GameMain.Instance.GetCurrentResult(currentSelectItem.index.x * mode + currentSelectItem.index.y);
+            result = GameMain.Instance.GetCurrentResult(currentSelectItem.index.x * 9 + currentSelectItem.index.y);
         }
         return result;
     }

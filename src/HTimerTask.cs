@@ -92,7 +92,7 @@ public class TaskTimer:IDisposable {
 	}
 
 	public void TimeTickEvent(object obj,ElapsedEventArgs eventArgs) {
-		this.currentTotalMilliscond -= tickSecond;
+		this.currentTotalMilliscond -= tickSecond * 1000;
 		timerTick ((totalMillliscond - currentTotalMilliscond) /1000);
 		// The end callback and disposal happen on the tick that takes the remaining total to zero
 		// or below.

@@ -335,10 +335,10 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
             text_refreshTips.text = "下拉刷新";
         }
         if (wait < -300) {
-            bottom.GetComponentInChildren<Text>().text = "松开载入更多";
+            bottom.GetComponentInChildren<Text>(true).text = "松开载入更多";
         }
         else {
-            bottom.GetComponentInChildren<Text>().text = "查看更多";
+            bottom.GetComponentInChildren<Text>(true).text = "查看更多";
         }
         // The refresh header follows the pull, moving by the same distance as the content.
         top.anchoredPosition = new Vector2(top.anchoredPosition.x, topDefault - wait);

@@ -290,8 +290,8 @@ public class UIPanelMainUI : UIPanel
                     btnContinue.onClick.RemoveAllListeners();
                     btnContinue.onClick.AddListener(() =>
                     {
-                        windowParent.StartUpWindow("Canvas_Main_Game");
                         GameMain.Instance.ContinueGame(dc);
+                        windowParent.StartUpWindow("Canvas_Main_Game");
                     });
                 }
             }

@@ -585,11 +585,11 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
 
         if (dtY < -300)
         {
-            bottom.GetComponentInChildren<Text>().text = "松开载入更多";
+            bottom.GetComponentInChildren<Text>(true).text = "松开载入更多";
         }
         else
         {
-            bottom.GetComponentInChildren<Text>().text = "查看更多";
+            bottom.GetComponentInChildren<Text>(true).text = "查看更多";
         }
         
         // The header image follows the pull, moving down by dtY from its resting position. When

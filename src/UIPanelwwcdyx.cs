@@ -54,8 +54,8 @@ public class UIPanelwwcdyx : UIPanel
 	void OnSelect(DontComplete dc)
 	{
 		Shut();
-		windowParent.StartUpWindow("Canvas_Main_Game");
 		GameMain.Instance.ContinueGame(dc);
+		windowParent.StartUpWindow("Canvas_Main_Game");
 	}
 
 	void OnDelete(UIDontListItem udli)

@@ -81,11 +81,11 @@ public class UIZhengdianItem : MonoBehaviour
 		// The map is built from the level code and type, as in the online search.
 		string randommap = GameCore.Instance.CreateRandomMap(il2.intlevel.levelCode,type);
 		Debug.Log(randommap);
+		// The chosen level is stored first: StartGame looks its save up by this nid.
+		PlayerData.intlevel = il2.intlevel;
 		GameMain.Instance.SetGameMode(type+string.Empty);
 		GameMain.Instance.StartGame(0, false, randommap, il2.intlevel.levelCode);
 		
-		// The chosen level is stored before this list panel is shut.
-		PlayerData.intlevel = il2.intlevel;
 		HWindowManager.Instance.GetWindow("Canvas_Main").GetChildPanel("Panel_zhngdianlist").Shut();
 		HWindowManager.Instance.GetWindow("Canvas_Main_Game").Display();
 	}

@@ -189,13 +189,13 @@ public class PlayTests
         Assert.Contains("Text_Time  Text \" [00:05]\"", TestGame.Show(Game + "/Top"));
         TestGame.Do("click " + Game + "/Top/Button_Menu");
 
-        TestGame.Do("click " + Menu + "/Button_Unfinished");
+        TestGame.Do("click " + Menu + "/btnContinue2");
         Assert.Contains("第1关", TestGame.Show("Canvas_Main_New/Panel_wwcdyx"));
         TestGame.Do("click Canvas_Main_New/Panel_wwcdyx/Scroll View/content/Item_DontComplete(Clone)/btn_continue");
         Assert.Equal("5", Cell(blank.index.x, blank.index.y).text_value.text);
         TestGame.Do("click " + Game + "/Top/Button_Menu");
 
-        TestGame.Do("click " + Menu + "/Button_Unfinished");
+        TestGame.Do("click " + Menu + "/btnContinue2");
         TestGame.Do("click Canvas_Main_New/Panel_wwcdyx/Scroll View/content/Item_DontComplete(Clone)/btn_delete");
         TestGame.Wait(0.1f);
         Assert.Empty(PlayerData.gameConfig.dontCompletes);
@@ -211,9 +211,20 @@ public class PlayTests
         UISelectItem blank = FirstBlank();
         TestGame.Enter(blank.index.x, blank.index.y, 5);
         TestGame.Do("click " + Game + "/Top/Button_Menu");
+        Assert.False(TestGame.Shown(Game));
+
+        // Started again, the game is in level mode until the save is continued.
+        TestGame.Restart();
         TestGame.Do("click " + Menu + "/btnContinue");
         Assert.Equal(map, GameMain.Instance.zhengdianMap);
         Assert.Equal("5", Cell(blank.index.x, blank.index.y).text_value.text);
+        Assert.False(TestGame.Shown(Game + "/Top/Button_Next"));
+
+        TestGame.Restart();
+        TestGame.Do("click " + Menu + "/btnContinue2");
+        TestGame.Do("click Canvas_Main_New/Panel_wwcdyx/Scroll View/content/Item_DontComplete(Clone)/btn_continue");
+        Assert.Equal("5", Cell(blank.index.x, blank.index.y).text_value.text);
+        Assert.False(TestGame.Shown(Game + "/Top/Button_Next"));
     }
 
     [Fact]
@@ -263,5 +274,17 @@ public class PlayTests
             Assert.Contains(refusal, TestGame.Show("Canvas_Dialog"));
             Assert.False(TestGame.Shown(Game));
         }
+    }
+
+    [Fact]
+    public void TaskTimerTicksItsSecondsThenEnds()
+    {
+        System.Collections.Concurrent.ConcurrentQueue<float> ticks = new System.Collections.Concurrent.ConcurrentQueue<float>();
+        int ends = 0;
+        TaskTimer timer = HTimerTask.Instance.InTiming(1000, 0.25f, ticks.Enqueue, () => ends++);
+        timer.Start();
+        System.Threading.SpinWait.SpinUntil(() => ends > 0, 5000);
+        Assert.Equal(new[] { 0.25f, 0.5f, 0.75f, 1f }, ticks.ToArray());
+        Assert.Equal(1, ends);
     }
 }

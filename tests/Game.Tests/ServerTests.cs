@@ -178,6 +178,8 @@ public class ServerTests
         Assert.Equal(5, Count(list, "UIRankPassItem(Clone)"));
         Assert.Matches("\\[4\\]  Image Texture/rank_item_mine\\n(.*\\n){4}.*txt_rank  Text \"第25名\"", list);
         Assert.Contains("text_bottom_rank  Text \"第25名\"", TestGame.Show("Canvas_Main_New/Panel_Rank"));
+        // My rank's page is the last: its "more" footer is hidden and pulling on is no error.
+        Assert.DoesNotContain("Exception", TestGame.Printed(() => TestGame.Do("drag " + R + "listview -5000")));
     }
 
     [Fact]
@@ -193,6 +195,11 @@ public class ServerTests
         TestGame.Do("drag " + L + " -5000");
         TestGame.Wait(0.3f);
         Assert.Equal(20, Count(TestGame.Show(L), "UIRankPassItem(Clone)"));
+        TestGame.Do("drag " + L + " -5000");
+        TestGame.Wait(0.3f);
+        Assert.Equal(25, Count(TestGame.Show(L), "UIRankPassItem(Clone)"));
+        // After the last page the "more" footer is hidden; pulling on is no error.
+        Assert.DoesNotContain("Exception", TestGame.Printed(() => TestGame.Do("drag " + L + " -5000")));
     }
 
     [Fact]
@@ -232,9 +239,17 @@ public class ServerTests
         const string H = "Canvas_Main/Panel_zhngdianlist/";
         TestGame.Start(true);
         Tap(M + "Button_ZhengdianList_0");
+        Tap(H + "listview/content/UIZhengdianItem(Clone)[4]/btn_start");
+        UISelectItem blank = GameController.Instance.GetEmptySelectItem();
+        TestGame.Enter(blank.index.x, blank.index.y, 1);
+        Tap("Canvas_Main_Game/Top/Button_Menu");
+
+        // Row #3 opens its own map, not the save of row #5 left half done.
+        Tap(M + "Button_ZhengdianList_0");
         Tap(H + "listview/content/UIZhengdianItem(Clone)[2]/btn_start");
         Assert.StartsWith("no active object", TestGame.Show("Canvas_Main"));
         Assert.Contains("Board_4x4", TestGame.Show("Canvas_Main_Game/Center"));
+        Assert.Equal(GameCore.Instance.CreateRandomMap(ServerState.LevelCode(0, 3), 0), GameMain.Instance.zhengdianMap);
         TestGame.Wait(3);
         TestGame.SolveBoard();
         Assert.Contains("Text \"整点挑战\"", TestGame.Show("Canvas_Main_Game/Panel_Accounts"));

@@ -42,7 +42,7 @@ public class StartTests
     [InlineData("Button_About", "关于数独", "游戏目标")]
     [InlineData("Button_Rules", "数独规则", "数独的元素")]
     [InlineData("Button_Skills", "数独技巧", "唯余解法")]
-    [InlineData("Button_ZhengdianHelp", "整点挑战说明", "排名规则")]
+    [InlineData("Button_ZhengdianHelp", "整点挑战说明", "记录你的最好成绩")]
     [InlineData("Button_DuizhanHelp", "对战说明", "胜负判定")]
     public void HelpButtonsOpenTheirPage(string button, string title, string text)
     {
@@ -98,5 +98,13 @@ public class StartTests
         Assert.NotNull(GameObject.Find("Canvas_Night/Image_NightMask"));
         TestGame.Do("click Canvas_Main_New/Panel_Main/Button_NightMode");
         Assert.Null(GameObject.Find("Canvas_Night/Image_NightMask"));
+    }
+
+    [Fact]
+    public void CommentButtonCallsThePhone()
+    {
+        TestGame.Start(true);
+        string printed = TestGame.Printed(() => TestGame.Do("click Canvas_Main_New/Panel_Main/Button_Comment"));
+        Assert.Contains("[phone] currentActivity.commentApp()", printed);
     }
 }

@@ -54,12 +54,51 @@ public static class TestGame
             Server.OpenTestPeriod();
         }
         File.Delete(Path.Combine(dataDir, "udata.md"));
+        Load(scene);
+    }
+
+    /// <summary>
+    /// Quits and starts the game again on the same server, with the data the last run saved.
+    /// </summary>
+    public static void Restart()
+    {
+        Engine.Reset();
+        Load("main");
+    }
+
+    static void Load(string scene)
+    {
+        // As PlayerData's start reads udata.md when the game's process starts.
         PlayerData.gameConfig = new GameConfig();
+        string saved = Path.Combine(dataDir, "udata.md");
+        if (File.Exists(saved))
+        {
+            MessageData.CreateMessage(File.ReadAllBytes(saved)).Pakcet2Object(PlayerData.gameConfig);
+        }
         PlayerData.userinfo = new UserInfo();
         PlayerData.intlevel = new Intlevel();
         Scenes.Register();
         Engine.LoadScene(scene);
         Wait(1);
+    }
+
+    /// <summary>
+    /// What the game prints while the action runs: phone calls and the errors it logs.
+    /// </summary>
+    public static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
     }
 
     /// <summary>
