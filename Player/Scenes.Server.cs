@@ -19,7 +19,7 @@ public static partial class Scenes
         avatar.toggleRoot = Add<UIToggleRoot>(avatar.gameObject, "toggleRoot");
         for (int i = 1; i <= 18; i++)
         {
-            Toggle(avatar.toggleRoot.gameObject, "Toggle_" + i, null).gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Texture/Avatar/" + i);
+            Add<Button>(avatar.toggleRoot.gameObject, "Toggle_" + i).gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Texture/Avatar/" + i);
         }
         Fill(avatar);
         Btn(avatar.gameObject, "Button_Back", avatar.Shut);
@@ -58,9 +58,9 @@ public static partial class Scenes
         // The second toggle root selects nothing (its callback is empty), so it stays hidden.
         rank.toggleRoot = Add<UIToggleRoot>(p, "toggleRoot", false);
         rank.toggleRootRank = Add<UIToggleRoot>(p, "toggleRootRank");
-        Toggle(rank.toggleRootRank.gameObject, "Toggle_GuoGuan", "过关");
-        Toggle(rank.toggleRootRank.gameObject, "Toggle_Zhengdian", "整点");
-        Toggle(rank.toggleRootRank.gameObject, "Toggle_Duizhan", "对战");
+        TextButton(rank.toggleRootRank.gameObject, "Toggle_GuoGuan", "过关");
+        TextButton(rank.toggleRootRank.gameObject, "Toggle_Zhengdian", "整点");
+        TextButton(rank.toggleRootRank.gameObject, "Toggle_Duizhan", "对战");
         rank.panel_ChangeName = Child(p, "panel_ChangeName", false);
         rank.input_changeName_name = Add<InputField>(rank.panel_ChangeName, "input_changeName_name");
         rank.btn_changeName_submit = TextButton(rank.panel_ChangeName, "btn_changeName_submit", "确定");
@@ -85,13 +85,13 @@ public static partial class Scenes
         UIPanelSearch search = Add<UIPanelSearch>(w, "Panel_Search", false);
         p = search.gameObject;
         search.tr_mode = Add<UIToggleRoot>(p, "tr_mode");
-        Toggle(search.tr_mode.gameObject, "Toggle_Local", "本地");
-        Toggle(search.tr_mode.gameObject, "Toggle_Online", "整点");
+        TextButton(search.tr_mode.gameObject, "Toggle_Local", "本地");
+        TextButton(search.tr_mode.gameObject, "Toggle_Online", "整点");
         search.tr_level = Add<UIToggleRoot>(p, "tr_level");
         string[] levels = { "四宫", "六宫", "普通", "专家", "大师", "导师", "隐士", "国手" };
         for (int i = 0; i < levels.Length; i++)
         {
-            Toggle(search.tr_level.gameObject, "Toggle_" + i, levels[i]);
+            TextButton(search.tr_level.gameObject, "Toggle_" + i, levels[i]);
         }
         search.input_sort = Add<InputField>(p, "input_sort");
         search.tipsText = Label(p, "tipsText", "输入整点挑战的关卡编号").gameObject;
@@ -178,15 +178,5 @@ public static partial class Scenes
         GameObject go = Child(list.scrollRect.content.gameObject, "bottom");
         Label(go, "Text", "查看更多");
         return (RectTransform)go.transform;
-    }
-
-    /// <summary>
-    /// One button of a UIToggleRoot, with its label and the selection mark the root switches.
-    /// </summary>
-    static Button Toggle(GameObject root, string name, string text)
-    {
-        Button b = text == null ? Add<Button>(root, name) : TextButton(root, name, text);
-        Child(b.gameObject, "Image_select", false).AddComponent<Image>();
-        return b;
     }
 }

@@ -19,8 +19,6 @@ public class ChessBoard4x4 : MonoBehaviour
 
     public Transform itemParent;
 
-    private const float BoardSize = 900f;
-
     private List<UISelectItem> items = new List<UISelectItem>();
 
     /// <summary>
@@ -30,21 +28,14 @@ public class ChessBoard4x4 : MonoBehaviour
     /// </summary>
     public void InitBoard(string map)
     {
-        map = map.Trim();
         int n = (int)System.Math.Round(System.Math.Sqrt(map.Length));
         int rows = n == 9 ? 3 : 2;
         int cols = n / rows;
-        float size = BoardSize / n;
         GameController.Instance.mode = n;
         if (mask != null)
         {
             mask.transform.SetParent(transform);
             mask.SetActive(false);
-        }
-        while (items.Count > n * n)
-        {
-            Destroy(items[items.Count - 1].gameObject);
-            items.RemoveAt(items.Count - 1);
         }
         for (int i = 0; i < n * n; i++)
         {
@@ -62,7 +53,6 @@ public class ChessBoard4x4 : MonoBehaviour
             item.value = map[i] - '0';
             item.selectType = item.value == 0 ? SelectType.Dynamic : SelectType.Static;
             item.isError = false;
-            item.GetComponent<RectTransform>().anchoredPosition = new Vector2((y + 0.5f - n / 2f) * size, (n / 2f - x - 0.5f) * size);
             GameController.Instance.RegistItem(item);
         }
     }

@@ -9,7 +9,7 @@ using System.Text;
 /// 消息数据: the game's binary packet, used for requests, replies and the save file.
 /// Values are read back in the order they were written. Numbers are big-endian; a string is an
 /// int byte length (-1 for null) then UTF-8; an object is its public instance fields in
-/// declaration order (base class first); a List or array is an int count then its elements.
+/// declaration order (base class first); a List is an int count then its elements.
 /// </summary>
 public class MessageData
 {
@@ -43,11 +43,6 @@ public class MessageData
         AddBigEndian(value, 4);
     }
 
-    public void AddFloat(float value)
-    {
-        AddBigEndian(BitConverter.SingleToInt32Bits(value), 4);
-    }
-
     public void AddString(string value)
     {
         if (value == null)
@@ -61,8 +56,8 @@ public class MessageData
     }
 
     /// <summary>
-    /// Writes a value of any supported type: a class by its public fields, a List or array as
-    /// count then elements, or a single int, float, bool, long, byte, string or enum.
+    /// Writes a value of any supported type: a class by its public fields, a List as count then
+    /// elements, or a single int or string.
     /// </summary>
     public void AddObject(object value)
     {
@@ -89,19 +84,6 @@ public class MessageData
         string value = Encoding.UTF8.GetString(bytes.GetRange(readPos, length).ToArray());
         readPos += length;
         return value;
-    }
-
-    /// <summary>
-    /// Reads a new value of the given type, as AddObject wrote it.
-    /// </summary>
-    public object GetObject(Type type)
-    {
-        return Read(type, null);
-    }
-
-    public T GetObject<T>()
-    {
-        return (T)Read(typeof(T), null);
     }
 
     /// <summary>
@@ -142,25 +124,17 @@ public class MessageData
     }
 
     /// <summary>
-    /// The element type of a List&lt;T&gt; or T[], or null for other types.
+    /// The element type of a List&lt;T&gt;, or null for other types.
     /// </summary>
     private static Type ElementType(Type type)
     {
-        if (type.IsArray)
-        {
-            return type.GetElementType();
-        }
         return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
     }
 
     private void Write(Type type, object value)
     {
         Type element = ElementType(type);
-        if (type == typeof(int) || type.IsEnum) AddInt(Convert.ToInt32(value));
-        else if (type == typeof(float)) AddFloat((float)value);
-        else if (type == typeof(long)) AddBigEndian((long)value, 8);
-        else if (type == typeof(bool)) bytes.Add((bool)value ? (byte)1 : (byte)0);
-        else if (type == typeof(byte)) bytes.Add((byte)value);
+        if (type == typeof(int)) AddInt((int)value);
         else if (type == typeof(string)) AddString((string)value);
         else if (element != null)
         {
@@ -189,21 +163,7 @@ public class MessageData
     {
         Type element = ElementType(type);
         if (type == typeof(int)) return GetInt();
-        if (type.IsEnum) return Enum.ToObject(type, GetInt());
-        if (type == typeof(float)) return GetFloat();
-        if (type == typeof(long)) return ReadBigEndian(8);
-        if (type == typeof(bool)) return bytes[readPos++] != 0;
-        if (type == typeof(byte)) return bytes[readPos++];
         if (type == typeof(string)) return GetString();
-        if (type.IsArray)
-        {
-            Array array = Array.CreateInstance(element, GetInt());
-            for (int i = 0; i < array.Length; i++)
-            {
-                array.SetValue(Read(element, null), i);
-            }
-            return array;
-        }
         if (element != null)
         {
             IList list = (IList)(existing ?? Activator.CreateInstance(type));

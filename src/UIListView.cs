@@ -12,9 +12,6 @@ public class UIListView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 {
     public ScrollRect scrollRect;
     public RectTransform contentRect;
-    /// <summary>
-    /// 预制体，或场景里的模板对象（Init 时隐藏）。
-    /// </summary>
     public GameObject itemPrefab;
 
     readonly List<GameObject> items = new List<GameObject>();
@@ -36,10 +33,6 @@ public class UIListView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         if (contentRect == null)
         {
             contentRect = scrollRect.content;
-        }
-        if (itemPrefab != null && itemPrefab.transform.parent != null)
-        {
-            itemPrefab.SetActive(false);
         }
         scrollRect.onValueChanged.AddListener(v =>
         {
@@ -69,17 +62,13 @@ public class UIListView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     }
 
     /// <summary>
-    /// index 为 -1 时加在末尾，否则放到该兄弟序号；align 为 true 时立即排列（自动排列关闭时也排列）。
+    /// 加在末尾（调用方的 index 都是 -1）；align 为 true 时立即排列（自动排列关闭时也排列）。
     /// </summary>
     public GameObject AddItem(int index, bool align)
     {
         Init();
         GameObject item = Instantiate(itemPrefab, contentRect);
         item.SetActive(true);
-        if (index >= 0)
-        {
-            item.transform.SetSiblingIndex(index);
-        }
         items.Add(item);
         if (align || autoAlign)
         {

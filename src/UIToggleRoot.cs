@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 /// <summary>
 /// 单选按钮组：点击一个按钮即选中它，并以它的序号回调。
-/// 选中的按钮下若有子对象 "Image_select"，只显示选中那一个。
 /// </summary>
 public class UIToggleRoot : MonoBehaviour
 {
@@ -34,14 +33,6 @@ public class UIToggleRoot : MonoBehaviour
     public void SelectToggle(int index)
     {
         Hook();
-        for (int i = 0; i < toggles.Count; i++)
-        {
-            Transform mark = toggles[i].transform.Find("Image_select");
-            if (mark != null)
-            {
-                mark.gameObject.SetActive(i == index);
-            }
-        }
         if (onSelect != null)
         {
             onSelect(index);

@@ -23,9 +23,6 @@ namespace GameServerStandIn
         /// <summary>Users, mails, results; a duel server in this process looks users up and pays gold here.</summary>
         public ServerState State { get; } = new ServerState();
 
-        /// <summary>False until a test opens it: login then answers 4 bytes, the game's "test period ended".</summary>
-        public bool TestPeriodOpen { get { return testOpen; } }
-
         public string Host { get { return host; } }
 
         public GameServer(string host = "127.0.0.1", int httpPort = 8080)

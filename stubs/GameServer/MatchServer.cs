@@ -105,12 +105,12 @@ namespace GameServerStandIn
             DuelPeer peer = new DuelPeer { Stream = client.GetStream() };
             try
             {
-                if (!Protocol.ReadFrame(peer.Stream, out byte kind, out byte code, out short rc, out Dictionary<byte, object> p, out string name) || name != app)
+                if (!Protocol.ReadFrame(peer.Stream, out byte kind, out byte code, out Dictionary<byte, object> p, out string name) || name != app)
                 {
                     return;
                 }
                 lock (State.Sync) open(peer);
-                while (Protocol.ReadFrame(peer.Stream, out kind, out code, out rc, out p, out name))
+                while (Protocol.ReadFrame(peer.Stream, out kind, out code, out p, out name))
                 {
                     lock (State.Sync) request(peer, code, p);
                 }

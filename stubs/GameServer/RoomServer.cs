@@ -68,7 +68,7 @@ namespace GameServerStandIn
         }
 
         /// <summary>The one solution of a 9×9 map (digits row by row, '0' for a blank).</summary>
-        public static string Solve(string map)
+        private static string Solve(string map)
         {
             int[] cells = map.Select(c => c - '0').ToArray();
             return Fill(cells, 0) ? string.Concat(cells) : null;

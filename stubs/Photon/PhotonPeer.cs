@@ -23,10 +23,7 @@ namespace ExitGames.Client.Photon
         public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocol)
         {
             this.listener = listener ?? throw new ArgumentNullException(nameof(listener));
-            UsedProtocol = protocol;
         }
-
-        public ConnectionProtocol UsedProtocol { get; private set; }
 
         public PeerStateValue PeerState
         {
@@ -111,11 +108,6 @@ namespace ExitGames.Client.Photon
             }
         }
 
-        public bool OpCustom(OperationRequest request, bool sendReliable)
-        {
-            return OpCustom(request.OperationCode, request.Parameters, sendReliable);
-        }
-
         // Queues a callback; from a connection's thread only while that connection is still the current one.
         bool Enqueue(Conn from, Action a)
         {
@@ -158,12 +150,12 @@ namespace ExitGames.Client.Photon
             string error = null;
             try
             {
-                byte kind, code; short rc; Dictionary<byte, object> p; string unused;
-                while (Protocol.ReadFrame(conn.Stream, out kind, out code, out rc, out p, out unused))
+                byte kind, code; Dictionary<byte, object> p; string unused;
+                while (Protocol.ReadFrame(conn.Stream, out kind, out code, out p, out unused))
                 {
                     if (kind == Protocol.KindOperationResponse)
                     {
-                        var r = new OperationResponse { OperationCode = code, ReturnCode = rc, Parameters = p };
+                        var r = new OperationResponse { OperationCode = code, Parameters = p };
                         if (!Enqueue(conn, () => listener.OnOperationResponse(r))) return;
                     }
                     else if (kind == Protocol.KindEvent)

@@ -9,10 +9,8 @@ namespace ExitGames.Client.Photon
 {
     /// <summary>
     /// Frames are [int32 big-endian payload length][payload]. Payload: kind byte (0 connect + app name string,
-    /// 2 operation request, 3 operation response, 4 event); for 2-4: code byte, (3 only: int16 return code),
-    /// parameter count byte, then per parameter key byte, type tag byte, value. All numbers are big-endian.
-    /// Tags: 0 null, 'b' byte, 'i' int32, 's' string (int32 length + UTF-8), 'x' byte[] (int32 length + bytes),
-    /// 'o' bool, 'f' float, 'l' long.
+    /// 2 operation request, 3 operation response, 4 event); for 2-4: code byte, parameter count byte, then per parameter key byte, type tag byte, value. All numbers are big-endian.
+    /// Tags: 0 null, 'i' int32, 's' string (int32 length + UTF-8), 'x' byte[] (int32 length + bytes).
     /// </summary>
     public static class Protocol
     {
@@ -27,7 +25,7 @@ namespace ExitGames.Client.Photon
             Send(s, p);
         }
 
-        public static void WriteFrame(Stream s, byte kind, byte code, Dictionary<byte, object> parameters, short returnCode = 0)
+        public static void WriteFrame(Stream s, byte kind, byte code, Dictionary<byte, object> parameters)
         {
             if (kind != KindOperationRequest && kind != KindOperationResponse && kind != KindEvent)
                 throw new ArgumentException("WriteFrame: bad message kind " + kind);
@@ -36,7 +34,6 @@ namespace ExitGames.Client.Photon
             var p = new MemoryStream();
             p.WriteByte(kind);
             p.WriteByte(code);
-            if (kind == KindOperationResponse) { Span<byte> b = stackalloc byte[2]; BinaryPrimitives.WriteInt16BigEndian(b, returnCode); p.Write(b); }
             p.WriteByte((byte)count);
             if (parameters != null)
                 foreach (var kv in parameters) { p.WriteByte(kv.Key); WriteValue(p, kv.Value); }
@@ -44,10 +41,10 @@ namespace ExitGames.Client.Photon
         }
 
         /// <summary>Reads one frame; false at a clean end of stream. A frame cut short throws EndOfStreamException.</summary>
-        public static bool ReadFrame(Stream s, out byte kind, out byte code, out short returnCode,
+        public static bool ReadFrame(Stream s, out byte kind, out byte code,
             out Dictionary<byte, object> parameters, out string appName)
         {
-            kind = 0; code = 0; returnCode = 0; parameters = null; appName = null;
+            kind = 0; code = 0; parameters = null; appName = null;
             var head = new byte[4];
             int got = 0;
             while (got < 4)
@@ -64,7 +61,6 @@ namespace ExitGames.Client.Photon
             if (kind != KindOperationRequest && kind != KindOperationResponse && kind != KindEvent)
                 throw new InvalidDataException("unknown message kind " + kind);
             code = r.Byte();
-            if (kind == KindOperationResponse) returnCode = BinaryPrimitives.ReadInt16BigEndian(r.Take(2));
             int count = r.Byte();
             parameters = new Dictionary<byte, object>(count);
             for (int i = 0; i < count; i++) { byte key = r.Byte(); parameters[key] = r.Value(); }
@@ -89,17 +85,13 @@ namespace ExitGames.Client.Photon
 
         static void WriteValue(Stream p, object v)
         {
-            Span<byte> b = stackalloc byte[8];
+            Span<byte> b = stackalloc byte[4];
             switch (v)
             {
                 case null: p.WriteByte(0); break;
-                case byte x: p.WriteByte((byte)'b'); p.WriteByte(x); break;
-                case int x: p.WriteByte((byte)'i'); BinaryPrimitives.WriteInt32BigEndian(b, x); p.Write(b.Slice(0, 4)); break;
+                case int x: p.WriteByte((byte)'i'); BinaryPrimitives.WriteInt32BigEndian(b, x); p.Write(b); break;
                 case string x: p.WriteByte((byte)'s'); WriteBytes(p, Encoding.UTF8.GetBytes(x)); break;
                 case byte[] x: p.WriteByte((byte)'x'); WriteBytes(p, x); break;
-                case bool x: p.WriteByte((byte)'o'); p.WriteByte(x ? (byte)1 : (byte)0); break;
-                case float x: p.WriteByte((byte)'f'); BinaryPrimitives.WriteSingleBigEndian(b, x); p.Write(b.Slice(0, 4)); break;
-                case long x: p.WriteByte((byte)'l'); BinaryPrimitives.WriteInt64BigEndian(b, x); p.Write(b); break;
                 default: throw new ArgumentException("Protocol: unsupported parameter type " + v.GetType().FullName);
             }
         }
@@ -140,13 +132,9 @@ namespace ExitGames.Client.Photon
                 switch (tag)
                 {
                     case 0: return null;
-                    case (byte)'b': return Byte();
                     case (byte)'i': return BinaryPrimitives.ReadInt32BigEndian(Take(4));
                     case (byte)'s': return String();
                     case (byte)'x': return Bytes();
-                    case (byte)'o': return Byte() != 0;
-                    case (byte)'f': return BinaryPrimitives.ReadSingleBigEndian(Take(4));
-                    case (byte)'l': return BinaryPrimitives.ReadInt64BigEndian(Take(8));
                     default: throw new InvalidDataException("Protocol: unknown type tag " + tag);
                 }
             }

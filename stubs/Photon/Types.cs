@@ -3,20 +3,18 @@ using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon
 {
-    public enum ConnectionProtocol { Udp, Tcp }
+    public enum ConnectionProtocol { Tcp }
 
-    public enum DebugLevel { OFF = 0, ERROR = 1, WARNING = 2, INFO = 3, ALL = 5 }
+    public enum DebugLevel { ERROR = 1, WARNING = 2 }
 
     public enum StatusCode
     {
         ExceptionOnConnect = 1023,
         Connect = 1024,
         Disconnect = 1025,
-        TimeoutDisconnect = 1040,
-        DisconnectByServer = 2041,
     }
 
-    public enum PeerStateValue { Disconnected, Connecting, Connected, Disconnecting }
+    public enum PeerStateValue { Disconnected, Connecting, Connected }
 
     public interface IPhotonPeerListener
     {
@@ -26,26 +24,15 @@ namespace ExitGames.Client.Photon
         void OnEvent(EventData eventData);
     }
 
-    public class OperationRequest
-    {
-        public byte OperationCode;
-        public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
-    }
-
     public class OperationResponse
     {
         public byte OperationCode;
-        public short ReturnCode;
-        public string DebugMessage;
         public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
 
         public object this[byte key]
         {
             get { object v; return Parameters != null && Parameters.TryGetValue(key, out v) ? v : null; }
-            set { (Parameters ??= new Dictionary<byte, object>())[key] = value; }
         }
-
-        public override string ToString() { return "OperationResponse " + OperationCode + ": ReturnCode: " + ReturnCode; }
     }
 
     public class EventData
@@ -56,9 +43,6 @@ namespace ExitGames.Client.Photon
         public object this[byte key]
         {
             get { object v; return Parameters != null && Parameters.TryGetValue(key, out v) ? v : null; }
-            set { (Parameters ??= new Dictionary<byte, object>())[key] = value; }
         }
-
-        public override string ToString() { return "Event " + Code; }
     }
 }

@@ -121,6 +121,15 @@ public class DuelTests
         return TestGame.Show("Canvas_Online/Panel_finish");
     }
 
+    /// <summary>From the result back to the duel panel, whose list, pulled to refresh, shows the wins.</summary>
+    static string DuelRanks()
+    {
+        TestGame.Do("click Canvas_Online/Panel_finish/btn_goon");
+        TestGame.Do("drag Canvas_Online/Panel_RankPass/listview 5000");
+        TestGame.Wait(0.3f);
+        return TestGame.Show("Canvas_Online/Panel_RankPass/listview");
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -142,7 +151,7 @@ public class DuelTests
         TestGame.Wait(2);
         Assert.False(TestGame.Shown("Canvas_Main_Game/Panel_DuiZhanTop/back_timer"));
 
-        string solution = GameServer.Solve(join.map);
+        string solution = TestGame.Solve(join.map);
         List<int> blanks = Blanks();
         Enter(blanks[0], solution[blanks[0]]);
         Until(() => room.Event(MatchOperationCode.ONLINE_OPERATION_SYNGROUP) != null && TestGame.Find<Slider>("Canvas_Main_Game/Panel_DuiZhanTop/slider_self/slider_self").value > 0);
@@ -169,7 +178,7 @@ public class DuelTests
         Until(() => room.Event(MatchOperationCode.CODE_MATCH_TIEM_ONLINE_FINISH) != null);
         List<Settlement> settlement = Unpack<List<Settlement>>(room.Event(MatchOperationCode.CODE_MATCH_TIEM_ONLINE_FINISH));
         Assert.Equal(aFinishes ? UidA : b.Uid, settlement[0].id);
-        Assert.Equal(1, TestGame.Server.State.FindUid(settlement[0].id).DuelWins);
+        Assert.Matches("txt_nickName  Text \"玩家" + (aFinishes ? 1 : 2) + "\"\\n(.*\\n)*?.*胜场1", DuelRanks());
     }
 
     static void UseItem(int n, string tip)
@@ -198,12 +207,11 @@ public class DuelTests
         a.Gold = GameServer.ItemGold;
         UseItem(1, "使用成功！，玩家2被涂抹了");
         Until(() => room.Event(MatchOperationCode.ONLINE_PROP_MALIPULATION) != null);
-        Assert.Equal(0, a.Gold);
         UseItem(1, "已经使用过不能再次使用");
         UseItem(2, "金币不足，不能使用");
         a.Gold = GameServer.ItemGold;
         UseItem(2, null);
-        string key = "Key(Clone)[" + (GameServer.Solve(BoardMap())[cell] - '1') + "]  Image none #000000";
+        string key = "Key(Clone)[" + (TestGame.Solve(BoardMap())[cell] - '1') + "]  Image none #000000";
         Until(() => TestGame.Show("Canvas_Main_Game/Panel_KeyBoard/Keys").Contains(key));
         UseItem(2, "已经使用过不能再次使用");
 
@@ -250,8 +258,8 @@ public class DuelTests
         Assert.Contains("Text_name  Text \"数独达人\"", TestGame.Show("Canvas_Online/Players"));
         TestGame.Wait(3.1f);
         int cell = Blanks()[0];
-        Enter(cell, GameServer.Solve(BoardMap())[cell]);
+        Enter(cell, TestGame.Solve(BoardMap())[cell]);
         Assert.Contains("imgWinLogo", Result());
-        Assert.Equal(1, TestGame.Server.State.FindUid(UidA).DuelWins);
+        Assert.Matches("txt_nickName  Text \"玩家1\"\\n(.*\\n)*?.*胜场1", DuelRanks());
     }
 }

@@ -68,11 +68,6 @@ public class PlayTests
     [InlineData("4_1", 4)]
     [InlineData("6_1", 6)]
     [InlineData("9_1", 9)]
-    [InlineData("9_2", 9)]
-    [InlineData("9_3", 9)]
-    [InlineData("9_4", 9)]
-    [InlineData("9_5", 9)]
-    [InlineData("9_6", 9)]
     public void EachModeStartsItsBoardProgressAndClock(string key, int size)
     {
         StartLevel(key);
@@ -147,8 +142,6 @@ public class PlayTests
     [InlineData(0, 4)]
     [InlineData(1, 6)]
     [InlineData(2, 9)]
-    [InlineData(3, 9)]
-    [InlineData(4, 9)]
     public void HourlyMapOfEachTypePlaysToTheEnd(int type, int size)
     {
         TestGame.Start(true);

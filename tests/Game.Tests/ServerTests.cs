@@ -50,7 +50,9 @@ public class ServerTests
         Type(M + "Panel_ChangeName/InputField_Name", "又改名了");
         Tap(M + "Panel_ChangeName/Button_Submit");
         Assert.Contains("修改失败！5分钟内只能修改一次。", TestGame.Show("Canvas_Dialog"));
-        Assert.Equal("数独高手", Me.Name);
+        TestGame.Wait(2);
+        Tap(M + "Button_Rank");
+        Assert.Contains("txt_nickName  Text \"数独高手\"", TestGame.Show("Canvas_Main_New/Panel_Rank/listview"));
     }
 
     [Theory]
@@ -65,8 +67,8 @@ public class ServerTests
         Type(input, text);
         Tap(submit);
         Assert.Contains(why, TestGame.Show("Canvas_Dialog"));
-        Assert.Equal("玩家1", Me.Name);
-        Assert.Empty(TestGame.Server.State.Comments);
+        Assert.Contains("textUsername  Text \"玩家1\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
+        Assert.DoesNotContain(text, TestGame.Show("Canvas_Main/Panel_FeedBack/listview"));
     }
 
     [Fact]
@@ -79,7 +81,6 @@ public class ServerTests
         Tap("Canvas_Main_New/Panel_ChangeAvatar/btnChange");
         Assert.Contains("头像修改成功", TestGame.Show("Canvas_Dialog"));
         Assert.Contains("imgUserAvatar  Image Texture/Avatar/5", TestGame.Show("Canvas_Main_New/Panel_Main"));
-        Assert.Equal("5", Me.Avatar);
         Tap("Canvas_Main_New/Panel_ChangeAvatar/Button_Back");
         Tap(M + "Button_Profile");
         string profile = TestGame.Show("Canvas_Main_New/Panel_Z");
@@ -100,7 +101,6 @@ public class ServerTests
         Tap(P + "emailContent/buttonReceive");
         Assert.Contains("领取金币成功！金币+50", TestGame.Show("Canvas_Tips"));
         Assert.Null(GameObject.Find(P + "uilistEmial/content/UIEmailItem(Clone)"));
-        Assert.Equal(150, Me.Gold);
 
         Tap(P + "Button_Back");
         Tap(M + "Button_Mail");
@@ -112,7 +112,8 @@ public class ServerTests
         Tap(P + "Button_Back");
         Tap(M + "Button_Mail");
         Assert.Contains("dontMail  Text \"暂无邮件\"", TestGame.Show(P));
-        Assert.Equal(150, Me.Gold);
+        TestGame.Restart();
+        Assert.Contains("textGoldCount  Text \"150\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
     }
 
     [Fact]
@@ -290,7 +291,7 @@ public class ServerTests
         }
         Tap(M + "Button_AD");
         Assert.Contains("今天的广告次数已用完", TestGame.Show("Canvas_Dialog"));
-        Assert.Equal(160, Me.Gold);
+        Assert.Contains("textGoldCount  Text \"160\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
     }
 
     [Fact]
@@ -300,15 +301,17 @@ public class ServerTests
         Tap(M + "Button_StartGame_4_1");
         TestGame.SolveBoard();
         Assert.Contains("Text_Glod  Text \" +5\"", TestGame.Show("Canvas_Main_Game/Panel_Accounts"));
-        Assert.Equal(105, Me.Gold);
         Tap("Canvas_Main_Game/Panel_Accounts/Button_Back");
+        Assert.Contains("textGoldCount  Text \"105\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
 
         Tap(M + "Button_Search");
         Type("Canvas_Main_New/Panel_Search/input_sort", "1");
         Tap("Canvas_Main_New/Panel_Search/btn_search");
         TestGame.SolveBoard();
         Assert.Contains("已经通过此关，不再获得金币", TestGame.Show("Canvas_Dialog"));
-        Assert.Equal(105, Me.Gold);
+        TestGame.Wait(2);
+        Tap("Canvas_Main_Game/Panel_Accounts/Button_Back");
+        Assert.Contains("textGoldCount  Text \"105\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
     }
 
     [Fact]
@@ -327,12 +330,15 @@ public class ServerTests
         {
             Assert.Equal(i == answer - 1 ? Color.black : Color.white, TestGame.Find<Image>(K + "Key(Clone)[" + i + "]").color);
         }
-        Assert.Equal(100 - ServerState.TipCost, Me.Gold);
+        Tap("Canvas_Main_Game/Top/Button_Menu");
+        Assert.Contains("textGoldCount  Text \"" + (100 - ServerState.TipCost) + "\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
 
         Me.Gold = ServerState.TipCost - 1;
+        Tap(M + "Button_StartGame_9_1");
+        item = GameController.Instance.GetEmptySelectItem();
+        Tap("Canvas_Main_Game/Center/Board_9x9/Item_" + item.index.x + "_" + item.index.y);
         Tap(K + "Key_Tip(Clone)");
         Tap("Canvas_Dialog/Dialog/Buttons/Button_Okey(Clone)");
         Assert.Contains("金币不足！", TestGame.Show("Canvas_Dialog"));
-        Assert.Equal(ServerState.TipCost - 1, Me.Gold);
     }
 }

@@ -145,13 +145,22 @@ public static class TestGame
     public static void SolveBoard()
     {
         int n = GameController.Instance.mode;
-        int[] grid = GameController.Instance.allItem.OrderBy(i => i.index.x * n + i.index.y).Select(i => i.value).ToArray();
-        Assert.True(SolveGrid(grid, n));
+        string answer = Solve(string.Concat(GameController.Instance.allItem.OrderBy(i => i.index.x * n + i.index.y).Select(i => i.value)));
         foreach (UISelectItem item in GameController.Instance.allItem.Where(i => i.selectType == SelectType.Dynamic).ToList())
         {
-            Enter(item.index.x, item.index.y, grid[item.index.x * n + item.index.y]);
+            Enter(item.index.x, item.index.y, answer[item.index.x * n + item.index.y] - '0');
         }
         TestGame.Wait(0.5f);
+    }
+
+    /// <summary>
+    /// The answer to an n*n map (digits row by row, '0' for a blank).
+    /// </summary>
+    public static string Solve(string map)
+    {
+        int[] grid = map.Select(c => c - '0').ToArray();
+        Assert.True(SolveGrid(grid, (int)Math.Sqrt(grid.Length)));
+        return string.Concat(grid);
     }
 
     /// <summary>
