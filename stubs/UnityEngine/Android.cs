@@ -16,9 +16,7 @@ namespace UnityEngine
             // Ad SDK stand-in: every video is watched to the end; the SDK answers on the next frame.
             if (methodName == "showVideoAD") Engine.SendMessage("YZADSDK", "OnVideoCompletion", "");
         }
-        public T Call<T>(string methodName, params object[] args) { Print(methodName, args); return default; }
         public void CallStatic(string methodName, params object[] args) => Print(methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) { Print(methodName, args); return default; }
 
         public T GetStatic<T>(string fieldName)
         {

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -11,30 +10,24 @@ namespace UnityEngine
         internal Sprite(string name) { this.name = name; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public byte[] EncodeToPNG() => Array.Empty<byte>();
     }
 
     public class TextAsset : Object
     {
         readonly string m_Text;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { m_Text = text ?? ""; }
         public string text => m_Text;
-        public byte[] bytes => Encoding.UTF8.GetBytes(m_Text);
         public override string ToString() => m_Text;
     }
 
@@ -49,7 +42,6 @@ namespace UnityEngine
         }
         public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out var v) ? v : 0f;
         public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
-        public bool HasProperty(string propertyName) => floats.ContainsKey(propertyName);
         internal override Object CloneAsset() => new Material(this);
     }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
     public static partial class Engine
     {
         public static bool QuitRequested { get; private set; }
-        public static List<string> Log { get; } = new List<string>();
         static readonly Dictionary<string, Action<string>> commands = new Dictionary<string, Action<string>>();
 
         // ---- set-up ----
@@ -71,7 +70,7 @@ namespace UnityEngine
             {
                 var loads = pendingLoads.ToArray();
                 pendingLoads.Clear();
-                foreach (var (name, op) in loads) { op.progress = 0.9f; LoadSceneNow(name, false); op.progress = 1f; op.isDone = true; }
+                foreach (var (name, op) in loads) { LoadSceneNow(name, false); op.isDone = true; }
             }
             while (pendingDestroy.Count > 0)
             {
@@ -375,11 +374,10 @@ namespace UnityEngine
             foreach (var c in all) c.destroyed = true;
             roots.Clear(); assets.Clear(); all.Clear(); coroutines.Clear(); pendingDestroy.Clear(); pendingLoads.Clear();
             prefabs.Clear(); scenes.Clear(); commands.Clear();
-            lock (printLock) Log.Clear();
             while (mainQueue.TryDequeue(out _)) { }
             lock (keysPending) { keysDown.Clear(); keysPending.Clear(); }
             gameTime = 0; frame = 0; Time.deltaTime = 0; clock.Restart();
-            QuitRequested = false; deferDepth = 0; sceneName = null;
+            QuitRequested = false; deferDepth = 0;
             Camera.mainCamera = null;
             lock (Resources.sprites) Resources.sprites.Clear();
             SystemInfo.ClearCache();

@@ -5,7 +5,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase { }
 
@@ -14,10 +13,8 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> persistent = new List<UnityAction>(), runtime = new List<UnityAction>();
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.RemoveAll(a => a.Equals(call));
         public void RemoveAllListeners() => runtime.Clear();
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
-        public int GetPersistentEventCount() => persistent.Count;
         public void Invoke()
         {
             foreach (var a in persistent.ToArray()) a();
@@ -27,15 +24,10 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> persistent = new List<UnityAction<T0>>(), runtime = new List<UnityAction<T0>>();
+        readonly List<UnityAction<T0>> runtime = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.RemoveAll(a => a.Equals(call));
-        public void RemoveAllListeners() => runtime.Clear();
-        public void AddPersistentListener(UnityAction<T0> call) => persistent.Add(call);
-        public int GetPersistentEventCount() => persistent.Count;
         public void Invoke(T0 arg0)
         {
-            foreach (var a in persistent.ToArray()) a(arg0);
             foreach (var a in runtime.ToArray()) a(arg0);
         }
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal bool m_Active = true, isAssetRoot, keepOnLoad, dying;
         readonly Transform m_Transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -21,7 +20,6 @@ namespace UnityEngine
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public bool activeSelf => m_Active;
         public bool activeInHierarchy => m_Active && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
         internal bool IsAsset => m_Transform.root.gameObject.isAssetRoot;
@@ -48,11 +46,6 @@ namespace UnityEngine
         {
             foreach (var c in components) if (c is T t && !c.destroyed) return t;
             return default;
-        }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
         }
         public T[] GetComponents<T>()
         {
@@ -91,9 +84,6 @@ namespace UnityEngine
                 }
             return default;
         }
-
-        public void SendMessage(string methodName) => Engine.SendMessageTo(this, methodName, null, false, true);
-        public void SendMessage(string methodName, object value) => Engine.SendMessageTo(this, methodName, value, true, true);
 
         // Active scene objects only: by name anywhere, or by a path of names from a root ("a/b/c", "/a/b").
         public static GameObject Find(string name)

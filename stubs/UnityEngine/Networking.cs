@@ -13,11 +13,9 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public byte[] data => new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result;
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient();
         volatile bool done;
@@ -37,7 +35,6 @@ namespace UnityEngine
 
         WWW(string url, HttpMethod method, HttpContent content)
         {
-            this.url = url;
             Interlocked.Increment(ref InFlight);
             Task.Run(async () =>
             {
@@ -56,13 +53,10 @@ namespace UnityEngine
 
         // Requests not yet answered; tests wait on it.
         internal static int InFlight;
-        public string url { get; }
         public bool isDone => done;
-        public float progress => done ? 1f : 0f;
         public string error => done ? m_Error : null;
         public byte[] bytes => done ? m_Bytes : Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes);
         public override bool keepWaiting => !done;
-        public void Dispose() { }
     }
 }

@@ -7,15 +7,12 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+        HideInHierarchy = 1,
+        HideAndDontSave = 61
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
 
     public class Object
     {
@@ -26,7 +23,6 @@ namespace UnityEngine
 
         public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
 
         static bool IsNull(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -41,15 +37,10 @@ namespace UnityEngine
         public override string ToString() => destroyed ? "null" : $"{name} ({GetType().FullName})";
 
         public static void Destroy(Object obj) => Engine.DestroyLater(obj);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj, true);
         public static void DontDestroyOnLoad(Object target) => Engine.KeepOnLoad(target);
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Cloner.Clone(original, parent, worldPositionStays);
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false);
 
         // Non-hierarchy objects (materials, sprites, textures) clone as a member-wise copy.
         internal virtual Object CloneAsset()

@@ -7,14 +7,13 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int SystemSetting = -2; }
 
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time => (float)Engine.gameTime;
         public static float realtimeSinceStartup => (float)Engine.clock.Elapsed.TotalSeconds;
         public static int frameCount => Engine.frame;
     }
@@ -82,16 +81,12 @@ namespace UnityEngine
         public static void Log(object message) => Engine.Print(Text(message));
         public static void LogWarning(object message) => Engine.Print("WARNING: " + Text(message));
         public static void LogError(object message) => Engine.Print("ERROR: " + Text(message));
-        public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319,
-        Mouse0 = 323, Mouse1, Mouse2, Joystick1Button0 = 350, Joystick1Button1, Joystick1Button2, Joystick1Button3
+        Escape = 27,
+        Joystick1Button1 = 351
     }
 
     public static class Input

@@ -25,12 +25,11 @@ namespace UnityEngine
         internal static double gameTime;
         internal static int frame;
         internal static int deferDepth;
-        internal static string sceneName;
         static readonly object printLock = new object();
 
         internal static void Print(string line)
         {
-            lock (printLock) { Console.WriteLine(line); Log.Add(line); }
+            lock (printLock) { Console.WriteLine(line); }
         }
 
         internal static void LogException(Exception e)
@@ -227,7 +226,6 @@ namespace UnityEngine
         {
             if (!scenes.TryGetValue(name, out var build)) { Debug.LogError($"Scene '{name}' is not registered"); return; }
             foreach (var r in roots.ToArray()) if (!r.keepOnLoad) DestroyNow(r, true);
-            sceneName = name;
             BeginDefer();
             try { build(); }
             catch (Exception e) when (!rethrow) { LogException(e); }

@@ -69,7 +69,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
         // World values ignore rotation for positions: parent position plus parent scale times local position.
         public Vector3 position
@@ -92,7 +91,7 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         [SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
-        [SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f);
+        [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
         // The stand-in keeps anchoredPosition and localPosition.xy the same (anchors at the pivot).
         public Vector2 anchoredPosition
@@ -101,9 +100,6 @@ namespace UnityEngine
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
-        public Rect rect => new Rect(-m_SizeDelta.x * m_Pivot.x, -m_SizeDelta.y * m_Pivot.y, m_SizeDelta.x, m_SizeDelta.y);
     }
 }

@@ -69,40 +69,25 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
-        [SerializeField] bool m_WholeNumbers;
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
         public float value { get => m_Value; set => Set(value); }
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0 : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value);
-            set => Set(Mathf.Lerp(m_MinValue, m_MaxValue, value));
-        }
         void Set(float v)
         {
             v = Mathf.Clamp(v, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (v == m_Value) return;
             m_Value = v;
-            onValueChanged.Invoke(v);
         }
     }
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
         public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public string text
         {
             get => m_Text;
-            set { value ??= ""; if (value == m_Text) return; m_Text = value; onValueChanged.Invoke(value); }
+            set { value ??= ""; if (value == m_Text) return; m_Text = value; }
         }
     }
 
@@ -111,18 +96,14 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
-        [SerializeField] RectTransform m_Content, m_Viewport;
-        [SerializeField] bool m_Horizontal = true, m_Vertical = true;
+        [SerializeField] RectTransform m_Content;
         bool dragging;
 
         public RectTransform content { get => m_Content; set => m_Content = value; }
-        public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
-        public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
-        public bool vertical { get => m_Vertical; set => m_Vertical = value; }
         public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
-        RectTransform View => m_Viewport != null ? m_Viewport : (RectTransform)transform;
+        RectTransform View => (RectTransform)transform;
         float RangeY => Mathf.Max(m_Content.sizeDelta.y - View.sizeDelta.y, 1f);
         float RangeX => Mathf.Max(m_Content.sizeDelta.x - View.sizeDelta.x, 1f);
 
@@ -141,7 +122,6 @@ namespace UnityEngine.UI
             get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
             set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
         }
-        public void StopMovement() => velocity = Vector2.zero;
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
@@ -153,8 +133,8 @@ namespace UnityEngine.UI
         {
             if (!IsActive() || m_Content == null) return;
             var p = m_Content.anchoredPosition;
-            if (m_Vertical) p.y -= eventData.delta.y;
-            if (m_Horizontal) p.x += eventData.delta.x;
+            p.y -= eventData.delta.y;
+            p.x += eventData.delta.x;
             m_Content.anchoredPosition = p;
             onValueChanged.Invoke(new Vector2(0, verticalNormalizedPosition));
         }
@@ -187,12 +167,4 @@ namespace UnityEngine.UI
         public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
         public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
     }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        [SerializeField] float m_Spacing;
-        public float spacing { get => m_Spacing; set => m_Spacing = value; }
-    }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 }
