@@ -40,7 +40,10 @@ public class MessageData
 
     public void AddInt(int value)
     {
-        AddBigEndian(value, 4);
+        for (int i = 3; i >= 0; i--)
+        {
+            bytes.Add((byte)(value >> (i * 8)));
+        }
     }
 
     public void AddString(string value)
@@ -66,7 +69,12 @@ public class MessageData
 
     public int GetInt()
     {
-        return (int)ReadBigEndian(4);
+        int value = 0;
+        for (int i = 0; i < 4; i++)
+        {
+            value = (value << 8) | bytes[readPos++];
+        }
+        return value;
     }
 
     public float GetFloat()
@@ -93,24 +101,6 @@ public class MessageData
     public void Pakcet2Object(object target)
     {
         Read(target.GetType(), target);
-    }
-
-    private void AddBigEndian(long value, int size)
-    {
-        for (int i = size - 1; i >= 0; i--)
-        {
-            bytes.Add((byte)(value >> (i * 8)));
-        }
-    }
-
-    private long ReadBigEndian(int size)
-    {
-        long value = 0;
-        for (int i = 0; i < size; i++)
-        {
-            value = (value << 8) | bytes[readPos++];
-        }
-        return value;
     }
 
     /// <summary>

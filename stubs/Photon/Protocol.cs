@@ -9,7 +9,8 @@ namespace ExitGames.Client.Photon
 {
     /// <summary>
     /// Frames are [int32 big-endian payload length][payload]. Payload: kind byte (0 connect + app name string,
-    /// 2 operation request, 3 operation response, 4 event); for 2-4: code byte, parameter count byte, then per parameter key byte, type tag byte, value. All numbers are big-endian.
+    /// 2 operation request, 3 operation response, 4 event); for 2-4: code byte, parameter count byte, then per
+    /// parameter key byte, type tag byte, value. All numbers are big-endian.
     /// Tags: 0 null, 'i' int32, 's' string (int32 length + UTF-8), 'x' byte[] (int32 length + bytes).
     /// </summary>
     public static class Protocol
