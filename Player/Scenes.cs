@@ -148,6 +148,8 @@ public static partial class Scenes
         main.btnChangeNameSubmit = Child(main.changeNamePanel, "Button_Submit").AddComponent<Button>();
         main.mailFlag = Child(m, "mailFlag", false);
         main.mailFlag.AddComponent<Image>().color = Color.red;
+        main.btnContinue = Child(m, "btnContinue", false).AddComponent<Button>();
+        main.btnContinue2 = Child(m, "btnContinue2", false).AddComponent<Button>();
         Fill(main);
         Btn(m, "Button_About", () => ui.ShuDuAbout("Canvas_Main_New"));
         Btn(m, "Button_Rules", () => ui.ShuduGZ("Canvas_Main_New"));

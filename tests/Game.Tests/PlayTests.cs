@@ -169,6 +169,8 @@ public class PlayTests
         UISelectItem blank = FirstBlank();
         TestGame.Enter(blank.index.x, blank.index.y, 5);
         TestGame.Do("click " + Game + "/Top/Button_Menu");
+        // The menu's request is answered before the game's clock runs again.
+        TestGame.Wait(0);
         Assert.False(TestGame.Shown(Game));
         GameConfig saved = new GameConfig();
         MessageData.CreateMessage(System.IO.File.ReadAllBytes(System.IO.Path.Combine(AssetPath.filepath, "udata.md"))).Pakcet2Object(saved);
@@ -193,6 +195,10 @@ public class PlayTests
         TestGame.Wait(0.1f);
         Assert.Empty(PlayerData.gameConfig.dontCompletes);
         Assert.DoesNotContain("第1关", TestGame.Show("Canvas_Main_New/Panel_wwcdyx"));
+
+        TestGame.Restart();
+        Assert.False(TestGame.Shown(Menu + "/btnContinue"));
+        Assert.False(TestGame.Shown(Menu + "/btnContinue2"));
     }
 
     [Fact]
