@@ -108,20 +108,21 @@ namespace UnityEngine
             while (gameTime < end) Step(dt);
         }
 
-        // Steps frames until no HTTP request has been in flight for a few frames (for tests).
+        // Steps frames until no HTTP request has been in flight for a few frames (for tests). No game
+        // time passes, so a game clock reads the same however long the server takes to answer.
         public static bool Settle(float realSecondsTimeout = 10)
         {
             int quiet = 0;
-            return RunUntil(() => (quiet = WWW.InFlight == 0 ? quiet + 1 : 0) > 5, realSecondsTimeout);
+            return RunUntil(() => (quiet = WWW.InFlight == 0 ? quiet + 1 : 0) > 5, realSecondsTimeout, 0);
         }
 
-        public static bool RunUntil(Func<bool> cond, float realSecondsTimeout = 10)
+        public static bool RunUntil(Func<bool> cond, float realSecondsTimeout = 10, float dt = 1f / 60f)
         {
             var sw = Stopwatch.StartNew();
             while (!cond())
             {
                 if (sw.Elapsed.TotalSeconds >= realSecondsTimeout) return cond();
-                Step(1f / 60f);
+                Step(dt);
                 Thread.Sleep(2);
             }
             return true;

@@ -169,8 +169,6 @@ public class PlayTests
         UISelectItem blank = FirstBlank();
         TestGame.Enter(blank.index.x, blank.index.y, 5);
         TestGame.Do("click " + Game + "/Top/Button_Menu");
-        // The menu's request is answered before the game's clock runs again.
-        TestGame.Wait(0);
         Assert.False(TestGame.Shown(Game));
         GameConfig saved = new GameConfig();
         MessageData.CreateMessage(System.IO.File.ReadAllBytes(System.IO.Path.Combine(AssetPath.filepath, "udata.md"))).Pakcet2Object(saved);
