@@ -329,6 +329,7 @@ public class GameController : MonoBehaviour
         if (!isRegain)
         {
             OperateionStepRegain.Clear();
+            ButtonIteractable(operationButtons[1], false);
         }
     }
     public bool ValueInput(UISelectItem item, string value)
@@ -535,7 +536,8 @@ public class GameController : MonoBehaviour
         }
         else if (os.type == 1)
         {
-            os = OperateionStepStack.Peek();
+            // The cell's own last step before this one; none means the cell was empty.
+            os = OperateionStepStack.FirstOrDefault(v => v.index.EqulePos(item.index)) ?? new OperationStep(item.index, string.Empty, 1);
             if (os._params.Count > 0)//清除由标记填充
             {
                 for (int i = 0; i < os._params.Count; i++)

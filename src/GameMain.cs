@@ -558,8 +558,9 @@ public class GameMain : MonoBehaviour
         if (currentLevel >= currentLevels.Count)
         {
             currentLevel = 0;
-            // SetGameMode then takes the level from the next mode's stored progress.
-            SetGameMode(modeInfo[modeInfo.ToList().IndexOf(currentMode) + 1]);
+            // SetGameMode then takes the level from the next mode's stored progress; the last mode
+            // goes on to the first.
+            SetGameMode(modeInfo[(modeInfo.ToList().IndexOf(currentMode) + 1) % modeInfo.Length]);
         }
 
         StartGame();
@@ -622,8 +623,9 @@ public class GameMain : MonoBehaviour
             upf.text_progerss.text = (currentLevel + 1) + "/" + currentLevels.Count;
 
             // Stores the 1-based number of this level as the finished count that SetGameMode reads
-            // back.
-            PlayerData.PutUserMate(currentMode, (currentLevel + 1) + string.Empty);
+            // back, unless a replay of an earlier level would lower it.
+            string finished = PlayerData.GetUserMate(currentMode);
+            PlayerData.PutUserMate(currentMode, System.Math.Max(currentLevel + 1, finished == string.Empty ? 0 : int.Parse(finished)) + string.Empty);
 
 
             HWindowManager.Instance.GetWindow("Canvas_Main_New").DoRefreshForce();

@@ -242,8 +242,8 @@ public class GameUtils
         {
             string tmp = ConvertStr(item);
             // A blank line in the word list leaves an empty string, which every input contains, so
-            // such a line makes every input fail.
-            if (str.Contains(tmp) || str == tmp)
+            // it is skipped.
+            if (tmp != string.Empty && (str.Contains(tmp) || str == tmp))
             {
                 result = false;
                 break;

@@ -38,11 +38,13 @@ public class UIKeyBoard : UIPanel
         btn_item1.SetOnClickEvent(key =>
         {
             itemRoot.SetActive(false);
+            TipsKey.isFlag = false;
             TiggerParentClickEvent(key);
         });
         btn_item2.SetOnClickEvent(key =>
         {
             itemRoot.SetActive(false);
+            TipsKey.isFlag = false;
             TiggerParentClickEvent(key);
         });
     }
@@ -144,8 +146,8 @@ public class UIKeyBoard : UIPanel
     /// </summary>
     public void UpdateTipsKey()
     {
-        // Resets every key's colour first; this also toggles TipsKey.isFlag, so the check below
-        // reads the toggled state.
+        // Resets every key's colour first; this also clears TipsKey.isFlag, so the hint is off
+        // after it.
         InitKeyDefaultColor();
 
         // Hint colouring applies only in modes other than Net and TIAOZHAN.
@@ -434,9 +436,7 @@ public class UIKeyBoard : UIPanel
         }
         if (TipsKey != null)
         {
-            // This toggles isFlag instead of clearing it, so calling it twice restores the earlier
-            // state.
-            TipsKey.isFlag = !TipsKey.isFlag;
+            TipsKey.isFlag = false;
             if (GameMain.Instance.gameMode != GameMode.Net)
             {
                 TipsKey.SetSprite(AssetManager.Instance.LoadSprite("5", string.Empty));

@@ -183,11 +183,7 @@ public class DuelTests
 
     static void UseItem(int n, string tip)
     {
-        // The item key's menu toggles with every cell chosen too, so it may take a second tap.
-        for (int i = 0; i < 2 && !TestGame.Shown("Canvas_Main_Game/Panel_KeyBoard/Items"); i++)
-        {
-            TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[9]");
-        }
+        TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Keys/Key(Clone)[9]");
         TestGame.Do("click Canvas_Main_Game/Panel_KeyBoard/Items/Key_Item" + n);
         if (tip != null)
         {

@@ -97,6 +97,21 @@ public class PlayTests
         TestGame.Do("click " + Board() + "/Item_" + blank.index.x + "_" + blank.index.y);
         TestGame.Do("click " + Game + "/Button_Clear");
         Assert.Equal("", blank.text_value.text);
+
+        // Undoing a clear gives back the cell's own digit, not the last digit entered elsewhere.
+        TestGame.Do("click " + Game + "/Button_Undo");
+        UISelectItem other = FirstBlank();
+        TestGame.Enter(other.index.x, other.index.y, digit % 9 + 1);
+        TestGame.Do("click " + Board() + "/Item_" + blank.index.x + "_" + blank.index.y);
+        TestGame.Do("click " + Game + "/Button_Clear");
+        TestGame.Do("click " + Game + "/Button_Undo");
+        Assert.Equal(digit + "", blank.text_value.text);
+
+        // A pencil mark after an undo leaves nothing to redo.
+        TestGame.Do("click " + Game + "/Button_Undo");
+        TestGame.Do("click " + Game + "/Panel_KeyBoard/Button_Flag");
+        TestGame.Do("click " + Game + "/Panel_KeyBoard/Keys/Key(Clone)[2]");
+        Assert.False(TestGame.Find<Button>(Game + "/Button_Redo").interactable);
     }
 
     [Fact]
@@ -138,6 +153,26 @@ public class PlayTests
         Assert.NotNull(GameObject.Find(Game + "/Top/Button_Next"));
     }
 
+    [Fact]
+    public void ReplayKeepsTheFurthestProgressAndTheLastLevelGoesOnToTheFirstMode()
+    {
+        TestGame.Start(true);
+        PlayerData.PutUserMate("4_1", "3");
+        TestGame.Do("click " + Menu + "/Button_Search");
+        TestGame.Do("type Canvas_Main_New/Panel_Search/input_sort 1");
+        TestGame.Do("click Canvas_Main_New/Panel_Search/btn_search");
+        TestGame.SolveBoard();
+        Assert.Equal("3", PlayerData.GetUserMate("4_1"));
+        TestGame.Do("click " + Game + "/Panel_Accounts/Button_Back");
+
+        PlayerData.PutUserMate("9_6", "3");
+        TestGame.Do("click " + Menu + "/Button_StartGame_9_6");
+        TestGame.SolveBoard();
+        TestGame.Do("click " + Game + "/Panel_Accounts/btn_next");
+        Assert.Equal(4, GameController.Instance.mode);
+        Assert.Contains("Text_Progress  Text \"4/4\"", TestGame.Show(Game + "/Top"));
+    }
+
     [Theory]
     [InlineData(0, 4)]
     [InlineData(1, 6)]
@@ -149,6 +184,17 @@ public class PlayTests
         Assert.Equal(size, GameController.Instance.mode);
         TestGame.SolveBoard();
         Assert.Contains("text_progerss  Text \"整点挑战\"", TestGame.Show(Game + "/Panel_Accounts"));
+    }
+
+    [Fact]
+    public void HourlyHintKeyLightsAtTheFirstPress()
+    {
+        TestGame.Start(true);
+        TestGame.Do("click " + Menu + "/Button_ZhengDian_2");
+        UISelectItem blank = FirstBlank();
+        TestGame.Do("click " + Board() + "/Item_" + blank.index.x + "_" + blank.index.y);
+        TestGame.Do("click " + Game + "/Panel_KeyBoard/Keys/Key_Tip(Clone)");
+        Assert.Contains("Key_Tip(Clone)  Image Texture/4", TestGame.Show(Game + "/Panel_KeyBoard/Keys"));
     }
 
     [Fact]
