@@ -29,12 +29,12 @@ public class NetController : MonoBehaviour,IBerryPeerListener {
 							Dictionary<string,string> dict = new Dictionary<string, string>();
 							dict.Add("gameMode","1");
 							dict.Add("itemType","2");
-							CocoSdk.Instance.OnEvent ("data1",false,null);
+							CocoSdk.Instance.OnEvent ("data1",false,dict);
 						}else if(code == -1){
 							UIDialog.Instance.ShowDialog("金币不足！");
 						}
 					},error=>{
-
+						UIDialog.Instance.ShowDialog(error);
 					}, () => {
 						// The request body is the uid, so this depends on Login having filled
 						// PlayerData.userinfo.

@@ -55,9 +55,9 @@ public class SDKManager : MonoBehaviour
 
     }
 
-    void OnApplicationFocus()
+    void OnApplicationFocus(bool hasFocus)
     {
-
+        if (!hasFocus)
         CocoSdk.Instance.OnEvent("event_onGamePause");
     }
 

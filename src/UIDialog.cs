@@ -37,6 +37,11 @@ public class UIDialog : HWindowBase {
     {
         TipsRoot.SetActive(false);
         dialogRoot.SetActive(true);
+        // A tip's pending close would shut this dialog.
+        if (shutCoroutine != null)
+        {
+            StopCoroutine(shutCoroutine);
+        }
         // Only an empty title falls back to the default. A null title is assigned as it is.
         if (title == string.Empty)
         {
@@ -116,6 +121,10 @@ public class UIDialog : HWindowBase {
     {
         TipsRoot.SetActive(true);
         dialogRoot.SetActive(false);
+        if (shutCoroutine != null)
+        {
+            StopCoroutine(shutCoroutine);
+        }
         if (isShow)
         {
             Display();

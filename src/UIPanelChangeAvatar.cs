@@ -18,9 +18,9 @@ public class UIPanelChangeAvatar : UIPanel
     {
         base.OnDisplay();
         avatarPreview.sprite = Resources.Load<Sprite>("Texture/Avatar/" + PlayerData.userinfo.avatar);
-		// Sprite name n matches toggle n-1. The stored avatar has to be a number, or int.Parse
-		// throws.
-		toggleRoot.SelectToggle(int.Parse(PlayerData.userinfo.avatar)-1);
+		// Sprite name n matches toggle n-1. No avatar yet selects the default 6, as other panels
+		// show.
+		toggleRoot.SelectToggle(int.Parse(PlayerData.userinfo.avatar == null ? "6" : PlayerData.userinfo.avatar)-1);
     }
 
     private void Awake()

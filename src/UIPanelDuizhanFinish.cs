@@ -68,6 +68,7 @@ public class UIPanelDuizhanFinish : UIPanel
         text_outher2.text = "完成" + outherCount + "格";
         text_outher3.text = string.Empty;
         imgWinLogo.gameObject.SetActive(true);
+        text_tips1.text = string.Empty;
         text_tips2.text = string.Empty;
         text_score.text = "" + score;
         // playerInfo[0] is taken to be the local player and playerInfo[1] the opponent, so the
@@ -150,6 +151,7 @@ public class UIPanelDuizhanFinish : UIPanel
         text_outher2.text = "完成" + outherCount + "格";
         text_outher3.text = string.Empty;
         imgWinLogo.gameObject.SetActive(true);
+        text_tips1.text = string.Empty;
         text_score.text = "" + score;
         imgSelfAvatar.sprite = Resources.Load<Sprite>("Texture/Avatar/" + joinInfo.playerInfo[0].playerAvatar);
         imgOtherAvatar.sprite = Resources.Load<Sprite>("Texture/Avatar/" + joinInfo.playerInfo[1].playerAvatar);

@@ -137,8 +137,8 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
             msg2.Pakcet2Object(va3);
             list = va3.list;
             // Sets page from the first entry's rank, assuming 10 entries per page: rank 37 gives
-            // page 4, so a later NextList asks for page 5. An empty list throws here.
-            page = list[0].rankNum / 10 + 1;
+            // page 4, so a later NextList asks for page 5. An empty list keeps page 1.
+            page = list.Count == 0 ? 1 : list[0].rankNum / 10 + 1;
             // The bottom "more" bar shows only when the server returns page == 0.
             bottom.gameObject.SetActive(va3.page == 0 ? true : false);
             for (int i = 0; i < list.Count; i++) {
@@ -233,8 +233,8 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
         });
     }
     /// <summary>
-    /// Appends the next page without clearing; the page counter rises even if the request fails or
-    /// returns nothing.
+    /// Appends the next page without clearing; the page counter rises even if the request returns
+    /// nothing, and goes back if it fails.
     /// </summary>
     private void NextList() {
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("versusRank"), (b) => {
@@ -250,9 +250,7 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
             for (int i = 0; i < list.Count; i++) {
                 UIRankPassItem passItem = listview.AddItem(-1, false).GetComponent<UIRankPassItem>();
                 passItem.txt_nickName.text = list[i].name;
-                // Medal titles are tested against ranks 0 to 2 here, not 1 to 3 as in RefreshList
-                // and MineRank.
-                passItem.txt_rank.text = list[i].rankNum == 0 ? "冠军" : list[i].rankNum == 1 ? "亚军" : list[i].rankNum == 2 ? "季军" : "第" + list[i].rankNum + "名";
+                passItem.txt_rank.text = list[i].rankNum == 1 ? "冠军" : list[i].rankNum == 2 ? "亚军" : list[i].rankNum == 3 ? "季军" : "第" + list[i].rankNum + "名";
                 passItem.txt_totalScore.text = list[i].score + string.Empty;
                 passItem.SetIndex(list[i].rankNum, list[i].uid == PlayerData.userinfo.uid);
                 passItem.img_userHead.sprite = Resources.Load<Sprite>("Texture/Avatar/" + list[i].avatar);
@@ -273,6 +271,7 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
                 listview.MoveTop();
             }));
         }, (reason) => {
+            page--;
             UIDialog.Instance.ShowDialog(reason);
         }, () => {
             MessageData msg = new MessageData();

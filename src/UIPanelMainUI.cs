@@ -53,7 +53,8 @@ public class UIPanelMainUI : UIPanel
 			}
 
 			// Server replies with one int; -1 means the rename was refused, and local name updates
-			// only on success.
+			// only on success, to the name that was sent.
+			string newName = inputChangeName.text;
 			BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("sexname"),(byte[] b)=>{
 				MessageData m = MessageData.CreateMessage(b);
 				int sexid = m.GetInt();
@@ -61,10 +62,8 @@ public class UIPanelMainUI : UIPanel
 					UIDialog.Instance.ShowDialog("修改失败！5分钟内只能修改一次。");
 				}else{
 					changeNamePanel.SetActive(false);
-					// Reads the input again when the reply arrives, so edits made while the
-					// request is pending are what gets stored.
-					PlayerData.userinfo.nikename =  inputChangeName.text ;
-					textUsername.text = inputChangeName.text;
+					PlayerData.userinfo.nikename =  newName ;
+					textUsername.text = newName;
 				}
 
 			},(string e)=>{
@@ -72,7 +71,7 @@ public class UIPanelMainUI : UIPanel
 			},()=>{
 				MessageData m = new MessageData();
 				m.AddString(SystemInfo.deviceUniqueIdentifier);
-				m.AddString(inputChangeName.text);
+				m.AddString(newName);
 				return m;
 			});
 
@@ -168,6 +167,7 @@ public class UIPanelMainUI : UIPanel
                 UIDialog.Instance.ShowDialog(ChartManager.Instance.GetTextByID("15001"));
             }
         }, (string e) => {
+            UIDialog.Instance.ShowDialog(e);
         },
         () =>
         {

@@ -106,6 +106,7 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
                 return;
             }
 
+            string newName = input_changeName_name.text;
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("sexname"), (b) =>
             {
 
@@ -121,10 +122,10 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
                     return;
                 }
                  
-                // The panel closes and the bottom name is updated only after a non-rejected reply.
-                // The list rows keep the old name until the next reload.
+                // The panel closes and the bottom name is updated to the name sent, only after a
+                // non-rejected reply. The list rows keep the old name until the next reload.
                 panel_ChangeName.SetActive(false);
-                text_bottom_name.text = input_changeName_name.text;
+                text_bottom_name.text = newName;
             },(s)=>
             {
                 TipsWarning();
@@ -134,7 +135,7 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
                 // The device's unique identifier is what identifies the player to the server in
                 // these requests.
                 msg.AddString(SystemInfo.deviceUniqueIdentifier);
-                msg.AddString(input_changeName_name.text);
+                msg.AddString(newName);
                 return msg;
             });
         });
@@ -332,6 +333,8 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
     {
          // Resets paging before any refresh, so "load more" after a tab switch starts from page 2.
          page = 1;
+         // Only the versus replies hide the "more" footer; the other tabs show it.
+         bottom.gameObject.SetActive(true);
         if (index == 0)
         {
             RefreshListGuoGuan();
@@ -670,7 +673,7 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
             MessageData.CreateMessage(b).Pakcet2Object(versus3);
             rank = versus3.list;
 
-            page = rank[0].rankNum / 10 + 1;
+            page = rank.Count == 0 ? 1 : rank[0].rankNum / 10 + 1;
             // The bottom "see more" bar is only shown when the server reports page 0. On any other
             // page it is hidden.
             bottom.gameObject.SetActive(versus3.page==0);
@@ -811,7 +814,7 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
             {
                 var item = listview.AddItem().GetComponent<UIRankPassItem>();
                 item.txt_nickName.text = rank[i].name;
-                item.txt_rank.text = rank[i].rankNum==0 ? "冠军":rank[i].rankNum==1  ? "亚军":rank[i].rankNum==2?"季军":"第"+rank[i].rankNum+"名";
+                item.txt_rank.text = rank[i].rankNum==1 ? "冠军":rank[i].rankNum==2  ? "亚军":rank[i].rankNum==3?"季军":"第"+rank[i].rankNum+"名";
                 item.txt_totalScore.text =rank[i].score+"";
                 item.SetIndex(rank[i].rankNum, rank[i].uid == PlayerData.userinfo.uid);
                 item.img_userHead.sprite=Resources.Load<Sprite>("Texture/Avatar/" + rank[i].avatar);

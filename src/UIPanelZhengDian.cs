@@ -148,13 +148,14 @@ public class UIPanelZhengDian : UIPanel, OnScrollChangeListener
 			bottom.SetSiblingIndex(10000);
 		}, (e) =>
 		{
+			// The page failed, so the next pull asks for it again.
+			page--;
 			UIDialog.Instance.ShowDialog(e);
 		}, () =>
 		{
 			MessageData data = new MessageData();
 			data.AddString(SystemInfo.deviceUniqueIdentifier);
 			data.AddInt(leveltype);
-			// The page is raised even if the request fails, so a retry asks for the next page.
 			data.AddInt(++page);
 			return data;
 		});

@@ -30,8 +30,8 @@ public class UIWindowTips : MonoBehaviour
     {
         Image.SetActive(true);
         Image.GetComponentInChildren<Text>().text = msg;
-        // Hides the tip after 5 seconds. Another call starts a second timer and does not cancel
-        // the first.
+        // Hides the tip after 5 seconds; another call cancels the earlier timer first.
+        StopAllCoroutines();
         StartCoroutine(HTimer.Timing(5, () =>
         {
             Image.SetActive(false);

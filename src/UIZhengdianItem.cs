@@ -41,11 +41,10 @@ public class UIZhengdianItem : MonoBehaviour
 		Clear();
 		for (int i = 0;i< il2.list.Count;i ++)
 		{
-			// The slot is switched on before the break, so with five or more entries slot 4 is
-			// activated but not filled.
-			ranks[i].SetActive(true);
+			// Entries past the fourth have no slot.
 			if (i > 3)
 				break;
+			ranks[i].SetActive(true);
 			// The fourth entry is the player's own result and shows its 0-based index plus one as
 			// the rank.
 			if(i==3)

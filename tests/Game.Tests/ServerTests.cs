@@ -75,7 +75,11 @@ public class ServerTests
     public void AvatarChangeShowsOnMainMenuAndProfile()
     {
         TestGame.Start(true);
+        // A player the server sends no avatar opens the panel on the default one.
+        Me.Avatar = null;
+        TestGame.Restart();
         Tap(M + "Button_Avatar");
+        Assert.Contains("avatarPreview  Image Texture/Avatar/6", TestGame.Show("Canvas_Main_New/Panel_ChangeAvatar"));
         Tap("Canvas_Main_New/Panel_ChangeAvatar/toggleRoot/Toggle_5");
         Assert.Contains("avatarPreview  Image Texture/Avatar/5", TestGame.Show("Canvas_Main_New/Panel_ChangeAvatar"));
         Tap("Canvas_Main_New/Panel_ChangeAvatar/btnChange");
@@ -181,6 +185,10 @@ public class ServerTests
         Assert.Contains("text_bottom_rank  Text \"第25名\"", TestGame.Show("Canvas_Main_New/Panel_Rank"));
         // My rank's page is the last: its "more" footer is hidden and pulling on is no error.
         Assert.DoesNotContain("Exception", TestGame.Printed(() => TestGame.Do("drag " + R + "listview -5000")));
+        // Another tab has more pages: its footer shows again.
+        TestGame.Wait(0.3f);
+        Tap(R + "toggleRootRank/Toggle_GuoGuan");
+        Assert.True(TestGame.Shown(R + "listview/content/bottom"));
     }
 
     [Fact]
@@ -232,6 +240,25 @@ public class ServerTests
         list = TestGame.Show(H + "listview");
         Assert.Equal(20, Count(list, "UIZhengdianItem(Clone)"));
         Assert.Contains("Text \"#20   19:00更新\"", list);
+
+        // A page that fails on the network comes with the next pull.
+        TestGame.Server.Stop();
+        TestGame.Do("drag " + H + "listview -5000");
+        TestGame.Wait(0.3f);
+        TestGame.Server.Start();
+        TestGame.Do("drag " + H + "listview -5000");
+        TestGame.Wait(0.3f);
+        Assert.Contains("Text \"#21   20:00更新\"", TestGame.Show(H + "listview"));
+
+        // A row whose ranking runs past its four slots fills them all.
+        UIZhengdianItem row = TestGame.Find<UIZhengdianItem>(H + "listview/content/UIZhengdianItem(Clone)[0]");
+        Intlevel2 five = new Intlevel2 { intlevel = new Intlevel(), state = "0" };
+        for (int i = 0; i < 5; i++)
+        {
+            five.list.Add(new IntlevelRank { index = i, nikename = "玩家" + i, time = "01:0" + i });
+        }
+        row.SetInfo(five, 2);
+        Assert.Equal("01:03", row.ranks[3].transform.Find("Text_Time").GetComponent<Text>().text);
     }
 
     [Fact]
@@ -340,5 +367,9 @@ public class ServerTests
         Tap(K + "Key_Tip(Clone)");
         Tap("Canvas_Dialog/Dialog/Buttons/Button_Okey(Clone)");
         Assert.Contains("金币不足！", TestGame.Show("Canvas_Dialog"));
+        // The tip's timer does not close a question asked right after it.
+        Tap(K + "Key_Tip(Clone)");
+        TestGame.Wait(2);
+        Assert.Contains("使用提示需要花费金币，是否使用？", TestGame.Show("Canvas_Dialog"));
     }
 }
