@@ -51,7 +51,7 @@ namespace GameServerStandIn
             testOpen = true;
         }
 
-        // Hooks for the duel servers (MatchServer*.cs / RoomServer*.cs may implement them in this partial class).
+        // Hooks for the duel servers, implemented in MatchServer.cs.
         partial void StartDuelServers();
         partial void StopDuelServers();
 
@@ -219,8 +219,7 @@ namespace GameServerStandIn
         private byte[] ChangePic(Call c)
         {
             User u = Device(c);
-            string pic = c.In.GetString();
-            if (!int.TryParse(pic, out int n) || n < 1) return Int(c, -1, "bad avatar:");
+            if (!int.TryParse(c.In.GetString(), out int n) || n < 1) return Int(c, -1, "bad avatar:");
             u.Avatar = n.ToString();
             return Int(c, 1, "avatar " + u.Avatar + ":");
         }

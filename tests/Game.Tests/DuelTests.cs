@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the online duel. Player A is the game, driven by touch; player B is the test's own
+/// The online duel. Player A is the game, driven by touch; player B is the test's own
 /// Photon client sending what the game's services send.
 /// </summary>
 public class DuelTests
@@ -92,7 +92,7 @@ public class DuelTests
             Until(() => room.Connected);
             room.Send((byte)MatchOperationCode.ONLINE_OPERATION_ENTROOM, 1, b.Uid);
             Until(() => room.Replies.Count == 1);
-            room.Send((byte)MatchOperationCode.Join, 0, Pack((string)match.Replies[1][1], b.Uid));
+            room.Send((byte)MatchOperationCode.Join, 0, Pack(match.Replies[1][1], b.Uid));
         }
         Until(() => TestGame.Shown("Canvas_Online/Players"));
         Until(() => GameController.Instance.allItem.Count == 81);

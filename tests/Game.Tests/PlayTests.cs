@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 4 (and the build's first test): level mode, hourly maps, board and keyboard, marks, undo
+/// Level mode, hourly maps, board and keyboard, marks, undo
 /// and redo, save and continue, the guide, the back key.
 /// </summary>
 public class PlayTests

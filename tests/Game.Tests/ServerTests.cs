@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 5: the menu panels that talk to the game's server, tried behind login's expiry check.
+/// The menu panels that talk to the game's server, tried behind login's expiry check.
 /// </summary>
 public class ServerTests
 {
@@ -150,7 +150,7 @@ public class ServerTests
             User u = s.UserByDevice("other" + i);
             u.Passed[0] = new HashSet<int> { 1 };
             s.RecordHourly(u.Uid, 0, 1, 60 + i);
-            s.RecordDuel(u.Uid, true, 10);
+            s.RecordDuel(u.Uid, true, GameServer.WinPoints);
         }
     }
 
@@ -218,7 +218,7 @@ public class ServerTests
         Tap(M + "Button_RankReward");
         Assert.Contains("Text  Text \"未上榜\"", TestGame.Show("Canvas_Main_New/Panel_RankReward/Item_0"));
         Tap("Canvas_Main_New/Panel_RankReward/Button_Back");
-        TestGame.Server.State.RecordDuel(PlayerData.userinfo.uid, true, 10);
+        TestGame.Server.State.RecordDuel(PlayerData.userinfo.uid, true, GameServer.WinPoints);
         Tap(M + "Button_RankReward");
         Assert.Contains("Text (1)  Text \"300\"", TestGame.Show("Canvas_Main_New/Panel_RankReward/Item_0"));
     }
@@ -314,7 +314,7 @@ public class ServerTests
         {
             Tap(M + "Button_AD");
             Assert.Contains("获得20金币", TestGame.Show("Canvas_Tips"));
-            Assert.Contains("textGoldCount  Text \"" + (100 + 20 * i) + "\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
+            Assert.Contains("textGoldCount  Text \"" + (ServerState.StartGold + ServerState.AdGold * i) + "\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
         }
         Tap(M + "Button_AD");
         Assert.Contains("今天的广告次数已用完", TestGame.Show("Canvas_Dialog"));
@@ -358,7 +358,7 @@ public class ServerTests
             Assert.Equal(i == answer - 1 ? Color.black : Color.white, TestGame.Find<Image>(K + "Key(Clone)[" + i + "]").color);
         }
         Tap("Canvas_Main_Game/Top/Button_Menu");
-        Assert.Contains("textGoldCount  Text \"" + (100 - ServerState.TipCost) + "\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
+        Assert.Contains("textGoldCount  Text \"" + (ServerState.StartGold - ServerState.TipCost) + "\"", TestGame.Show("Canvas_Main_New/Panel_Main"));
 
         Me.Gold = ServerState.TipCost - 1;
         Tap(M + "Button_StartGame_9_1");

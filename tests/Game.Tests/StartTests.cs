@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 3: the start, the main menu, login's expiry check, help pages, back key, push, night mode.
+/// The start, the main menu, login's expiry check, help pages, back key, push, night mode.
 /// </summary>
 public class StartTests
 {
