@@ -150,8 +150,8 @@ namespace ExitGames.Client.Photon
             string error = null;
             try
             {
-                byte kind, code; Dictionary<byte, object> p; string unused;
-                while (Protocol.ReadFrame(conn.Stream, out kind, out code, out p, out unused))
+                byte kind, code; Dictionary<byte, object> p;
+                while (Protocol.ReadFrame(conn.Stream, out kind, out code, out p, out _))
                 {
                     if (kind == Protocol.KindOperationResponse)
                     {

@@ -53,7 +53,7 @@ namespace UnityEngine
                     continue;
                 }
                 var y = top.Current;
-                if (y is IEnumerator e2) { stack.Push(e2); continue; }
+                if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 wait = y;
                 yieldFrame = Time.frameCount;
                 if (y is WaitForSeconds w) resumeAt = Engine.gameTime + w.seconds;

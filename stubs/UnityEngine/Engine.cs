@@ -154,7 +154,7 @@ namespace UnityEngine
                         {
                             Out("> " + line);
                             if (Verb(line, out var rest) == "wait") waitLeft = ParseSeconds(rest, Out);
-                            else ExecuteCore(line, Out, true);
+                            else ExecuteCore(line, Out);
                         }
                     }
                     else if (done) Application.Quit();
@@ -174,7 +174,7 @@ namespace UnityEngine
         public static string Execute(string commandLine)
         {
             var sb = new StringBuilder();
-            ExecuteCore(commandLine, s => { sb.AppendLine(s); Out(s); }, false);
+            ExecuteCore(commandLine, s => { sb.AppendLine(s); Out(s); });
             return sb.ToString();
         }
 
@@ -194,7 +194,7 @@ namespace UnityEngine
             return 0;
         }
 
-        static void ExecuteCore(string line, Action<string> output, bool inRun)
+        static void ExecuteCore(string line, Action<string> output)
         {
             line = line?.Trim() ?? "";
             if (line.Length == 0 || line.StartsWith("#")) return;

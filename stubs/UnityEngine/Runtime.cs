@@ -162,7 +162,7 @@ namespace UnityEngine
                     if (messages && c is MonoBehaviour mb) SendDestroyMessages(mb);
                     c.go?.components.Remove(c);
                     c.destroyed = true;
-                    if (c is MonoBehaviour m2) m2.StopAllCoroutines();
+                    if (c is MonoBehaviour behaviour) behaviour.StopAllCoroutines();
                     break;
                 default:
                     o.destroyed = true;
