@@ -92,7 +92,7 @@ public enum MatchOperationCode : byte
     ONLINE_SINGLE_PROP_MALIPULATION = 206,
 }
 /// <summary>
-/// Values 250-252 sit above every MatchOperationCode value.
+/// Values 250-252 clash with no MatchOperationCode value.
 /// </summary>
 public enum RoomOperation : byte
 {

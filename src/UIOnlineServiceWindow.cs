@@ -39,7 +39,7 @@ public class UIOnlineServiceWindow : HWindowBase
 
         // Only screens taller than twice their width, such as 2.165517, move the top bar down;
         // every other aspect ratio keeps the layout from the scene.
-        if (((float)Screen.height / (float)Screen.width) > 2.0f)//2.165517
+        if (((float)Screen.height / Screen.width) > 2.0f)//2.165517
         {
             top.anchoredPosition = new Vector2(96.85645f, -190);
         }
@@ -53,7 +53,7 @@ public class UIOnlineServiceWindow : HWindowBase
 
 
     /// <summary>
-    /// Room server replies. Code 101 counts as the room connection being ready, and only then is
+    /// Room server replies. The enter-room reply means the room connection is ready, and only then is
     /// the join request sent with the room id and the player's uid.
     /// </summary>
     public void HandleRoomOperationResponse(OperationResponse operationResponse)
@@ -62,7 +62,7 @@ public class UIOnlineServiceWindow : HWindowBase
 
         switch (operationResponse.OperationCode)
         {
-            case 101:
+            case (byte)MatchOperationCode.ONLINE_OPERATION_ENTROOM:
                 Debug.Log("连接房间服务器成功"+ roomID);
                 UIDialog.Instance.Shut();
 
@@ -72,15 +72,15 @@ public class UIOnlineServiceWindow : HWindowBase
                 messageData.AddInt(PlayerData.userinfo.uid);
                 eventParams.Add(0, messageData.ToDataBytes());
                 // isMachine is set by the bot reply from the match server, so the bot join code
-                // 204 is used only when the pairing came back as code 104; any other pairing uses
-                // 255.
+                // 204 is used only when the pairing came back as Timeout; any other pairing uses
+                // Join.
                 if (isMachine)//机器人
                 {
-                    roomService.peer.OpCustom((byte)204, eventParams, false);
+                    roomService.peer.OpCustom(204, eventParams, false);
                 }
                 else//正常匹配
                 {
-                    roomService.peer.OpCustom((byte)255, eventParams, false);
+                    roomService.peer.OpCustom((byte)MatchOperationCode.Join, eventParams, false);
                 }
 
                 break;
@@ -112,28 +112,28 @@ public class UIOnlineServiceWindow : HWindowBase
                 Debug.Log("连接匹配服务器成功");
                 break;
             // Parameter 2 holds "address,application" separated by a comma. The reply must have
-            // both parts, or arrays[1] throws.
+            // both parts, or address[1] throws.
             case (byte)MatchOperationCode.SearchPlayer:
-                Debug.Log("匹配成功->房间号：" + operationResponse.Parameters[(byte)1] + " 服务器地址：" + operationResponse[(byte)2]);
-                roomID = (string)operationResponse.Parameters[(byte)1];
-                string[] arrays = ((string)operationResponse[(byte)2]).Split(',');
+                Debug.Log("匹配成功->房间号：" + operationResponse.Parameters[1] + " 服务器地址：" + operationResponse[2]);
+                roomID = (string)operationResponse.Parameters[1];
+                string[] address = ((string)operationResponse[2]).Split(',');
 
                 // The room connection is dropped before reconnecting, so a room from an earlier
                 // match cannot stay open next to the new one.
                 roomService.Disconnect();
-                roomService.Connect(IPUtils.FinalAddr(arrays[0]), arrays[1]);
+                roomService.Connect(IPUtils.FinalAddr(address[0]), address[1]);
                 StopAllCoroutines();
                 break;
 
-            case 104://机器人
+            case (byte)MatchOperationCode.Timeout://机器人
                 StopAllCoroutines();
-                Debug.Log("匹配到机器人->房间号：" + operationResponse.Parameters[(byte)1] + " 服务器地址：" + operationResponse[(byte)2]);
-                roomID = (string)operationResponse.Parameters[(byte)1];
-                string[] arrays1 = ((string)operationResponse[(byte)2]).Split(',');
+                Debug.Log("匹配到机器人->房间号：" + operationResponse.Parameters[1] + " 服务器地址：" + operationResponse[2]);
+                roomID = (string)operationResponse.Parameters[1];
+                string[] botAddress = ((string)operationResponse[2]).Split(',');
                 roomService.Disconnect();
-                roomService.Connect(IPUtils.FinalAddr(arrays1[0]), arrays1[1]);
-                // This flag is set after Connect is called, so it has to be in place before reply
-                // 101 comes back on the room peer; SearchPlayer clears it again for each new
+                roomService.Connect(IPUtils.FinalAddr(botAddress[0]), botAddress[1]);
+                // This flag is set after Connect is called, so it has to be in place before the
+                // room peer's enter-room reply comes back; SearchPlayer clears it again for each new
                 // search.
                 isMachine = true;
                 break;
@@ -214,21 +214,20 @@ public class UIOnlineServiceWindow : HWindowBase
     }
 
     /// <summary>
-    /// Handles room messages by operation code. Code 4 is the same value as
-    /// OperationCode.StartTime.
+    /// Handles room messages by operation code.
     /// </summary>
     public void OnReceiveHandler(ObriDor.MessageData messageData)
     {
         switch (messageData.GetOperationCode())
         {
-            case (byte)OperationCode.LoginServer://登入
+            case OperationCode.LoginServer://登入
                 UIDialog.Instance.Shut();
 
                 ObriDor.MessageData data = new ObriDor.MessageData();
-                data.SetOperationCode(1);
+                data.SetOperationCode(OperationCode.LoginServer);
                 data.AddString(SystemInfo.deviceUniqueIdentifier);
                 break;
-            case (byte)OperationCode.StartGame:
+            case OperationCode.StartGame:
                 Debug.Log("开始游戏");
                 GetChildPanel("Players").Shut();
                 // The map comes from the numid and level that the server sends, so both clients
@@ -275,11 +274,11 @@ public class UIOnlineServiceWindow : HWindowBase
                     gameWindow.slider_net.PlayStatus();
                 }));
                 break;
-            case 4:
+            case OperationCode.StartTime:
                 time = messageData.GetInt();
                 gameWindow.slider_net.text_time.text = GameUtils.IntToTiemrStr(time);
                 break;
-            case (byte)OperationCode.aysnProgress:
+            case OperationCode.aysnProgress:
                 float outherProgress = messageData.GetFloat();
                 // The progress is a fraction from 0 to 1. With 40 blanks, 0.5 becomes 20 completed
                 // cells, truncated toward zero.
@@ -288,13 +287,13 @@ public class UIOnlineServiceWindow : HWindowBase
                 gameWindow.slider_ouhter.value = outherProgress;
                 Debug.Log("收到同步操作");
                 break;
-            case (byte)OperationCode.PlayerWin://玩家win
+            case OperationCode.PlayerWin://玩家win
                 onlineStatus = OnlineStatus.Lobby;
                 break;
-            case (byte)OperationCode.PlayerSurrender://投降
+            case OperationCode.PlayerSurrender://投降
                 onlineStatus = OnlineStatus.Lobby;
                 break;
-            case (byte)OperationCode.PrepareGame:
+            case OperationCode.PrepareGame:
                 UIDialog.Instance.Shut();
                 onlineStatus = OnlineStatus.Gaming;
                 Bnuser2 prepareInfo = new Bnuser2();
@@ -319,18 +318,18 @@ public class UIOnlineServiceWindow : HWindowBase
                     }
                 }
                 break;
-            case (byte)OperationCode.CLOCKOVER://计时结束
+            case OperationCode.CLOCKOVER://计时结束
 
                 break;
-            case (byte)OperationCode.MachineMode://机器人过来的同步数据
+            case OperationCode.MachineMode://机器人过来的同步数据
                 float progress = messageData.GetFloat();
 
                 // The slider is snapped to whole cells. With 30 blanks and 0.52, 15.6 is cut to
                 // 15, and 15/30 = 0.5.
-                float blank = (float)(int)(progress * GameController.Instance.GetBlankCount()) / (float)GameController.Instance.GetBlankCount();
+                float snappedProgress = (float)(int)(progress * GameController.Instance.GetBlankCount()) / GameController.Instance.GetBlankCount();
                 gameWindow.slider_net.text_outherProgress.text = (int)(progress * GameController.Instance.GetBlankCount()) + "/" + GameController.Instance.GetBlankCount();
-                Debug.Log("机器人的进度：" + blank + "--" + progress +"---"+ (progress * GameController.Instance.GetBlankCount()) + "--" + GameController.Instance.GetBlankCount());
-                gameWindow.slider_ouhter.value = blank;
+                Debug.Log("机器人的进度：" + snappedProgress + "--" + progress +"---"+ (progress * GameController.Instance.GetBlankCount()) + "--" + GameController.Instance.GetBlankCount());
+                gameWindow.slider_ouhter.value = snappedProgress;
                 outherCount = (int)(progress * GameController.Instance.GetBlankCount());
                 break;
         }
@@ -356,7 +355,7 @@ public class UIOnlineServiceWindow : HWindowBase
     public void OnGamefinish()
     {
         ObriDor.MessageData messageData = new ObriDor.MessageData();
-        messageData.SetOperationCode(7);
+        messageData.SetOperationCode(OperationCode.PlayerWin);
         onlineStatus = OnlineStatus.Lobby;
     }
 
