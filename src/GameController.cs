@@ -113,33 +113,28 @@ public class GameController : MonoBehaviour
     //获取同一块小格子的方框
     public List<UISelectItem> GetASameGridBlocks(int grid)
     {
-        var v1 = allItem.FindAll(v => v.group == grid);
-        return v1;
+        return allItem.FindAll(v => v.group == grid);
     }
     //获取 与当前 数字 相同的方框
     public List<UISelectItem> GetSameValueBlock(UISelectItem item)
     {
-        var v1 = allItem.FindAll(v => v.text_value.text == item.text_value.text && item.text_value.text != string.Empty && item.selectType != SelectType.Mask);
-        return v1;
+        return allItem.FindAll(v => v.text_value.text == item.text_value.text && item.text_value.text != string.Empty && item.selectType != SelectType.Mask);
     }
 
     //获取对应行列上的所有方框
     public List<UISelectItem> GetLineBlock(UISelectItem item)
     {
-        var v1 = allItem.FindAll(v => v.index.x == item.index.x || v.index.y == item.index.y);
-        return v1;
+        return allItem.FindAll(v => v.index.x == item.index.x || v.index.y == item.index.y);
     }
 
     public List<UISelectItem> GetLineBlockRow(UISelectItem item)
     {
-        var v1 = allItem.FindAll(v => v.index.x == item.index.x);
-        return v1;
+        return allItem.FindAll(v => v.index.x == item.index.x);
     }
 
     public List<UISelectItem> GetLineBlockCloumn(UISelectItem item)
     {
-        var v1 = allItem.FindAll(v => v.index.y == item.index.y);
-        return v1;
+        return allItem.FindAll(v => v.index.y == item.index.y);
     }
 
     public void SetItemColor(List<UISelectItem> items, Color itemcolor, Color textColor_static, Color textColor_dynamic)
@@ -225,24 +220,24 @@ public class GameController : MonoBehaviour
         List<UISelectItem> result = new List<UISelectItem>();
         if (currentSelectItem != null)
         {
-            List<UISelectItem> v1 = allItem.FindAll(v => v.index.x == currentSelectItem.index.x && v.text_value.text != string.Empty);
-            List<UISelectItem> v2 = allItem.FindAll(v => v.index.y == currentSelectItem.index.y && v.text_value.text != string.Empty);
-            List<UISelectItem> v3 = allItem.FindAll(v => v.group == currentSelectItem.group && v.text_value.text != string.Empty);
-            foreach (var item in v1)
+            List<UISelectItem> sameRow = allItem.FindAll(v => v.index.x == currentSelectItem.index.x && v.text_value.text != string.Empty);
+            List<UISelectItem> sameColumn = allItem.FindAll(v => v.index.y == currentSelectItem.index.y && v.text_value.text != string.Empty);
+            List<UISelectItem> sameGroup = allItem.FindAll(v => v.group == currentSelectItem.group && v.text_value.text != string.Empty);
+            foreach (var item in sameRow)
             {
                 if (result.Find(v => v.text_value.text == item.text_value.text) == null)
                 {
                     result.Add(item);
                 }
             }
-            foreach (var item in v2)
+            foreach (var item in sameColumn)
             {
                 if (result.Find(v => v.text_value.text == item.text_value.text) == null)
                 {
                     result.Add(item);
                 }
             }
-            foreach (var item in v3)
+            foreach (var item in sameGroup)
             {
                 if (result.Find(v => v.text_value.text == item.text_value.text) == null)
                 {
@@ -265,9 +260,7 @@ public class GameController : MonoBehaviour
 
     public string GetResultValue(Position2 position)
     {
-        string result = string.Empty;
-        result = GameMain.Instance.GetCurrentResult(position.x * mode + position.y);
-        return result;
+        return GameMain.Instance.GetCurrentResult(position.x * mode + position.y);
     }
 
     public UISelectItem GetEmptySelectItem()
@@ -406,19 +399,17 @@ public class GameController : MonoBehaviour
     //获取已经输入的数字的个数
     public int GetInputCount()
     {
-        int num = 0;
+        int count = 0;
         foreach (UISelectItem item in allItem)
         {
-            if (item.selectType == SelectType.Dynamic && item.text_value.text != string.Empty) num++;
+            if (item.selectType == SelectType.Dynamic && item.text_value.text != string.Empty) count++;
         }
-        return num;
+        return count;
     }
     //获取空方框的个数
     public int GetBlankCount()
     {
-        int num = 0;
-        num = allItem.FindAll(v => v.selectType == SelectType.Dynamic).Count;
-        return num;
+        return allItem.FindAll(v => v.selectType == SelectType.Dynamic).Count;
     }
     public int errorNums = 0;
     //检查错误的方框
@@ -453,8 +444,7 @@ public class GameController : MonoBehaviour
         }
         for (int i = 0; i < mode; i++)//块检测
         {
-            List<UISelectItem> selectItems1 = allItem.FindAll(v1 => v1.group == i && v1.text_value.text != string.Empty && v1.selectType != SelectType.Mask);
-            List<UISelectItem> selectItems = ContainSameData(selectItems1);
+            List<UISelectItem> selectItems = ContainSameData(allItem.FindAll(v1 => v1.group == i && v1.text_value.text != string.Empty && v1.selectType != SelectType.Mask));
             for (int j = 0; j < selectItems.Count; j++)
             {
                 selectItems[j].SetColor(errorColor);
@@ -487,7 +477,7 @@ public class GameController : MonoBehaviour
         CheckAndFlagErrorBlock();
         if (OnOperateion != null)
         {
-            OnOperateion(250, currentSelectItem.index.x * 9 + currentSelectItem.index.y, "");
+            OnOperateion((byte)RoomOperation.Remove, currentSelectItem.index.x * 9 + currentSelectItem.index.y, "");
         }
     }
     public Action<byte, int, string> OnOperateion;
@@ -514,7 +504,7 @@ public class GameController : MonoBehaviour
             item.SetTextValue(string.Empty);
             if (OnOperateion != null)
             {
-                OnOperateion(251, item.index.x * 9 + item.index.y, "");
+                OnOperateion((byte)RoomOperation.Revocation, item.index.x * 9 + item.index.y, "");
             }
             if (OperateionStepStack.Count > 0 && OperateionStepStack.Peek().type == 0)
             {

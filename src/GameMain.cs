@@ -151,8 +151,7 @@ public class GameMain : MonoBehaviour
         if (numlevel != string.Empty)
         {
 
-            string all = numlevel;
-            string[] levels = all.Split('\n');
+            string[] levels = numlevel.Split('\n');
 
             // Each line reads "[type_difficulty_number]exam-result". For example "[9_2_15]A-B"
             // gives type "9", difficulty "2", levelNum "15", exam "A" and result "B". Lines of two
@@ -489,9 +488,7 @@ public class GameMain : MonoBehaviour
     public string GetCurrentResult(int index)
     {
         // index must be below the length of the current level's result string.
-        string result = string.Empty + (currentLevels[currentLevel].result).ToCharArray()[index];
-
-        return result;
+        return string.Empty + currentLevels[currentLevel].result.ToCharArray()[index];
     }
 
     /// <summary>

@@ -61,16 +61,16 @@ public class GameUtils
     /// <returns></returns>
     public static bool DontContainsList(List<int> l1, List<int> l2)
     {
-        bool flag = false;
+        bool missing = false;
         for (int i = 0; i < l2.Count; i++)
         {
             if (!l1.Contains(l2[i]))
             {
-                flag = true;
+                missing = true;
                 break;
             }
         }
-        return flag;
+        return missing;
     }
     public static List<T> CopyArrays<T>(T[] array)
     {
@@ -155,17 +155,17 @@ public class GameUtils
     /// <returns></returns>
     public static bool ContainSameData(List<int> list)
     {
-        bool flag = false;
+        bool hasDuplicate = false;
         for (int i = 0; i < list.Count; i++)
         {
             // Any element whose last index is not its own index has a duplicate.
             int index = list.LastIndexOf(list[i]);
             if (index != i)
             {
-                flag = true; break;
+                hasDuplicate = true; break;
             }
         }
-        return flag;
+        return hasDuplicate;
     }
     /// <summary>
     /// 时间数转时分秒
@@ -174,14 +174,12 @@ public class GameUtils
     /// <returns></returns>
     public static string IntToTiemrStrLang(int time)
     {
-        string tmp = string.Empty;
         // Example: 3725 gives 01:02:05. Hours are not wrapped at 24.
         int s = time % 60;
         int m = time / 60;
         int mr = m % 60;
         int h = m / 60;
-        tmp = (h < 10 ? "0" + h : h + string.Empty) + ":" + (mr < 10 ? "0" + mr : mr + string.Empty) + ":" + (s < 10 ? "0" + s : s + string.Empty);
-        return tmp;
+        return (h < 10 ? "0" + h : h + string.Empty) + ":" + (mr < 10 ? "0" + mr : mr + string.Empty) + ":" + (s < 10 ? "0" + s : s + string.Empty);
     }
     /// <summary>
     /// 检查数组取正确的值
@@ -190,16 +188,16 @@ public class GameUtils
     /// <returns></returns>
     public static bool StringArrayHasValue(string[] strs)
     {
-        bool flag = false;
+        bool hasValue = false;
         for (int i = 0; i < strs.Length; i++)
         {
             if (strs[i] != string.Empty)
             {
-                flag = true;
+                hasValue = true;
                 break;
             }
         }
-        return flag;
+        return hasValue;
     }
     /// <summary>
     /// 时间数转时分秒
@@ -208,12 +206,10 @@ public class GameUtils
     /// <returns></returns>
     public static string IntToTiemrStr(int time)
     {
-        string tmp = string.Empty;
         // Minutes are not wrapped, so 3725 gives 62:05.
         int s = time % 60;
         int m = time / 60;
-        tmp = (m < 10 ? "0" + m : m + string.Empty) + ":" + (s < 10 ? "0" + s : s + string.Empty);
-        return tmp;
+        return (m < 10 ? "0" + m : m + string.Empty) + ":" + (s < 10 ? "0" + s : s + string.Empty);
     }
 
     public static void StrReplace(ref string msg, string value)
@@ -237,13 +233,13 @@ public class GameUtils
     {
         bool result = true;
         // Loads and splits the word list on every call.
-        string[] datas = AssetManager.Instance.LoadText("ppword").Split('\n');
-        foreach (var item in datas)
+        string[] words = AssetManager.Instance.LoadText("ppword").Split('\n');
+        foreach (var item in words)
         {
-            string tmp = ConvertStr(item);
+            string word = ConvertStr(item);
             // A blank line in the word list leaves an empty string, which every input contains, so
             // it is skipped.
-            if (tmp != string.Empty && (str.Contains(tmp) || str == tmp))
+            if (word != string.Empty && (str.Contains(word) || str == word))
             {
                 result = false;
                 break;

@@ -228,19 +228,19 @@ public class HTimer
         _end();
     }
 
-    public static IEnumerator InTiming(Action _tick ,Func<bool> _endCondition)
+    public static IEnumerator InTiming(Action _tick ,Func<bool> _whileCondition)
     {
-        // Keeps running while the condition returns true, despite its name.
-        while (_endCondition())
+        // Keeps running while the condition returns true.
+        while (_whileCondition())
         {
             _tick();
             yield return new WaitForSeconds(0);
         }
     }
 
-    public static IEnumerator InTiming(Action _tick, Func<bool> _endCondition,Action _end)
+    public static IEnumerator InTiming(Action _tick, Func<bool> _whileCondition,Action _end)
     {
-        while (_endCondition())
+        while (_whileCondition())
         {
             _tick();
             yield return new WaitForSeconds(0);
@@ -248,11 +248,11 @@ public class HTimer
         _end();
     }
 
-    public static IEnumerator InTiming(float _time, Action _tick ,Func<bool> _endCondition, Action _end)
+    public static IEnumerator InTiming(float _time, Action _tick ,Func<bool> _whileCondition, Action _end)
     {
         float n_time = 0;
         // Continues until the time has run out and the condition is also false.
-        while (n_time < _time|| _endCondition())
+        while (n_time < _time|| _whileCondition())
         {
             n_time += Time.deltaTime;
             _tick();
@@ -279,20 +279,20 @@ public class HTimer
             _tick();
         }
     }
-    public static IEnumerator IntervalTiming(float _intervalTime, Action _tick ,Func<bool> _end)
+    public static IEnumerator IntervalTiming(float _intervalTime, Action _tick ,Func<bool> _whileCondition)
     {
         float n_time = 0;
-        while (_end())
+        while (_whileCondition())
         {
             yield return new WaitForSeconds(_intervalTime);
             n_time += _intervalTime;
             _tick();
         }
     }
-    public static IEnumerator IntervalTiming(float _intervalTime, Action _tick, Func<bool> _end,Action end)
+    public static IEnumerator IntervalTiming(float _intervalTime, Action _tick, Func<bool> _whileCondition,Action end)
     {
         float n_time = 0;
-        while (_end())
+        while (_whileCondition())
         {
             yield return new WaitForSeconds(_intervalTime);
             n_time += _intervalTime;
@@ -302,10 +302,10 @@ public class HTimer
     }
    
 
-    public static IEnumerator FrameTiming(Action<float> _tick, Func<bool> _end)
+    public static IEnumerator FrameTiming(Action<float> _tick, Func<bool> _whileCondition)
     {
         float n_time = 0;
-        while (_end())
+        while (_whileCondition())
         {
             n_time += Time.deltaTime;
             _tick(n_time);

@@ -20,15 +20,13 @@ public class HTimerTask
 	public TaskTimer InTiming(float milliscond,float tickSecond,Action<float> timerTick)
 	{
 		// The timer is returned unstarted; the caller must call Start.
-		TaskTimer timer = new TaskTimer(milliscond,tickSecond,null,timerTick);
-		return timer;
+		return new TaskTimer(milliscond,tickSecond,null,timerTick);
 	}
 
 
 	public TaskTimer InTiming(float milliscond,float tickSecond,Action<float> timerTick,Action onEnd)
 	{
-		TaskTimer timer = new TaskTimer(milliscond,tickSecond,onEnd,timerTick);
-		return timer;
+		return new TaskTimer(milliscond,tickSecond,onEnd,timerTick);
 	}
 
 }
@@ -42,10 +40,10 @@ public class TaskTimer:IDisposable {
 	private float totalMillliscond;
 	private float currentTotalMilliscond;
 	private float tickSecond;
-	public TaskTimer(float milliscond,Action timerTask){
+	public TaskTimer(float seconds,Action timerTask){
 		// Timer intervals are in milliseconds, so the argument is taken as seconds: 1.5 gives 1500
 		// ms.
-		timer = new Timer(milliscond * 1000);
+		timer = new Timer(seconds * 1000);
 		timer.Elapsed += new ElapsedEventHandler (TimeOutEvent);
 		this.timerTask = timerTask;
 		this.IsLoop = true;

@@ -14,10 +14,10 @@ public class HUIUtils
 	{
 		// Evenly spaced values from 0 to 1: count 5 gives 0, 0.25, 0.5, 0.75, 1. Count must be at
 		// least 2; with 1 the single value is NaN.
-		float min=1f/(count-1);
+		float step=1f/(count-1);
 		float[] range=new float[count];
 		for (int i=0;i<range.Length;i++)
-			range[i]=i*min;
+			range[i]=i*step;
 		return range;
 	}
 
@@ -31,14 +31,14 @@ public class HUIUtils
 	{
 		// The distance starts at 1, so a point wins only when closer than 1. If none is, the first
 		// point is returned. An empty array throws.
-		float last=1f,cur=last;
+		float nearest=1f,distance=nearest;
 		int index=0;
 		for(int i=0;i<points.Length;i++)
 		{
-			cur=Mathf.Abs(points[i]-num);
-			if(cur<last)
+			distance=Mathf.Abs(points[i]-num);
+			if(distance<nearest)
 			{
-				last=cur;
+				nearest=distance;
 				index=i;
 			}
 		}

@@ -13,7 +13,7 @@ public class NetController : MonoBehaviour,IBerryPeerListener {
 		// so renaming either breaks delivery.
 		JPush.JPushBinding.Init(gameObject.name);
 		JPush.JPushBinding.SetDebug(true);
-		string regId = JPush.JPushBinding.GetRegistrationId();  
+		JPush.JPushBinding.GetRegistrationId();  
 		Application.targetFrameRate = 60;
 		Login ();
 

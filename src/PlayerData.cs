@@ -29,8 +29,7 @@ public class PlayerData
     /// </summary>
     public static string GetRegistrationId()
     {
-        string registrationId = string.Empty;
-        return registrationId;
+        return string.Empty;
     }
 
     public static void PutUserMate(string key, string value)
@@ -87,8 +86,7 @@ public class PlayerData
 
     public static DontComplete GetDontCompleteLevel(string gameMode, string levelNum)
     {
-        DontComplete target = gameConfig.dontCompletes.Find(v1 => v1.gameMode == gameMode && v1.levelInfo.levelNum == levelNum);
-        return target;
+        return gameConfig.dontCompletes.Find(v1 => v1.gameMode == gameMode && v1.levelInfo.levelNum == levelNum);
     }
 
     public static string GetUserMate(string key)

@@ -45,8 +45,7 @@ public class ZRandom
     /// <returns></returns>
     public static int GetRandom(int _Min, int _Max)
     {
-        int tmp = Random.Next(_Min, _Max);
-        return tmp;
+        return Random.Next(_Min, _Max);
     }
 
 }
