@@ -41,8 +41,7 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
         {
             // Parameter 1 carries a packed byte payload. It is unpacked into the same
             // joinPlayerInfo instance, which the start event later reads again.
-            var messageData = MessageData.CreateMessage((byte[])eventData.Parameters[1]);
-            messageData.Pakcet2Object(joinPlayerInfo);
+            MessageData.CreateMessage((byte[])eventData.Parameters[1]).Pakcet2Object(joinPlayerInfo);
             GameMain.Instance.SetGameMode("net");
 
             var panelPlayers = HWindowManager.Instance.GetWindow("Canvas_Online").GetChildPanel("Players");
@@ -142,15 +141,14 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
         }
         else if(eventData.Code == (byte)MatchOperationCode.CODE_MATCH_TIME_ONLINE_OFF)
         {
-            HandleWinEvent2(eventData);
+            HandleOfflineEvent(eventData);
         }
         else if (eventData.Code == (byte)MatchOperationCode.ONLINE_PROP_ABNORMAL_NUM)
         {
             panel_finish = HWindowManager.Instance.GetWindow("Canvas_Online").GetChildPanel("Panel_finish") as UIPanelDuizhanFinish;
             List<Settlement> settlementLists = new List<Settlement>();
 
-            var messageData = MessageData.CreateMessage((byte[])eventData.Parameters[1]);
-            messageData.Pakcet2Object(settlementLists);
+            MessageData.CreateMessage((byte[])eventData.Parameters[1]).Pakcet2Object(settlementLists);
             // The settlement is unpacked before disconnecting because the panel and dialog only
             // need the decoded list, not the connection.
             Disconnect();
@@ -164,8 +162,7 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
                     settlementLists[1].score, settlementLists[0].points, joinPlayerInfo);
                 UIDialog.Instance.ShowDialog("恭喜获胜", "你的对手放弃了比赛，你获得了本场比赛的胜利！", () =>
                     {
-                        var gameWindow = HWindowManager.Instance.GetWindow("Canvas_Main_Game") as UIMainGameWindow;
-                        gameWindow.Shut();
+                        HWindowManager.Instance.GetWindow("Canvas_Main_Game").Shut();
                     });
             }
             else
@@ -173,8 +170,7 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
                 panel_finish.Win3(settlementLists[1].score, GameUtils.IntToTiemrStr(1800 - settlementLists[1].time), settlementLists[0].name, settlementLists[0].score, settlementLists[1].points, joinPlayerInfo);
                 UIDialog.Instance.ShowDialog("失败！", "你放弃了本场比赛！", () =>
                     {
-                        var gameWindow = HWindowManager.Instance.GetWindow("Canvas_Main_Game") as UIMainGameWindow;
-                        gameWindow.Shut();
+                        HWindowManager.Instance.GetWindow("Canvas_Main_Game").Shut();
                     });
             }
 
@@ -186,13 +182,13 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
             case (byte)MatchOperationCode.ONLINE_PROP_OWN_NUM:
                 // Parameter 1 is a status: -2 means the item was already used, -1 means not enough
                 // coins, and any other value means success.
-                int key = (int)eventData.Parameters[1];
+                int status = (int)eventData.Parameters[1];
 
-                if (key == -2)
+                if (status == -2)
                 {
                     UIWindowTips.Instance.ShowTips("已经使用过不能再次使用");
                 }
-                else if (key == -1)
+                else if (status == -1)
                 {
                     UIWindowTips.Instance.ShowTips("金币不足，不能使用");
                 }
@@ -214,13 +210,13 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
                 int x = index / 9;
                 int y = index % 9;
 
-                var mask = GameController.Instance.allItem.Find(v1 => v1.index.x == x && v1.index.y == y);
+                var cell = GameController.Instance.allItem.Find(v1 => v1.index.x == x && v1.index.y == y);
                 GameMain.Instance.ch9x9.mask.SetActive(true);
                 // A single shared mask object is reparented onto the target cell, so a second
                 // smear moves it off the first cell.
-                GameMain.Instance.ch9x9.mask.transform.SetParent(mask.transform);
+                GameMain.Instance.ch9x9.mask.transform.SetParent(cell.transform);
                 GameMain.Instance.ch9x9.mask.transform.localPosition = Vector3.zero;
-                mask.selectType = SelectType.Mask;
+                cell.selectType = SelectType.Mask;
                 break;
             case (byte)MatchOperationCode.ONLINE_PROP_ERROR_MODIFY_NUM:
                 // This item's result comes as a string rather than an int. On success it is a
@@ -262,11 +258,11 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
         switch (statusCode)
         {
             case StatusCode.Connect:
-                Dictionary<byte, object> b = new Dictionary<byte, object>();
-                b.Add(1, PlayerData.userinfo.uid);
+                Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+                parameters.Add(1, PlayerData.userinfo.uid);
                 // As soon as the connection is up, the client sends the enter-room request with
                 // its uid under key 1. No other connect handshake is shown.
-                this.peer.OpCustom((byte)MatchOperationCode.ONLINE_OPERATION_ENTROOM, b, false);
+                this.peer.OpCustom((byte)MatchOperationCode.ONLINE_OPERATION_ENTROOM, parameters, false);
                 break;
             case StatusCode.Disconnect:
                 break;
@@ -291,8 +287,7 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
         panel_finish = HWindowManager.Instance.GetWindow("Canvas_Online").GetChildPanel("Panel_finish") as UIPanelDuizhanFinish;
         List<Settlement> settlementLists = new List<Settlement>();
 
-        var messageData = MessageData.CreateMessage((byte[])eventData.Parameters[1]);
-        messageData.Pakcet2Object(settlementLists);
+        MessageData.CreateMessage((byte[])eventData.Parameters[1]).Pakcet2Object(settlementLists);
         if (settlementLists[0].id == PlayerData.userinfo.uid)
         {
             // Win1 and Win2 are normal finish results. The pair Win3 and Win4 is used for forfeit
@@ -306,13 +301,12 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
         Disconnect();
     }
 
-    public void HandleWinEvent2(EventData eventData)
+    public void HandleOfflineEvent(EventData eventData)
     {
         panel_finish = HWindowManager.Instance.GetWindow("Canvas_Online").GetChildPanel("Panel_finish") as UIPanelDuizhanFinish;
         List<Settlement> settlementLists = new List<Settlement>();
 
-        var messageData = MessageData.CreateMessage((byte[])eventData.Parameters[1]);
-        messageData.Pakcet2Object(settlementLists);
+        MessageData.CreateMessage((byte[])eventData.Parameters[1]).Pakcet2Object(settlementLists);
         if (settlementLists[0].id == PlayerData.userinfo.uid)
         {
             panel_finish.Win4(settlementLists[0].score, GameUtils.IntToTiemrStr(1800 - settlementLists[0].time), settlementLists[1].name,
@@ -328,20 +322,20 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
     private void HandleAsynEvent(EventData eventData)
     {
         int blankCount = GameController.Instance.GetBlankCount();
-        int index = (int)eventData.Parameters[1];
+        int filledCount = (int)eventData.Parameters[1];
         int playerID = (int)eventData.Parameters[4];
         if (playerID == PlayerData.userinfo.uid)
         {
             // Progress is the server-reported filled count over the local blank count, for example
             // 27/54 gives 0.5. A blank count of 0 would divide by zero in float and give NaN or
             // Infinity.
-            gameWindow.slider_self.value = (float)index / blankCount;
-            gameWindow.slider_net.text_selfprogress.text = "" + index + "/" + blankCount;
+            gameWindow.slider_self.value = (float)filledCount / blankCount;
+            gameWindow.slider_net.text_selfprogress.text = "" + filledCount + "/" + blankCount;
         }
         else
         {
-            gameWindow.slider_ouhter.value = (float)index / blankCount;
-            gameWindow.slider_net.text_outherProgress.text = "" + index + "/" + blankCount;
+            gameWindow.slider_ouhter.value = (float)filledCount / blankCount;
+            gameWindow.slider_net.text_outherProgress.text = "" + filledCount + "/" + blankCount;
         }
 
 
@@ -398,11 +392,11 @@ public class OnLineRoomService : NetServiceBase, IUIKeyBoardEventListner
         }
         if (key.key == "item2")
         {
-            Dictionary<byte, object> b = new Dictionary<byte, object>();
+            Dictionary<byte, object> parameters = new Dictionary<byte, object>();
             var pos = GameController.Instance.currentSelectItem.index;
             // The cell is encoded as x*9+y. The % 9 only matters if y were ever 9 or more.
-            b.Add(1, pos.x * 9 + pos.y % 9);
-            this.SendMessageData(MatchOperationCode.ONLINE_SINGLE_PROP_MALIPULATION, b);
+            parameters.Add(1, pos.x * 9 + pos.y % 9);
+            this.SendMessageData(MatchOperationCode.ONLINE_SINGLE_PROP_MALIPULATION, parameters);
         }
     }
 }

@@ -96,29 +96,29 @@ public class UIController : MonoBehaviour {
     /// </summary>
     public void StartTestGame(string mode)
     {
-        string[] tmp = mode.Split('.');
-        GameMain.Instance.SetGameMode(tmp[0]);
+        string[] parts = mode.Split('.');
+        GameMain.Instance.SetGameMode(parts[0]);
         // Set after SetGameMode so Test replaces whatever mode that call chose.
         GameMain.Instance.gameMode = GameMode.Test;
-        GameMain.Instance.StartGame(0,false,string.Empty, int.Parse(tmp[1]));
+        GameMain.Instance.StartGame(0,false,string.Empty, int.Parse(parts[1]));
 
         HWindowManager.Instance.GetWindow("Canvas_Main_Game").Display();
 
-        // Starts true so the stop condition holds before the first tick.
-        bool iserror = true;
+        // Starts true so the timer runs its first tick.
+        bool inputAccepted = true;
         // Every 0.001 s this takes an empty cell, enters its solution value and records whether
-        // the input was rejected. The second delegate feeds that flag back to the timer as its
-        // condition.
+        // the input was accepted. The second delegate feeds that flag back to the timer, which
+        // keeps going while it holds.
         StartCoroutine(HTimer.IntervalTiming(0.001f, () =>
         {
 
             UISelectItem item = GameController.Instance.GetEmptySelectItem();
             string value = GameController.Instance.GetResultValue(item.index);
 
-            iserror=!GameController.Instance.ValueInput(item, value);
+            inputAccepted=!GameController.Instance.ValueInput(item, value);
         }, () =>
         {
-            return iserror;
+            return inputAccepted;
         }));
     }
     /// <summary>

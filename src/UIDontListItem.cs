@@ -31,60 +31,60 @@ public class UIDontListItem : MonoBehaviour {
     public string GetModeName()
     {
         // Unknown modes keep only the category prefix with no difficulty suffix.
-        string c = dontComplete.gameMode.Length > 1 ? "过关模式":"整点挑战";
+        string modeName = dontComplete.gameMode.Length > 1 ? "过关模式":"整点挑战";
         if (dontComplete.gameMode == "0")
         {
-            c += "四宫";
+            modeName += "四宫";
         }
         else if (dontComplete.gameMode == "1")
         {
-            c += "六宫";
+            modeName += "六宫";
         }
         else if (dontComplete.gameMode == "2")
         {
-            c += "普通";
+            modeName += "普通";
         }
         else if (dontComplete.gameMode == "3")
         {
-            c += "专家";
+            modeName += "专家";
         }
         else if (dontComplete.gameMode == "4")
         {
-            c += "大师";
+            modeName += "大师";
         }
         else if (dontComplete.gameMode == "4_1")
         {
-            c += "四宫";
+            modeName += "四宫";
         }
         else if (dontComplete.gameMode == "6_1")
         {
-            c += "六宫";
+            modeName += "六宫";
         }
         else if (dontComplete.gameMode == "9_1")
         {
-            c += "普通";
+            modeName += "普通";
         }
         else if (dontComplete.gameMode == "9_2")
         {
-            c += "专家";
+            modeName += "专家";
         }
         else if (dontComplete.gameMode == "9_3")
         {
-            c += "大师";
+            modeName += "大师";
         }
         else if (dontComplete.gameMode == "9_4")
         {
-            c += "导师";
+            modeName += "导师";
         }
         else if (dontComplete.gameMode == "9_5")
         {
-            c += "隐士";
+            modeName += "隐士";
         }
         else if (dontComplete.gameMode == "9_6")
         {
-            c += "国手";
+            modeName += "国手";
         }
-        return c;
+        return modeName;
     }
 
     public void OnPointerClick()

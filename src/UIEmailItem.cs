@@ -25,15 +25,15 @@ public class UIEmailItem : MonoBehaviour,IPointerClickHandler {
     {
         this.mailInfo = mailInfo;
         textEmailTitle.text = mailInfo.mailHead;
-        string a = ChartManager.Instance.GetTextByID("10032");
+        string timeText = ChartManager.Instance.GetTextByID("10032");
         // Values of 1 or less use the fixed text 10032. Larger values substitute the count into
         // text 10031.
         if (mailInfo.exisTime >1)
         {
-            a = ChartManager.Instance.GetTextByID("10031");
-            GameUtils.StrReplace(ref a, "" +mailInfo.exisTime);
+            timeText = ChartManager.Instance.GetTextByID("10031");
+            GameUtils.StrReplace(ref timeText, "" +mailInfo.exisTime);
         }
-        textEmailTime.text = a;
+        textEmailTime.text = timeText;
         // sprites needs at least two entries. Entry 0 is for mail with gold and entry 1 for mail
         // without.
         if (mailInfo.isIncludeGlod > 0)

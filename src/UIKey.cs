@@ -74,7 +74,7 @@ public class UIKey : MonoBehaviour, IPointerClickHandler
 	{
 		// Handlers are added with +=, so each call adds another one and a repeat fires the action
 		// twice.
-		onKeyClick += new OnKeyClick(
+		onKeyClick +=
 			(uikey) =>
 			{
 				// The lock is checked when clicked, not when the handler is added.
@@ -82,7 +82,7 @@ public class UIKey : MonoBehaviour, IPointerClickHandler
 				{
 					onclick(uikey);
 				}
-			});
+			};
 	}
 
 	/// <summary>
@@ -120,9 +120,9 @@ public class UIKey : MonoBehaviour, IPointerClickHandler
 		GetComponent<Image>().color = _color;
 	}
 
-	public void SetSprite(Sprite _color)
+	public void SetSprite(Sprite sprite)
 	{
-		GetComponent<Image>().sprite = _color;
+		GetComponent<Image>().sprite = sprite;
 	}
 
 	/// <summary>

@@ -98,8 +98,8 @@ public class UIKeyBoard : UIPanel
             key.transform.SetParent(keyRootContent);
             key.transform.localScale = Vector3.one;
             key.transform.localPosition = new Vector3(key.transform.localPosition.x, key.transform.localPosition.y, 0);
-            // This handler is replaced by OnKeyClick if SetOnClickEvent keeps only the last
-            // callback; which one runs depends on UIKey.
+            // SetOnClickEvent adds each handler, so both run: OnKeyBoardInput first, then
+            // OnKeyClick.
             key.GetComponent<UIKey>().SetOnClickEvent(GameController.Instance.OnKeyBoardInput);
             key.GetComponent<UIKey>().SetOnClickEvent(OnKeyClick);
             key.GetComponent<UIKey>().SetTextValue((i + 1).ToString());

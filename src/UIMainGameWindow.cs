@@ -26,7 +26,7 @@ public class UIMainGameWindow : HWindowBase
 
         // Screens taller than 2:1, for example 2340x1080 at about 2.17, get a taller top bar and
         // the center pushed down.
-        if (((float)Screen.height / (float)Screen.width)>2f)
+        if (((float)Screen.height / Screen.width)>2f)
         {
             this.rectTop.anchoredPosition=new Vector2(0, -133);
             this.rectTop.sizeDelta = new Vector2(rectTop.sizeDelta.x, 266);
@@ -93,7 +93,7 @@ public class UIMainGameWindow : HWindowBase
 
         // The progress value is empty or "0" when nothing is unlocked, which maps to -1 and hides
         // Next even on level 0.
-        String a=  PlayerData.GetUserMate(GameMain.Instance.currentMode);
+        String finished=  PlayerData.GetUserMate(GameMain.Instance.currentMode);
         
         if (GameMain.Instance.currentLevel+1>= GameMain.Instance.currentLevels.Count)
         {
@@ -103,7 +103,7 @@ public class UIMainGameWindow : HWindowBase
         {
             // Next shows only while currentLevel is at most the unlocked value minus 1. For
             // example, an unlocked value of "3" allows Next up to level 2.
-            btn_next.gameObject.SetActive((GameMain.Instance.currentLevel <= (a == String.Empty || a == "0" ? -1 : int.Parse(a) - 1)));
+            btn_next.gameObject.SetActive((GameMain.Instance.currentLevel <= (finished == String.Empty || finished == "0" ? -1 : int.Parse(finished) - 1)));
         }
     }
 }

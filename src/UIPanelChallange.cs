@@ -21,7 +21,7 @@ public class UIPanelChallange : UIPanel
 
         // The same tall-screen check as the match window: above a height/width ratio of 2, the top
         // and center areas are resized and moved.
-        if (((float)Screen.height / (float)Screen.width) > 2.0f)//2.165517
+        if (((float)Screen.height / Screen.width) > 2.0f)//2.165517
         {
             top.anchoredPosition = new Vector2(0, -260);
             top.sizeDelta = new Vector2(top.sizeDelta.x,531.5f);

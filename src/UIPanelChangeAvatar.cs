@@ -55,8 +55,7 @@ public class UIPanelChangeAvatar : UIPanel
         // result changes the local avatar and the main panel's avatar image.
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("changePic"), (b) =>
         {
-            MessageData messageData = MessageData.CreateMessage(b);
-            int result = messageData.GetInt();
+            int result = MessageData.CreateMessage(b).GetInt();
             if (result == -1)
             {
                 UIDialog.Instance.ShowDialog(ChartManager.Instance.GetTextByID("10079"));

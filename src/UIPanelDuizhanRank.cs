@@ -89,8 +89,7 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
         StopEffect();
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("fixRank"), (b) => {
             Versus2 versus = new Versus2();
-            MessageData msg = MessageData.CreateMessage(b);
-            msg.Pakcet2Object(versus);
+            MessageData.CreateMessage(b).Pakcet2Object(versus);
             text_bottom_rank.text = "第" + versus.rankNum + "名";
             text_bottom_totalScore.text = "总积分：" + versus.score;
             imgAvatar.sprite = Resources.Load<Sprite>("Texture/Avatar/" + versus.avatar);
@@ -133,8 +132,7 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
             }
             List<Versus2> list = new List<Versus2>();
             Versus3 va3 = new Versus3();
-            MessageData msg2 = MessageData.CreateMessage(b);
-            msg2.Pakcet2Object(va3);
+            MessageData.CreateMessage(b).Pakcet2Object(va3);
             list = va3.list;
             // Sets page from the first entry's rank, assuming 10 entries per page: rank 37 gives
             // page 4, so a later NextList asks for page 5. An empty list keeps page 1.
@@ -184,8 +182,7 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
             }
             List<Versus2> list = new List<Versus2>();
             Versus3 va3 = new Versus3();
-            MessageData msg = MessageData.CreateMessage(b);
-            msg.Pakcet2Object(va3);
+            MessageData.CreateMessage(b).Pakcet2Object(va3);
             list = va3.list;
             bottom.gameObject.SetActive(va3.page == 0 ? true : false);
             for (int i = 0; i < list.Count; i++) {
@@ -215,8 +212,7 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
         });
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("fixRank"), (b) => {
             Versus2 versus = new Versus2();
-            MessageData msg = MessageData.CreateMessage(b);
-            msg.Pakcet2Object(versus);
+            MessageData.CreateMessage(b).Pakcet2Object(versus);
             text_bottom_name.text = versus.name;
             text_bottom_rank.text = "第" + versus.rankNum + "名";
             text_bottom_totalScore.text = "总积分：" + versus.score;
@@ -243,8 +239,7 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
             if (b.Length <= 0) {
                 return;
             }
-            MessageData msg = MessageData.CreateMessage(b);
-            msg.Pakcet2Object(va3);
+            MessageData.CreateMessage(b).Pakcet2Object(va3);
             list = va3.list;
             bottom.gameObject.SetActive(va3.page == 0 ? true : false);
             for (int i = 0; i < list.Count; i++) {
@@ -306,41 +301,41 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
             }
             uiLevelDetail.SetActive(true);
 
-            Transform parent2 = uiLevelDetail.transform.Find("Child").transform.Find("content");
-            parent2.Find("Text_rank").GetComponent<Text>().text = "第" + i + "名";
-            parent2.Find("Text_4").GetComponent<Text>().text = "四宫 " + rul.sigong;
-            parent2.Find("Text_6").GetComponent<Text>().text = "六宫 " + rul.liugong;
-            parent2.Find("Text_9_1").GetComponent<Text>().text = "普通 " + rul.putong;
-            parent2.Find("Text_9_2").GetComponent<Text>().text = "专家 " + rul.zhuanjia;
-            parent2.Find("Text_9_3").GetComponent<Text>().text = "大师 " + rul.dashi;
-            parent2.Find("Text_9_4").GetComponent<Text>().text = "导师 " + rul.daoshi;
-            parent2.Find("Text_9_5").GetComponent<Text>().text = "隐士 " + rul.yinshi;
-            parent2.Find("Text_9_6").GetComponent<Text>().text = "国手 " + rul.guoshou;
-            parent2.Find("Text_name").GetComponent<Text>().text = rul.nikename;
+            Transform content = uiLevelDetail.transform.Find("Child").transform.Find("content");
+            content.Find("Text_rank").GetComponent<Text>().text = "第" + i + "名";
+            content.Find("Text_4").GetComponent<Text>().text = "四宫 " + rul.sigong;
+            content.Find("Text_6").GetComponent<Text>().text = "六宫 " + rul.liugong;
+            content.Find("Text_9_1").GetComponent<Text>().text = "普通 " + rul.putong;
+            content.Find("Text_9_2").GetComponent<Text>().text = "专家 " + rul.zhuanjia;
+            content.Find("Text_9_3").GetComponent<Text>().text = "大师 " + rul.dashi;
+            content.Find("Text_9_4").GetComponent<Text>().text = "导师 " + rul.daoshi;
+            content.Find("Text_9_5").GetComponent<Text>().text = "隐士 " + rul.yinshi;
+            content.Find("Text_9_6").GetComponent<Text>().text = "国手 " + rul.guoshou;
+            content.Find("Text_name").GetComponent<Text>().text = rul.nikename;
         });
     }
 
     #region 监听滑动
     /// <summary>
-    /// wait &gt; 0 means the content was pulled down past its drag start; 300 px either way is the
-    /// threshold for the release hints.
+    /// pullDistance &gt; 0 means the content was pulled down past its drag start; 300 px either way
+    /// is the threshold for the release hints.
     /// </summary>
     public void OnScrollChange(float x, float y) {
-        float wait = defaultContentY - listview.contentRect.anchoredPosition.y;
-        if (wait > 300) {
+        float pullDistance = defaultContentY - listview.contentRect.anchoredPosition.y;
+        if (pullDistance > 300) {
             text_refreshTips.text = "松开刷新";
         }
         else {
             text_refreshTips.text = "下拉刷新";
         }
-        if (wait < -300) {
+        if (pullDistance < -300) {
             bottom.GetComponentInChildren<Text>(true).text = "松开载入更多";
         }
         else {
             bottom.GetComponentInChildren<Text>(true).text = "查看更多";
         }
         // The refresh header follows the pull, moving by the same distance as the content.
-        top.anchoredPosition = new Vector2(top.anchoredPosition.x, topDefault - wait);
+        top.anchoredPosition = new Vector2(top.anchoredPosition.x, topDefault - pullDistance);
     }
     public void OnScrollDragBegin(float x, float y) {
         defaultContentY = listview.contentRect.anchoredPosition.y;
@@ -353,9 +348,9 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
     /// slow release past the threshold does nothing.
     /// </summary>
     public void OnScrollDragEnd(float x, float y) {
-        float wait = defaultContentY - listview.contentRect.anchoredPosition.y;
-        Debug.Log(wait + "==" + y);
-        if (wait > 300 && y > 1f) {
+        float pullDistance = defaultContentY - listview.contentRect.anchoredPosition.y;
+        Debug.Log(pullDistance + "==" + y);
+        if (pullDistance > 300 && y > 1f) {
             Debug.LogError("上拉刷新");
             if (isMine) {
                 MineRank();
@@ -364,7 +359,7 @@ public class UIPanelDuizhanRank : UIPanel, OnScrollChangeListener {
                 RefreshList();
             }
         }
-        if (wait < -300 && y < 0) {
+        if (pullDistance < -300 && y < 0) {
             Debug.LogError("下拉加载");
             NextList();
         }

@@ -42,8 +42,7 @@ public class UIPanelEmail : UIPanel
             }
             dontMail.SetActive(false);
             List<MailMsg> list = new List<MailMsg>();
-            MessageData msg = MessageData.CreateMessage(b);
-            msg.Pakcet2Object(list);
+            MessageData.CreateMessage(b).Pakcet2Object(list);
             for (int i = 0; i < list.Count; i++)
             {
                 UIEmailItem uiemailItem = uilistEmial.AddItem().GetComponent<UIEmailItem>();

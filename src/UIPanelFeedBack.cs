@@ -15,7 +15,7 @@ public class UIPanelFeedBack : UIPanel {
     protected override void OnCreate() {
         base.OnCreate();
         // Screens taller than 2:1 get a moved header and content area.
-        if ((float)Screen.height / (float)Screen.width > 2f) {
+        if ((float)Screen.height / Screen.width > 2f) {
             top.anchoredPosition = new Vector2(0, -250f);
             top.sizeDelta = new Vector2(top.sizeDelta.x, 281);
             center.anchoredPosition = new Vector2(0, -1600f);
@@ -56,8 +56,7 @@ public class UIPanelFeedBack : UIPanel {
         listview.ClearItems();
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("commentpage"), (b) => {
             List<UserComment2> list = new List<UserComment2>();
-            MessageData msg = MessageData.CreateMessage(b);
-            msg.Pakcet2Object(list);
+            MessageData.CreateMessage(b).Pakcet2Object(list);
             for (int i = 0; i < list.Count; i++) {
                 AddComment(list[i].name, list[i].time, list[i].commentext);
             }

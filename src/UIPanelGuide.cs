@@ -14,7 +14,7 @@ public class UIPanelGuide : HWindowBase {
     /// </summary>
     void Start() {
         base.OnCreate();
-        if ((float)Screen.height / (float)Screen.width > 2f) {
+        if ((float)Screen.height / Screen.width > 2f) {
             top.anchoredPosition = new Vector2(0, -148);
             top.sizeDelta = new Vector2(top.sizeDelta.x, 296);
             center.anchoredPosition = new Vector2(0, -90);

@@ -24,7 +24,7 @@ public class UIPanelHelp : UIPanel
         base.OnCreate();
         // Screens taller than 2:1 get a taller header and the body pushed down so content clears
         // the top area; other ratios keep the prefab layout.
-        if ((float)Screen.height / (float)Screen.width > 2)
+        if ((float)Screen.height / Screen.width > 2)
         {
             top.anchoredPosition = new Vector2(0, -140);
             top.sizeDelta = new Vector2(top.sizeDelta.x, 281);
@@ -54,8 +54,7 @@ public class UIPanelHelp : UIPanel
     public void AddText(int id, int fontSize = 45, FontStyle fontStyle = FontStyle.Normal)
     {
         // Ids are looked up as strings, so 101 is read as text key "101".
-        string texts = ChartManager.Instance.GetTextByID("" + id);
-        AddText(texts, fontSize, fontStyle);
+        AddText(ChartManager.Instance.GetTextByID("" + id), fontSize, fontStyle);
     }
 
 
@@ -144,7 +143,6 @@ public class UIPanelHelp : UIPanel
     /// </summary>
     public void SetTitle(int id)
     {
-        string texts = ChartManager.Instance.GetTextByID("" + id);
-        SetTitle(texts);
+        SetTitle(ChartManager.Instance.GetTextByID("" + id));
     }
 }

@@ -28,7 +28,7 @@ public class UIPanelMainUI : UIPanel
         base.OnCreate();
 
         // Same tall-screen rule as the help page, with larger offsets for the menu header.
-        if ((float)Screen.height / (float)Screen.width > 2)
+        if ((float)Screen.height / Screen.width > 2)
         {
             Debug.Log("height:" + Screen.height + "-- width:" + Screen.width);
             Top.anchoredPosition = new Vector2(0,-260);
@@ -56,9 +56,8 @@ public class UIPanelMainUI : UIPanel
 			// only on success, to the name that was sent.
 			string newName = inputChangeName.text;
 			BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("sexname"),(byte[] b)=>{
-				MessageData m = MessageData.CreateMessage(b);
-				int sexid = m.GetInt();
-				if(sexid==-1){
+				int result = MessageData.CreateMessage(b).GetInt();
+				if(result==-1){
 					UIDialog.Instance.ShowDialog("修改失败！5分钟内只能修改一次。");
 				}else{
 					changeNamePanel.SetActive(false);
@@ -98,8 +97,7 @@ public class UIPanelMainUI : UIPanel
         // Status -1 shows text 15001, 1 and 2 pick a video provider; any other value does nothing.
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("lookAdNum"), (byte[] b) =>
         {
-            MessageData m = MessageData.CreateMessage(b);
-            int status = m.GetInt();
+            int status = MessageData.CreateMessage(b).GetInt();
             if (status == -1)
             {
                 UIDialog.Instance.ShowDialog(ChartManager.Instance.GetTextByID("15001"));
@@ -148,19 +146,18 @@ public class UIPanelMainUI : UIPanel
 
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("adManager"), (byte[] b) =>
         {
-            MessageData m = MessageData.CreateMessage(b);
-            int i = m.GetInt();
+            int gold = MessageData.CreateMessage(b).GetInt();
             
             // Reply is the gold granted, or -1 on refusal; the label is bumped locally, e.g. "120"
             // plus 30 shows "150".
-            if(i!=-1)
+            if(gold!=-1)
             {
                 string content = ChartManager.Instance.GetTextByID("10075");
-                GameUtils.StrReplace(ref content,i+"");
+                GameUtils.StrReplace(ref content,gold+"");
                 UIWindowTips.Instance.ShowTips(content);
                 // int.Parse throws if the label is not a plain integer, such as before the first
                 // info reply sets it.
-                textGoldCount.text = int.Parse(textGoldCount.text) + i + "";
+                textGoldCount.text = int.Parse(textGoldCount.text) + gold + "";
             }
             else
             {
@@ -237,10 +234,10 @@ public class UIPanelMainUI : UIPanel
             return SystemInfo.deviceUniqueIdentifier;
         });
 
-        string iscondineu = PlayerData.GetUserMate("isContinue");
+        string isContinueText = PlayerData.GetUserMate("isContinue");
         // Missing value counts as false; any other text that is not "True" or "False" makes
         // bool.Parse throw.
-        bool iscontinue = iscondineu == string.Empty ? false : bool.Parse(iscondineu);
+        bool iscontinue = isContinueText == string.Empty ? false : bool.Parse(isContinueText);
 
         if (iscontinue)
         {
@@ -268,8 +265,8 @@ public class UIPanelMainUI : UIPanel
                     }
                     else
                     {
-                        string mapS = GameCore.Instance.CreateRandomMap(level, int.Parse(lastLevelinfo[0]));
-                        GameMain.Instance.StartGame(0, false, mapS, level);
+                        string map = GameCore.Instance.CreateRandomMap(level, int.Parse(lastLevelinfo[0]));
+                        GameMain.Instance.StartGame(0, false, map, level);
                     }
 
 

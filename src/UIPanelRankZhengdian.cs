@@ -110,13 +110,12 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("sexname"), (b) =>
             {
 
-                MessageData s1 = MessageData.CreateMessage(b);
-                int t = s1.GetInt();
+                int result = MessageData.CreateMessage(b).GetInt();
  
                 // A reply of -1 means the change was refused, and the message shown says a name
                 // can only be changed once per 5 minutes. The panel stays open so the player can
                 // retry.
-                if (t == -1)
+                if (result == -1)
                 {
                     UIDialog.Instance.ShowDialog("修改失败！5分钟内只能修改一次。");
                     return;
@@ -146,19 +145,18 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("MyRank"),(b) =>
         {
             Leveltime mineinfo=new Leveltime();
-            MessageData msg = MessageData.CreateMessage(b);
-            msg.Pakcet2Object(mineinfo);
+            MessageData.CreateMessage(b).Pakcet2Object(mineinfo);
 
             text_bottom_name.text = mineinfo.name;
             // Text 10058 is a template, and StrReplace fills its placeholder with the rank number.
-            string text = ChartManager.Instance.GetTextByID("10058");
-            Debug.Log(text);
-            GameUtils.StrReplace(ref text, mineinfo.index + "");
-            text_bottom_rank.text = text;
+            string rankText = ChartManager.Instance.GetTextByID("10058");
+            Debug.Log(rankText);
+            GameUtils.StrReplace(ref rankText, mineinfo.index + "");
+            text_bottom_rank.text = rankText;
 
-            string text2 = ChartManager.Instance.GetTextByID("10059");
-            GameUtils.StrReplace(ref text2, "" + mineinfo.score);
-            text_bottom_totalScore.text = text2;
+            string scoreText = ChartManager.Instance.GetTextByID("10059");
+            GameUtils.StrReplace(ref scoreText, "" + mineinfo.score);
+            text_bottom_totalScore.text = scoreText;
             text_bottom_progress.text = "";
             imgAvatar.sprite = Resources.Load<Sprite>("Texture/Avatar/" + PlayerData.userinfo.avatar);
         }, (s) =>
@@ -179,21 +177,21 @@ public class UIPanelRankZhengdian : UIPanel , OnScrollChangeListener
                 MessageData.CreateMessage(b).Pakcet2Object(mineinfo);
 
                 text_bottom_name.text = mineinfo.nickname;
-                string text = ChartManager.Instance.GetTextByID("10058");
-                Debug.Log(text);
-                GameUtils.StrReplace(ref text, mineinfo.index + "");
-                text_bottom_rank.text = text;
+                string rankText = ChartManager.Instance.GetTextByID("10058");
+                Debug.Log(rankText);
+                GameUtils.StrReplace(ref rankText, mineinfo.index + "");
+                text_bottom_rank.text = rankText;
 
-                string text2 = ChartManager.Instance.GetTextByID("10059");
-                GameUtils.StrReplace(ref text2, "" + mineinfo.score);
-                text_bottom_totalScore.text = text2;
+                string scoreText = ChartManager.Instance.GetTextByID("10059");
+                GameUtils.StrReplace(ref scoreText, "" + mineinfo.score);
+                text_bottom_totalScore.text = scoreText;
 
-                string text3 = ChartManager.Instance.GetTextByID("10064");
+                string progressText = ChartManager.Instance.GetTextByID("10064");
                 // Template 10064 has two placeholders, filled in order from gu[0] and then gu[1].
                 // Both entries must exist in the reply.
-                GameUtils.StrReplace(ref text3, mineinfo.gu[0].num + "");
-                GameUtils.StrReplace(ref text3, mineinfo.gu[1].num + "");
-                text_bottom_progress.text = text3;
+                GameUtils.StrReplace(ref progressText, mineinfo.gu[0].num + "");
+                GameUtils.StrReplace(ref progressText, mineinfo.gu[1].num + "");
+                text_bottom_progress.text = progressText;
 
                 imgAvatar.sprite = Resources.Load<Sprite>("Texture/Avatar/" + PlayerData.userinfo.avatar);
                 input_changeName_name.text= mineinfo.nickname;

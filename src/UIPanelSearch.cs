@@ -44,14 +44,14 @@ public class UIPanelSearch : UIPanel
 				{
 					// HasLevel is read as -1 for no such level and 1 for locked; any other value
 					// starts the game.
-					int index = GameMain.Instance.HasLevel(GameMain.Instance.modeInfo[currentLevelSelect], input_sort.text);
+					int levelState = GameMain.Instance.HasLevel(GameMain.Instance.modeInfo[currentLevelSelect], input_sort.text);
 					// An empty input must be rejected here, before int.Parse below, which would
 					// throw on it.
-					if (input_sort.text == string.Empty || index == -1)
+					if (input_sort.text == string.Empty || levelState == -1)
 					{
 						UIDialog.Instance.ShowDialog("不存在此关卡！");
 					}
-					else if(index==1){
+					else if(levelState==1){
 						UIDialog.Instance.ShowDialog("你还没有解锁此关卡！");
 					}
 					else
@@ -71,8 +71,7 @@ public class UIPanelSearch : UIPanel
 					UIDialog.Instance.ShowLoadingTips("查找中请稍后" ,true);
 					BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("searchwholelevel"), (b) => {
 						UIDialog.Instance.ShowLoadingTips("加载中请稍后",false);
-						MessageData msg = MessageData.CreateMessage(b);
-						var levelcode = msg.GetInt();
+						var levelcode = MessageData.CreateMessage(b).GetInt();
 						Debug.Log("-------------" + levelcode);
 						if (levelcode == -1)
 						{

@@ -36,6 +36,6 @@ public class UIPanelZ : UIPanel
 		textScore.text = PlayerData.ScoreZhengdian + string.Empty;
 		// A null avatar falls back to "Texture/Avatar/6"; a name with no matching sprite leaves
 		// the image with a null sprite.
-		imgAvatar.sprite = Resources.Load<Sprite>("Texture/Avatar/" + (PlayerData.userinfo.avatar == null ? "6" : PlayerData.userinfo.avatar + string.Empty));
+		imgAvatar.sprite = Resources.Load<Sprite>("Texture/Avatar/" + (PlayerData.userinfo.avatar == null ? "6" : PlayerData.userinfo.avatar));
 	}
 }

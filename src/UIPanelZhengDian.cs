@@ -90,8 +90,7 @@ public class UIPanelZhengDian : UIPanel, OnScrollChangeListener
 		BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("Wholechallengelevel"), (b) => {
 			UIDialog.Instance.ShowLoadingTips("加载中请稍后", false);
 			List<Intlevel2> list = new List<Intlevel2>();
-			MessageData msg = MessageData.CreateMessage(b);
-			msg.Pakcet2Object(list);
+			MessageData.CreateMessage(b).Pakcet2Object(list);
 			for (int i = 0; i < list.Count; i ++)
 			{
 				UIZhengdianItem item = listview.AddItem().GetComponent<UIZhengdianItem>();
@@ -131,8 +130,7 @@ public class UIPanelZhengDian : UIPanel, OnScrollChangeListener
 		BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("Wholechallengelevel"), (b) => {
 			UIDialog.Instance.ShowLoadingTips("加载中请稍后", false);
 			List<Intlevel2> list = new List<Intlevel2>();
-			MessageData msg = MessageData.CreateMessage(b);
-			msg.Pakcet2Object(list);
+			MessageData.CreateMessage(b).Pakcet2Object(list);
 			for (int i = 0; i < list.Count; i++)
 			{
 				UIZhengdianItem item = listview.AddItem(-1,true).GetComponent<UIZhengdianItem>();
